@@ -1,0 +1,4 @@
+public class BaiCaoRoomInfo
+{
+    public static int TIME = 10;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DisableMe: MonoBehaviour {
+	
+	public void disableMe ()
+	{
+		gameObject.SetActive (false);
+	}
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class MBGameHelper {
+
+	public static void LogCard(int _id) {
+		BaseCardInfo _cardInfo = BaseCardInfo.Get(_id);
+		Debug.Log ("Card: "+_cardInfo.Value+" - "+_cardInfo.Type);
+
+	}
+
+	public static string GetCard(int _id) {
+		BaseCardInfo _cardInfo = BaseCardInfo.Get(_id);
+		return _cardInfo.Value.ToString()+" - "+_cardInfo.Type.ToString();
+	}
+
+	/// <summary>
+	/// Chuyển từ BadID sang GoodID
+	/// </summary>
+	public static int GoodID(int _badID) {
+		int _typeRemainder = (_badID % 13) + 1;
+		int _valueQuotient = (int) (_badID / 13);
+		return _typeRemainder * 10 + _valueQuotient;
+	}
+
+	/// <summary>
+	/// Chuyển từ GoodID sang BadID
+	/// </summary>
+	public static int BadID(int _goodID) {
+		int _valueQuotient = (int) (_goodID / 10);
+		int _typeRemainder = _goodID % 10;
+
+		int _badID = ((_typeRemainder * 13) + _valueQuotient % 14) - 1;
+		return _badID;
+	}
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class MBUserInfo : BaseUserInfo {
+    public int StateSort { get; set; }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class PopupInboxDetailManager : MonoBehaviour {
+
+
+    public PopupInboxDetailManager()
+    {
+        
+    }
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

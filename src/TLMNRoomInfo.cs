@@ -1,0 +1,4 @@
+public class TLMNRoomInfo
+{
+    public static int TIME = 10;
+}
