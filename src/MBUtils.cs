@@ -494,11 +494,11 @@ public class MBUtils {
         {
             if (_listMax[_listMax.Count - i].Value < _listMin[_listMin.Count - i].Value)
             {
-                return -1;
+                return _listMax == _list1 ? -1 : 1;
             }
             else if (_listMax[_listMax.Count - i].Value > _listMin[_listMin.Count - i].Value)
             {
-                return 1;
+                return _listMax == _list1 ? 1 : -1;
             }
         }
         if (_list1.Count < _list2.Count)
@@ -557,11 +557,11 @@ public class MBUtils {
 
         if (value1 < value2)
         {
-            return -1;
+            return _listMax == _list1 ? -1 : 1;
         }
         else if (value1 > value2)
         {
-            return 1;
+            return _listMax == _list1 ? 1 : -1;
         }
         else
         {

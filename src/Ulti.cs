@@ -88,11 +88,13 @@ public static class Ulti {
 		string secondStrtng = (second > 9 ? second.ToString() : "0" + second) + string.Empty;
 
 		if (day != 0) {
+			hourString = hourString.TrimEnd(':');
 			minuteString = string.Empty;
 			secondStrtng = string.Empty;
 		}
         else if (hour != 0)
         {
+            minuteString = minuteString.TrimEnd(':');
             dayString = string.Empty;
             secondStrtng = string.Empty;
         }

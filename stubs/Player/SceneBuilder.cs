@@ -1,0 +1,220 @@
+// Builds scenes without scene files: the scene table (SceneTable.cs) names each scene's root
+// components, and the inspector fields are filled the way a scene would fill them, by reflection.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace Player
+{
+    /// <summary>One object of a layout: its name, its components and its children, in child order.</summary>
+    public sealed class Node
+    {
+        public readonly string Name;
+        public readonly string[] Components;
+        public readonly Node[] Children;
+        public bool Inactive;
+
+        public Node(string name, string components = "", params Node[] children)
+        {
+            Name = name;
+            Components = components.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            Children = children;
+        }
+    }
+
+    /// <summary>How the scene fills one inspector field ("Type.field" in the table).</summary>
+    public sealed class Rule
+    {
+        /// <summary>Elements of an array or list field (default 3).</summary>
+        public int Count = -1;
+        /// <summary>The field holds a prefab: an asset outside the scene, laid out as given.</summary>
+        public bool Prefab;
+        /// <summary>The object starts inactive, as the scene keeps it hidden until shown.</summary>
+        public bool Inactive;
+        /// <summary>The object's own components and children, for code that reads them by index or name.</summary>
+        public Node Layout;
+        /// <summary>A value for a plain field (number, string) or the concrete type for an abstract one.</summary>
+        public object Value;
+    }
+
+    public sealed class SceneBuilder
+    {
+        const int DefaultCount = 3;
+        readonly Dictionary<Type, Component> held = new Dictionary<Type, Component>();
+        readonly bool prefab;
+
+        SceneBuilder(bool prefab) { this.prefab = prefab; }
+
+        public static Type FindType(string name)
+        {
+            foreach (Assembly a in new[] { Assembly.Load("Game"), typeof(Object).Assembly })
+            {
+                Type t = a.GetType(name) ?? a.GetTypes().FirstOrDefault(x => x.Name == name || x.FullName == name);
+                if (t != null) return t;
+            }
+            return null;
+        }
+
+        /// <summary>Builds a scene of the table into the engine; false for a scene the table doesn't hold.</summary>
+        public static bool Build(string scene)
+        {
+            if (!SceneTable.Scenes.TryGetValue(scene, out string[] roots)) return false;
+            var builder = new SceneBuilder(false);
+            foreach (string name in roots)
+            {
+                Type t = FindType(name);
+                if (t == null) { Debug.LogError("scene " + scene + ": no type " + name); continue; }
+                builder.Root(t);
+            }
+            return true;
+        }
+
+        /// <summary>A new root object with that component, wired as a scene would.</summary>
+        public static Component Spawn(Type type)
+        {
+            Engine.BeginBuild();
+            try { return new SceneBuilder(false).Root(type); }
+            finally { Engine.EndBuild(); }
+        }
+
+        Component Root(Type type)
+        {
+            var go = new GameObject(type.Name);
+            Component c = go.AddComponent(type);
+            Hold(c);
+            Wire(c);
+            return c;
+        }
+
+        void Hold(Component c)
+        {
+            if (!IsEngineType(c.GetType()) && !held.ContainsKey(c.GetType())) held[c.GetType()] = c;
+        }
+
+        static bool IsEngineType(Type t) { return t.Assembly == typeof(Object).Assembly; }
+
+        static Rule RuleFor(Component owner, FieldInfo f)
+        {
+            for (Type t = owner.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                if (SceneTable.Rules.TryGetValue(t.Name + "." + f.Name, out Rule r)) return r;
+            return null;
+        }
+
+        /// <summary>The fields a designer fills in the inspector: public ones not hidden, and [SerializeField] ones.</summary>
+        static IEnumerable<FieldInfo> InspectorFields(Type type)
+        {
+            var chain = new List<Type>();
+            for (Type t = type; t != null && !IsEngineType(t); t = t.BaseType) chain.Insert(0, t);
+            foreach (Type t in chain)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsNotSerialized || f.GetCustomAttribute<HideInInspector>() != null) continue;
+                    if (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) yield return f;
+                }
+        }
+
+        void Wire(Component c)
+        {
+            if (c is Dropdown dd && dd.captionText == null) dd.captionText = Child(dd.transform, "Label").AddComponent<Text>();
+            if (IsEngineType(c.GetType())) return;
+            foreach (FieldInfo f in InspectorFields(c.GetType()))
+            {
+                Rule rule = RuleFor(c, f);
+                Type ft = f.FieldType;
+                object current = f.GetValue(c);
+                if (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    Type et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+                    if (!Wireable(et, rule)) continue;
+                    int count = rule != null && rule.Count >= 0 ? rule.Count : DefaultCount;
+                    if (current is IList existing && existing.Count > 0 && existing.Cast<object>().Any(e => e != null)) continue;
+                    if (ft.IsArray)
+                    {
+                        var array = Array.CreateInstance(et, count);
+                        for (int i = 0; i < count; i++) array.SetValue(Make(c, f.Name + "[" + i + "]", et, rule, false), i);
+                        f.SetValue(c, array);
+                    }
+                    else
+                    {
+                        var list = (IList)Activator.CreateInstance(ft);
+                        for (int i = 0; i < count; i++) list.Add(Make(c, f.Name + "[" + i + "]", et, rule, false));
+                        f.SetValue(c, list);
+                    }
+                }
+                else if (current == null || current is Object o && !o)
+                {
+                    if (Wireable(ft, rule)) f.SetValue(c, Make(c, f.Name, ft, rule, true));
+                    else if (rule?.Value != null && !(rule.Value is Type)) f.SetValue(c, Convert.ChangeType(rule.Value, ft));
+                }
+                else if (rule?.Value != null && !(rule.Value is Type) && (ft.IsPrimitive || ft == typeof(string) || ft.IsEnum))
+                    f.SetValue(c, ft.IsEnum ? Enum.ToObject(ft, rule.Value) : Convert.ChangeType(rule.Value, ft));
+            }
+        }
+
+        static bool Wireable(Type t, Rule rule)
+        {
+            if (t == typeof(GameObject) || t == typeof(Sprite) || t == typeof(AudioClip)) return true;
+            if (!typeof(Component).IsAssignableFrom(t)) return false;
+            return !t.IsAbstract || rule?.Value is Type;
+        }
+
+        object Make(Component owner, string name, Type type, Rule rule, bool single)
+        {
+            if (type == typeof(Sprite)) return new Sprite { name = name };
+            if (type == typeof(AudioClip)) return new AudioClip { name = name };
+            Type concrete = rule?.Value as Type ?? type;
+            if (single && !prefab && rule?.Prefab != true && !IsEngineType(concrete) && held.TryGetValue(concrete, out Component same))
+                return same;
+            GameObject go;
+            if (rule != null && rule.Prefab)
+            {
+                go = new SceneBuilder(true).Build(rule.Layout ?? new Node(name), null, concrete);
+                Engine.SetAsset(go, true);
+                Engine.Unregister(go);
+            }
+            else
+            {
+                Transform existing = owner.transform.Find(name);
+                go = existing != null ? existing.gameObject : Build(rule?.Layout ?? new Node(name), owner.transform, concrete);
+                if (existing != null && concrete != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(concrete) && go.GetComponent(concrete) == null)
+                    Wired(go.AddComponent(concrete));
+                if (rule != null && rule.Inactive) go.SetActive(false);
+            }
+            if (type == typeof(GameObject)) return go;
+            if (typeof(Transform).IsAssignableFrom(type)) return go.transform;
+            return go.GetComponent(concrete);
+        }
+
+        /// <summary>An object laid out as the node says (children first, so that fields of the same name take them), with the field's component first.</summary>
+        GameObject Build(Node node, Transform parent, Type component)
+        {
+            GameObject go = Child(parent, node.Name);
+            foreach (Node child in node.Children) Build(child, go.transform, null);
+            var types = node.Components.Select(n => FindType(n) ?? throw new InvalidOperationException("layout " + node.Name + ": no type " + n)).ToList();
+            if (component != null && component != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(component)) types.Insert(0, component);
+            foreach (Type t in types)
+                if (go.GetComponent(t) == null) Wired(go.AddComponent(t));
+            if (node.Inactive) go.SetActive(false);
+            return go;
+        }
+
+        void Wired(Component c)
+        {
+            Hold(c);
+            Wire(c);
+        }
+
+        static GameObject Child(Transform parent, string name)
+        {
+            var go = new GameObject(name);
+            if (parent != null) go.transform.SetParent(parent, false);
+            return go;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+// The player's settings: the user the game-server stand-in logs in, the seed of Random and the
+// folder of the web-API answers. Read from settings.json beside the program; command-line flags override.
+using System.IO;
+using System.Text.Json;
+
+namespace Player
+{
+    public sealed class Settings
+    {
+        public string user { get; set; } = "tester";
+        public string password { get; set; } = "123456";
+        public string userId { get; set; } = "1001";
+        public int sfsId { get; set; } = 7;
+        public long chip { get; set; } = 5000000;
+        public long gold { get; set; } = 20000;
+        public int vipPoint { get; set; }
+        public string avatar { get; set; } = "avatar_1";
+        public int unreadInbox { get; set; }
+        public int promotion { get; set; } = 1;
+        public int seed { get; set; } = 1;
+        /// <summary>Folder of the web API's answers, one file a call: {answers}/{Method}.json.</summary>
+        public string answers { get; set; } = "";
+
+        public static Settings Load(string path)
+        {
+            if (!File.Exists(path)) return new Settings();
+            return JsonSerializer.Deserialize<Settings>(File.ReadAllText(path)) ?? new Settings();
+        }
+    }
+}
