@@ -484,6 +484,7 @@ public enum GameScene //Các loại Scene trừ GamePlay
 
 public enum GameKind //Mã game
 {
+    None = -1,
     All = 0,
     TLMN = 1,
     MB = 2,

@@ -52,13 +52,15 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.keepOnLoad = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+
+        public static Object FindObjectOfType(Type type)
         {
             foreach (GameObject go in Engine.Objects())
             {
                 if (!go.activeInHierarchy) continue;
                 foreach (Component c in go.components)
-                    if (c is T t && (!(c is Behaviour b) || b.enabled)) return t;
+                    if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) return c;
             }
             return null;
         }

@@ -28,6 +28,7 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static void SetString(string key, string value) { values[key] = value; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
+        public static void DeleteKey(string key) { values.Remove(key); }
         public static void Save() { }
     }
 
@@ -44,6 +45,7 @@ namespace UnityEngine
 
     public static class Application
     {
+        public static string identifier { get { return "com.cardgame.client"; } }
         public static void OpenURL(string url) { Engine.Out.WriteLine("open url: " + url); }
         public static void Quit() { Engine.Out.WriteLine("application quit"); }
     }

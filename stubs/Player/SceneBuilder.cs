@@ -35,6 +35,8 @@ namespace Player
         public int Count = -1;
         /// <summary>The field holds a prefab: an asset outside the scene, laid out as given.</summary>
         public bool Prefab;
+        /// <summary>The field gets an object of its own, not the scene's instance of its type.</summary>
+        public bool Own;
         /// <summary>The object starts inactive, as the scene keeps it hidden until shown.</summary>
         public bool Inactive;
         /// <summary>The object's own components and children, for code that reads them by index or name.</summary>
@@ -169,7 +171,7 @@ namespace Player
             if (type == typeof(Sprite)) return new Sprite { name = name };
             if (type == typeof(AudioClip)) return new AudioClip { name = name };
             Type concrete = rule?.Value as Type ?? type;
-            if (single && !prefab && rule?.Prefab != true && !IsEngineType(concrete) && held.TryGetValue(concrete, out Component same))
+            if (single && !prefab && rule?.Prefab != true && rule?.Own != true && !IsEngineType(concrete) && held.TryGetValue(concrete, out Component same))
                 return same;
             GameObject go;
             if (rule != null && rule.Prefab)
@@ -185,6 +187,7 @@ namespace Player
                 if (existing != null && concrete != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(concrete) && go.GetComponent(concrete) == null)
                     Wired(go.AddComponent(concrete));
                 if (rule != null && rule.Inactive) go.SetActive(false);
+                if (rule != null && rule.Own && held.TryGetValue(concrete, out Component own) && own.gameObject == go) held.Remove(concrete);
             }
             if (type == typeof(GameObject)) return go;
             if (typeof(Transform).IsAssignableFrom(type)) return go.transform;

@@ -8,10 +8,13 @@ namespace Player
     {
         public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
         {
+            ["LoginScene"] = new[] { "AlertController", "LoginController" },
         };
 
         public static readonly Dictionary<string, Rule> Rules = new Dictionary<string, Rule>
         {
+            // The alert kept across scenes is not the forgot-password popup's alert.
+            ["AlertController.popupAlert"] = new Rule { Own = true },
         };
     }
 }
