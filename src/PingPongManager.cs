@@ -6,6 +6,11 @@ public class PingPongManager : MonoBehaviour
 	private UnityEngine.UI.Text txtTime;
 	public static PingPongManager instance;
 
+	void Awake()
+	{
+		instance = this;
+	}
+
 	public void Init()
 	{
 	

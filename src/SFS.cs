@@ -36,6 +36,7 @@ public class SFS : MonoBehaviour
     private string userName, password;
     private BaseCallBack.onCallBack onLoggedIn;
     private BaseCallBack.onCallBackString onLoginError;
+    private float pingTime;
 
     public static SFS Instance
     {
@@ -61,6 +62,7 @@ public class SFS : MonoBehaviour
         sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, evt => Notify("OnSFSResponse", new GamePacket((string)evt.Params["cmd"], (ISFSObject)evt.Params["params"])));
         sfs.AddEventListener(SFSEvent.PUBLIC_MESSAGE, evt => Notify("OnPublicMsg", evt.Params["message"]));
         sfs.AddEventListener(SFSEvent.MODERATOR_MESSAGE, evt => Notify("OnModeratorMessage", evt.Params["message"]));
+        sfs.AddEventListener(SFSEvent.PING_PONG, evt => { if (PingPongManager.instance != null) PingPongManager.instance.Show((int)((Time.realtimeSinceStartup - pingTime) * 1000) + " ms"); });
     }
 
     void Update()
@@ -139,6 +141,13 @@ public class SFS : MonoBehaviour
     public void SendZoneRefreshData()
     {
         SendZoneRequest(new GamePacket("122"));
+    }
+
+    /// <summary>Measures the time the server takes to answer; PingPongManager shows it.</summary>
+    public void Ping()
+    {
+        pingTime = Time.realtimeSinceStartup;
+        sfs.Send(new PingPongRequest());
     }
 
     public void SendPublicMsg(string msg)

@@ -118,11 +118,12 @@ dump");
     [Fact]
     public void MauBinhCountdownDrainsAndHidesAtZero()
     {
-        string output = Harness.Run("spawn MBCountDownManager\ncall MBCountDownManager.Show 3\nwait 2\ndump\nwait 2.5\ndump");
+        string output = Harness.Run("spawn MBCountDownManager\ncall MBCountDownManager.Show 3 -\nwait 2\ndump\nwait 2.5\ndump");
         string[] dumps = output.Split("> dump");
         Assert.Matches("MBCountDownManager/imgTime: \\[\\] fill 0\\.[45]\\d", dumps[1]);
         Assert.Contains("MBCountDownManager/txtTime1: \"1\"", dumps[1]);
         Assert.DoesNotContain("txtTime1", dumps[2]);
+        Assert.Contains("callback _onComplete()", dumps[1]);
     }
 
     [Fact]

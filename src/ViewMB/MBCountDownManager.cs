@@ -52,6 +52,7 @@ namespace ViewMB
                 if (timeCurrent < 0)
                 {
                     OnComplete();
+                    if (onComplete != null) onComplete();
                 }
             }
         }

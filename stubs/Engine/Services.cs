@@ -12,9 +12,9 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static void Log(object message) { Engine.Log.WriteLine(message); }
-        public static void LogWarning(object message) { Engine.Log.WriteLine("warning: " + message); }
-        public static void LogError(object message) { Engine.Log.WriteLine("error: " + message); }
+        public static void Log(object message) { Engine.Log.WriteLine(message); Application.Logged(message, LogType.Log); }
+        public static void LogWarning(object message) { Engine.Log.WriteLine("warning: " + message); Application.Logged(message, LogType.Warning); }
+        public static void LogError(object message) { Engine.Log.WriteLine("error: " + message); Application.Logged(message, LogType.Error); }
     }
 
     public static class PlayerPrefs
@@ -43,8 +43,14 @@ namespace UnityEngine
         }
     }
 
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+
     public static class Application
     {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public static event LogCallback logMessageReceived;
+        static Application() { Engine.Resets.Add(() => logMessageReceived = null); }
+        internal static void Logged(object message, LogType type) { logMessageReceived?.Invoke(message + "", "", type); }
         public static string identifier { get { return "com.cardgame.client"; } }
         public static void OpenURL(string url) { Engine.Out.WriteLine("open url: " + url); }
         public static void Quit() { Engine.Out.WriteLine("application quit"); }

@@ -55,6 +55,10 @@ namespace Player
                     output.WriteLine("-> logout");
                     client.Dispatch(new SFSEvent(SFSEvent.LOGOUT, new Dictionary<string, object>()));
                     break;
+                case PingPongRequest _:
+                    output.WriteLine("-> ping");
+                    client.Dispatch(new SFSEvent(SFSEvent.PING_PONG, new Dictionary<string, object>()));
+                    break;
                 case ExtensionRequest ext:
                     output.WriteLine("-> " + ext.ExtCmd + " " + (ext.Params ?? new SFSObject()).ToJson() + (ext.Room != null ? " (room)" : ""));
                     break;

@@ -19,6 +19,7 @@ namespace Player
         public readonly string[] Components;
         public readonly Node[] Children;
         public bool Inactive;
+        public string Tag;
 
         public Node(string name, string components = "", params Node[] children)
         {
@@ -28,7 +29,7 @@ namespace Player
         }
     }
 
-    /// <summary>How the scene fills one inspector field ("Type.field" in the table).</summary>
+    /// <summary>How the scene fills one inspector field ("Type.field" in the table), or lays out a root object ("Type").</summary>
     public sealed class Rule
     {
         /// <summary>Elements of an array or list field (default 3).</summary>
@@ -87,11 +88,8 @@ namespace Player
 
         Component Root(Type type)
         {
-            var go = new GameObject(type.Name);
-            Component c = go.AddComponent(type);
-            Hold(c);
-            Wire(c);
-            return c;
+            SceneTable.Rules.TryGetValue(type.Name, out Rule rule);
+            return Build(rule?.Layout ?? new Node(type.Name), null, type).GetComponent(type);
         }
 
         void Hold(Component c)
@@ -204,6 +202,7 @@ namespace Player
             foreach (Type t in types)
                 if (go.GetComponent(t) == null) Wired(go.AddComponent(t));
             if (node.Inactive) go.SetActive(false);
+            if (node.Tag != null) go.tag = node.Tag;
             return go;
         }
 

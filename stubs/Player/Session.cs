@@ -183,7 +183,7 @@ namespace Player
             return Activator.CreateInstance(type, true);
         }
 
-        /// <summary>A typed word as the parameter's type; a type with a static Get(int), such as a card, is made from its id.</summary>
+        /// <summary>A typed word as the parameter's type; a type with a static Get(int), such as a card, is made from its id, a plain object from {json}.</summary>
         object Convert(string word, Type type, string paramName)
         {
             if (typeof(Delegate).IsAssignableFrom(type))
@@ -202,6 +202,7 @@ namespace Player
                 list.CopyTo(array, 0);
                 return array;
             }
+            if (word.StartsWith("{")) return System.Text.Json.JsonSerializer.Deserialize(word, type, new System.Text.Json.JsonSerializerOptions { IncludeFields = true });
             MethodInfo get = type.GetMethod("Get", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(int) }, null);
             if (get != null && get.ReturnType == type) return get.Invoke(null, new object[] { int.Parse(word, CultureInfo.InvariantCulture) });
             return System.Convert.ChangeType(word, Nullable.GetUnderlyingType(type) ?? type, CultureInfo.InvariantCulture);
@@ -270,7 +271,7 @@ namespace Player
             toggle.isOn = on;
         }
 
-        /// <summary>Begin drag on the first object, drag to the second, drop on it (or on nothing), end drag.</summary>
+        /// <summary>Begin drag on the first object, drag to the second (the pointer leaves the first and enters the second), drop on it (or on nothing), end drag.</summary>
         void Drag(string fromPath, string toPath)
         {
             GameObject from = Active(fromPath);
@@ -282,6 +283,8 @@ namespace Player
             Input.mousePosition = end;
             data.position = end;
             foreach (IDragHandler h in from.GetComponents<IDragHandler>()) h.OnDrag(data);
+            foreach (IPointerExitHandler h in from.GetComponents<IPointerExitHandler>()) h.OnPointerExit(data);
+            if (to != null) foreach (IPointerEnterHandler h in to.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
             if (to != null) foreach (IDropHandler h in to.GetComponents<IDropHandler>()) h.OnDrop(data);
             foreach (IEndDragHandler h in from.GetComponents<IEndDragHandler>()) h.OnEndDrag(data);
         }

@@ -117,6 +117,7 @@ namespace Sfs2X.Core
         public const string EXTENSION_RESPONSE = "extensionResponse";
         public const string PUBLIC_MESSAGE = "publicMessage";
         public const string MODERATOR_MESSAGE = "moderatorMessage";
+        public const string PING_PONG = "pingPong";
 
         public SFSEvent(string type, IDictionary<string, object> args) : base(type, args) { }
     }
@@ -157,6 +158,8 @@ namespace Sfs2X.Requests
     }
 
     public class LogoutRequest : IRequest { }
+
+    public class PingPongRequest : IRequest { }
 
     public class ExtensionRequest : IRequest
     {
