@@ -605,6 +605,10 @@ public class HomeControllerV2 : MonoBehaviour
             case "151":
                 PanelMission.OnSFSResponse(param);
                 break;
+            case "1506":
+            case "1507":
+                Lottery.OnSFSResponse(param);
+                break;
         }
     }
 
