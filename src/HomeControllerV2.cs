@@ -31,6 +31,8 @@ public class HomeControllerV2 : MonoBehaviour
     [SerializeField]
     private PopupEventManager Event;
     [SerializeField]
+    private PopupExchangeManager Exchange;
+    [SerializeField]
     public PopupInboxManager Inbox;
     [SerializeField]
     private GiftCode giftCode;
@@ -169,6 +171,7 @@ public class HomeControllerV2 : MonoBehaviour
         Module.InitHome(LogOutOnClick);
         Shop.Init(UpdateInfoUser, BtnBackShopOnClick);
         Event.Init(BackEventOnClick);
+        Exchange.Init(OnExChanged, OnBackExchange);
         InfoUser.Init(BtnSaveInfoOnClick, BtnCloseInfoOnClick);
         if (PlayerPrefs.GetInt("First", 0) == 0)
         {
@@ -216,6 +219,8 @@ public class HomeControllerV2 : MonoBehaviour
 
     public void BtnExchangeOnClick()
     {
+        Exchange.Show();
+        View.SetEnablePanelUI(false);
     }
 
     private void OnExChanged(string _msg)
@@ -226,6 +231,8 @@ public class HomeControllerV2 : MonoBehaviour
 
     private void OnBackExchange()
     {
+        Exchange.Hide();
+        View.SetEnablePanelUI(true);
     }
 
     private void BtnBackShopOnClick()
@@ -386,10 +393,12 @@ public class HomeControllerV2 : MonoBehaviour
         PlaySound("Sounds/Common/Click");
 
         View.SetEnablePanelUI(false);
+        Event.Show();
     }
 
     private void BackEventOnClick()
     {
+        Event.Hide();
         View.SetEnablePanelUI(true);
         UpdateInfoUser();
     }

@@ -7,6 +7,10 @@ public class RoomInfo
 		public bool isPass;
 		public string host;
 
+		protected RoomInfo ()
+		{
+		}
+
 		public RoomInfo (string strRoomData)
 		{
 				string[] data = strRoomData.Split ('#');
