@@ -30,6 +30,8 @@ public class PopupAchivementManager : MonoBehaviour
         isFirst = true;
         btnExit.onClick.AddListener(BtnExitOnClick);
         _backOnClick = _back;
+        toggleTopRich.onValueChanged.AddListener(TogglePanelOnChange);
+        toggleTopWinEvent.onValueChanged.AddListener(TogglePanelOnChange);
     }
     public bool LOADING
     {
@@ -51,6 +53,7 @@ public class PopupAchivementManager : MonoBehaviour
         if (_enable)
         {
             this.RequestTopRich();
+            this.RequestTopWinEvent();
         }
     }
 

@@ -169,6 +169,31 @@ public class PopupEventManager : MonoBehaviour
     public void Show()
     {
         panel.SetActive(true);
+        if (!isLoadCurrentScene)
+            LoadEvents();
+    }
+
+    /// <summary>One thumbnail under trsfItemParent for each event of GameHelper.nodeEventData, then the first
+    /// event is shown.</summary>
+    private void LoadEvents()
+    {
+        isLoadCurrentScene = true;
+        btnAction.onClick.AddListener(BtnActionOnClick);
+        lstItemThumb = new ItemEventThumbView[EventCount];
+        lstItemMain = new ItemEventMainView[EventCount];
+        for (int i = 0; i < EventCount; i++)
+        {
+            GameObject go = Instantiate(objEventThumb) as GameObject;
+            go.transform.SetParent(trsfItemParent);
+            go.transform.localScale = Vector3.one;
+            lstItemThumb[i] = go.GetComponent<ItemEventThumbView>();
+            lstItemThumb[i].Init(i, nodeEvent[i]["thumb"].Value, ItemThumbOnClick, OnGetSprThumb);
+            lstItemMain[i] = new ItemEventMainView(nodeEvent[i]);
+        }
+        if (EventCount == 0)
+            return;
+        CurrentIndex = -1;
+        ItemThumbOnClick(0);
     }
 
     private void BtnActionOnClick()

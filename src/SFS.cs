@@ -103,6 +103,7 @@ public class SFS : MonoBehaviour
         MyInfo.UNREAD_INBOX = data.GetInt("unread");
         MyInfo.PROMOTION_IN_APP = JSONNode.Parse(data.ContainsKey("promotion") ? data.GetSFSObject("promotion").ToJson() : "{}");
         GameHelper.IsHaveBonusDaily = data.GetInt("bonus_daily");
+        GameHelper.nodeEventData = JSONNode.Parse(data.ContainsKey("event") ? data.GetSFSArray("event").ToJson() : "[]");
         onLoggedIn();
     }
 

@@ -47,6 +47,7 @@ namespace Player
                     {
                         uid = settings.userId, chip = settings.chip, gold = settings.gold, vp = settings.vipPoint,
                         avatar = settings.avatar, unread = settings.unreadInbox, promotion = new { value = settings.promotion },
+                        @event = settings.events,
                     }));
                     client.Dispatch(new SFSEvent(SFSEvent.LOGIN, new Dictionary<string, object> { { "user", user }, { "data", data } }));
                     client.Dispatch(new SFSEvent(SFSEvent.ROOM_JOIN, new Dictionary<string, object> { { "room", lobby } }));

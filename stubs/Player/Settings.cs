@@ -2,6 +2,7 @@
 // folder of the web-API answers. Read from settings.json beside the program; command-line flags override.
 using System.IO;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 
 namespace Player
 {
@@ -18,6 +19,8 @@ namespace Player
         public int unreadInbox { get; set; }
         public int promotion { get; set; } = 1;
         public int seed { get; set; } = 1;
+        /// <summary>The events of the event popup (thumb, banner, link), sent with the login answer.</summary>
+        public JsonArray events { get; set; } = new JsonArray();
         /// <summary>Folder of the web API's answers, one file a call: {answers}/{Method}.json.</summary>
         public string answers { get; set; } = "";
 
