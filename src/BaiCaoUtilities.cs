@@ -224,7 +224,7 @@ public static class BaiCaoUtilities
         }
         else if (cardType == BaiCaoCardType.THREE_PAIR_SEQUENCE || cardType == BaiCaoCardType.FOUR_PAIR_SEQUENCE)
         {
-            showPairSequence(playerCards.Values.ToList(), listCardPlaying.Count);
+            showPairSequence(playerCards.Values.ToList(), listCardPlaying.Count / 2);
             if (cardType == BaiCaoCardType.THREE_PAIR_SEQUENCE)
             {
                 listCardPlaying = (from x in listCardPlaying orderby x.Value, x.Type select x).ToList();
@@ -350,6 +350,7 @@ public static class BaiCaoUtilities
                     if (playerCards[i_min] == cardsAfter[0])
                         return true;
                 }
+                return false;
             }
             else
             {

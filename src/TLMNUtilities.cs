@@ -270,7 +270,7 @@ public static class TLMNUtilities
         }
         else if (type == TLMNCardType.THREE_PAIR_SEQUENCE || type == TLMNCardType.FOUR_PAIR_SEQUENCE)
         {
-            showPairSequence(playerCards.Values.ToList(), listCardPlaying.Count);
+            showPairSequence(playerCards.Values.ToList(), listCardPlaying.Count / 2);
             if (type == TLMNCardType.THREE_PAIR_SEQUENCE)
             {
                 listCardPlaying = listCardPlaying.OrderBy(x => x.Value).ThenBy(x => (int)x.Type).ToList();
@@ -401,6 +401,7 @@ public static class TLMNUtilities
                 {
                     return true;
                 }
+                return false;
             }
             else
             {

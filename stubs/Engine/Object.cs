@@ -134,6 +134,21 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
+            if (!Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
+        }
+
+        /// <summary>The message to this object and then to each of its parents.</summary>
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool received = false;
+            for (Transform t = m_Transform; t != null; t = t.parent) received |= t.gameObject.Deliver(methodName, value);
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessageUpwards " + methodName + " has no receiver on " + name);
+        }
+
+        bool Deliver(string methodName, object value)
+        {
             bool received = false;
             foreach (Component c in components.ToList())
             {
@@ -143,8 +158,7 @@ namespace UnityEngine
                 received = true;
                 m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value });
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
+            return received;
         }
 
         public static GameObject Find(string name)
@@ -185,6 +199,11 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, null, options); }
+
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            m_GameObject.SendMessageUpwards(methodName, value, options);
+        }
     }
 
     public class Behaviour : Component

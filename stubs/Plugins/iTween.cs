@@ -1,5 +1,6 @@
 // Stand-in for the iTween plug-in: MoveTo moves an object on the engine's clock with the Hashtable
-// keys the game passes (time, position, islocal, oncomplete, oncompletetarget, oncompleteparams).
+// keys the game passes (time, position, islocal, oncomplete, oncompletetarget, oncompleteparams);
+// ValueTo sends a number running from "from" to "to" to the object's "onupdate" method each frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,7 +18,8 @@ public static class iTween
         public Vector3 from, to;
         public bool local;
         public float time, elapsed;
-        public string complete;
+        public string complete, update;
+        public float fromValue, toValue;
         public object completeParams;
     }
 
@@ -47,6 +49,20 @@ public static class iTween
         });
     }
 
+    /// <summary>A new ValueTo on an object replaces the one it runs, as iTween's conflict check does.</summary>
+    public static void ValueTo(GameObject target, Hashtable args)
+    {
+        moves.RemoveAll(m => m.go == target && m.update != null);
+        moves.Add(new Move
+        {
+            go = target,
+            fromValue = Convert.ToSingle(args["from"]),
+            toValue = Convert.ToSingle(args["to"]),
+            time = args.ContainsKey("time") ? Convert.ToSingle(args["time"]) : 1f,
+            update = args["onupdate"] as string,
+        });
+    }
+
     public static void Stop(GameObject target) { moves.RemoveAll(m => m.go == target); }
 
     public static void Stop(GameObject target, bool includechildren)
@@ -69,8 +85,12 @@ public static class iTween
             if (!m.go) { moves.Remove(m); continue; }
             m.elapsed += Engine.Step;
             float p = m.time <= 0 ? 1 : Math.Min(1f, m.elapsed / m.time);
-            Vector3 pos = Vector3.Lerp(m.from, m.to, p);
-            if (m.local) m.go.transform.localPosition = pos; else m.go.transform.position = pos;
+            if (m.update != null) m.go.SendMessage(m.update, m.fromValue + (m.toValue - m.fromValue) * p, SendMessageOptions.DontRequireReceiver);
+            else
+            {
+                Vector3 pos = Vector3.Lerp(m.from, m.to, p);
+                if (m.local) m.go.transform.localPosition = pos; else m.go.transform.position = pos;
+            }
             if (p < 1f) continue;
             moves.Remove(m);
             if (m.complete != null && m.completeTarget)
