@@ -55,6 +55,13 @@ namespace Player
                 new Node("emotion0", "ItemIdView,Image"), new Node("emotion1", "ItemIdView,Image"), new Node("emotion2", "ItemIdView,Image")) },
             ["PopupChatManager.trsfQuickParent"] = new Rule { Layout = new Node("trsfQuickParent", "",
                 new Node("quick0", "ItemIdView"), new Node("quick1", "ItemIdView"), new Node("quick2", "ItemIdView")) },
+            // A Tien Len card: the face Image (a Button too), children 0..2 the value and suit Images, then
+            // the dimming overlay and the back.
+            ["Deck.cardPrefab"] = new Rule { Prefab = true, Layout = new Node("Card", "Image,Button",
+                new Node("Value", "Image"), new Node("SmallSuit", "Image"), new Node("BigSuit", "Image"),
+                new Node("BackgroundImage", "Image") { Inactive = true }, new Node("backCard", "Image")) },
+            ["PopupInviteManager.panel"] = new Rule { Inactive = true },
+            ["PopupInviteManager.itemPrefab"] = new Rule { Prefab = true, Layout = new Node("ItemInvite", "Button", new Node("txtName", "Text"), new Node("txtChip", "Text")) },
         };
 
         static Node Row(string name, int cards)
