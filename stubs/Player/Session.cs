@@ -41,11 +41,11 @@ namespace Player
             Api = new ApiServer(settings.answers, Output);
         }
 
-        /// <summary>Loads the LoginScene, the scene the game starts in, and lets it run a frame.</summary>
+        /// <summary>Loads the LoginScene, the scene the game starts in, and lets it run a few frames (the login and the scene it loads).</summary>
         public void Start()
         {
             Engine.LoadSceneNow(GameScene.LoginScene.ToString());
-            Engine.Frame();
+            Engine.Wait(0.1f);
         }
 
         public void Dispose()
