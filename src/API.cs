@@ -82,6 +82,11 @@ public class API : MonoBehaviour
         Request("RequestPaymentHammerInAppAndroid", callBack, "os", os, "product_id", productId, "purchase_token", purchaseToken);
     }
 
+    public void RequestPaymentHammerCard(string provider, string price, string pin, string serial, int hammerType, BaseCallBack.onCallBackString callBack)
+    {
+        Request("RequestPaymentHammerCard", callBack, "provider", provider, "price", price, "pin", pin, "serial", serial, "type", hammerType.ToString());
+    }
+
     public void RequestAdsFreeHammer(BaseCallBack.onCallBackString callBack) { Request("RequestAdsFreeHammer", callBack); }
     public void RequestGetHammerIron(string adsKey, BaseCallBack.onCallBackString callBack) { Request("RequestGetHammerIron", callBack, "adsk", adsKey); }
     public void RequestExchangeData(BaseCallBack.onCallBackString callBack) { Request("RequestExchangeData", callBack); }
@@ -96,4 +101,5 @@ public class API : MonoBehaviour
     public void RequestDeleteInbox(string id, BaseCallBack.onCallBackString callBack) { Request("RequestDeleteInbox", callBack, "id", id); }
     public void RequestToInitPig(BaseCallBack.onCallBackString callBack) { Request("RequestToInitPig", callBack); }
     public void RequestNapTichLuy(BaseCallBack.onCallBackString callBack) { Request("RequestNapTichLuy", callBack); }
+    public void RequestReceiveNapTichLuy(int index, BaseCallBack.onCallBackString callBack) { Request("RequestReceiveNapTichLuy", callBack, "index", index.ToString()); }
 }

@@ -103,6 +103,13 @@ public class SFS : MonoBehaviour
         MyInfo.UNREAD_INBOX = data.GetInt("unread");
         MyInfo.PROMOTION_IN_APP = JSONNode.Parse(data.ContainsKey("promotion") ? data.GetSFSObject("promotion").ToJson() : "{}");
         GameHelper.IsHaveBonusDaily = data.GetInt("bonus_daily");
+        GameHelper.EnablePayment = data.GetBool("payment");
+        GameHelper.EnableExchange = data.GetBool("exchange");
+        ISFSObject card = data.GetSFSObject("card_payment") ?? new SFSObject();
+        GameHelper.CardPayment = new GameHelper.CardPaymentConfig { card = card.GetBool("card"), sms = card.GetBool("sms"), cardMobi = card.GetBool("cardMobi"), cardVietel = card.GetBool("cardVietel"), cardVina = card.GetBool("cardVina") };
+        ISFSObject config = data.GetSFSObject("config") ?? new SFSObject();
+        foreach (string key in config.GetKeys())
+            GameHelper.dicConfig[key] = config.GetUtfString(key);
         onLoggedIn();
     }
 

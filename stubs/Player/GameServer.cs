@@ -47,6 +47,9 @@ namespace Player
                     {
                         uid = settings.userId, chip = settings.chip, gold = settings.gold, vp = settings.vipPoint,
                         avatar = settings.avatar, unread = settings.unreadInbox, promotion = new { value = settings.promotion },
+                        payment = settings.payment, exchange = settings.exchange,
+                        card_payment = new { card = settings.payment, sms = settings.payment, cardMobi = settings.payment, cardVietel = settings.payment, cardVina = settings.payment },
+                        config = new { Mobifone = "1", Viettel = "1", Vinaphone = "1" },
                     }));
                     client.Dispatch(new SFSEvent(SFSEvent.LOGIN, new Dictionary<string, object> { { "user", user }, { "data", data } }));
                     client.Dispatch(new SFSEvent(SFSEvent.ROOM_JOIN, new Dictionary<string, object> { { "room", lobby } }));

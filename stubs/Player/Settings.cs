@@ -17,6 +17,9 @@ namespace Player
         public string avatar { get; set; } = "avatar_1";
         public int unreadInbox { get; set; }
         public int promotion { get; set; } = 1;
+        /// <summary>The server's switches in the login answer: payment (every channel and card provider) and exchange.</summary>
+        public bool payment { get; set; } = true;
+        public bool exchange { get; set; } = true;
         public int seed { get; set; } = 1;
         /// <summary>Folder of the web API's answers, one file a call: {answers}/{Method}.json.</summary>
         public string answers { get; set; } = "";
