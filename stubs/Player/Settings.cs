@@ -18,6 +18,9 @@ namespace Player
         public string avatar { get; set; } = "avatar_1";
         public int unreadInbox { get; set; }
         public int promotion { get; set; } = 1;
+        /// <summary>The server's switches in the login answer: payment (every channel and card provider) and exchange.</summary>
+        public bool payment { get; set; } = true;
+        public bool exchange { get; set; } = true;
         public int seed { get; set; } = 1;
         /// <summary>The events of the event popup (thumb, banner, link), sent with the login answer.</summary>
         public JsonArray events { get; set; } = new JsonArray();
