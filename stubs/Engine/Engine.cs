@@ -71,6 +71,8 @@ namespace StandIn
             return roots.Where(r => !r.destroyed && !r.isAsset).SelectMany(r => r.transform.SelfAndDescendants()).Select(t => t.gameObject).ToList();
         }
 
+        public static bool KeptOnLoad(GameObject go) { return go.transform.root.gameObject.keepOnLoad; }
+
         public static string PathOf(GameObject go)
         {
             var names = new List<string>();
@@ -78,12 +80,24 @@ namespace StandIn
             return string.Join("/", names);
         }
 
-        /// <summary>The object at a path from a root ("Root/child/grandchild"), or whose path ends with it; active ones first.</summary>
+        /// <summary>
+        /// The object at a path from a root ("Root/child/grandchild"); else one whose path ends with it; else one whose
+        /// path holds its names in order and ends with its last ("Popup/btnOk" for "Popup/panel/btnOk"). Active ones first.
+        /// </summary>
         public static GameObject Find(string path)
         {
-            List<GameObject> all = Objects();
-            return all.Where(g => PathOf(g) == path).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault()
-                ?? all.Where(g => PathOf(g).EndsWith("/" + path)).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
+            List<GameObject> all = Objects().OrderBy(g => g.activeInHierarchy ? 0 : 1).ToList();
+            string[] want = path.Split('/');
+            return all.FirstOrDefault(g => PathOf(g) == path)
+                ?? all.FirstOrDefault(g => PathOf(g).EndsWith("/" + path))
+                ?? all.FirstOrDefault(g => g.name == want[want.Length - 1] && InOrder(PathOf(g).Split('/'), want));
+        }
+
+        static bool InOrder(string[] names, string[] want)
+        {
+            int i = 0;
+            foreach (string n in names) if (i < want.Length && n == want[i]) i++;
+            return i == want.Length;
         }
 
         // ---- building: lifecycle waits until a whole scene or clone is in place ----------------

@@ -180,7 +180,7 @@ namespace Player
             }
             else
             {
-                Transform existing = owner.transform.Find(name);
+                Transform existing = Descendant(owner.transform, name);
                 go = existing != null ? existing.gameObject : Build(rule?.Layout ?? new Node(name), owner.transform, concrete);
                 if (existing != null && concrete != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(concrete) && go.GetComponent(concrete) == null)
                     Wired(go.AddComponent(concrete));
@@ -210,6 +210,20 @@ namespace Player
         {
             Hold(c);
             Wire(c);
+        }
+
+        /// <summary>The nearest object of that name under the owner (not inside another component's object), so that a layout can nest a field's object in a panel.</summary>
+        static Transform Descendant(Transform root, string name)
+        {
+            var queue = new Queue<Transform>(root.Cast<Transform>());
+            while (queue.Count > 0)
+            {
+                Transform t = queue.Dequeue();
+                if (t.name == name) return t;
+                if (t.gameObject.GetComponents<Component>().All(c => IsEngineType(c.GetType())))
+                    foreach (Transform c in t) queue.Enqueue(c);
+            }
+            return null;
         }
 
         static GameObject Child(Transform parent, string name)

@@ -17,6 +17,11 @@ namespace Player
         {
             // The alert kept across scenes is not the forgot-password popup's alert.
             ["AlertController.popupAlert"] = new Rule { Own = true },
+            ["PopupAlertManager.panel"] = new Rule { Layout = new Node("panel", "",
+                new Node("panelAlert", "", new Node("txtContent"), new Node("btnOk")),
+                new Node("panelNoti", "", new Node("canvasNoti", "", new Node("trsfNoti", "", new Node("txtNoti"))))) },
+            ["PopupFogetPasswordManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "",
+                new Node("inputEmail"), new Node("txtError"), new Node("btnOk"), new Node("btnCancel")) },
             ["BoiToanController.panelResult"] = new Rule { Inactive = true },
             // The Mau Binh hand: three rows of cards, on the object tagged "CardView".
             ["MBCardView"] = new Rule { Layout = new Node("MBCardView", "", new Node("hand", "", Row("row1", 5), Row("row2", 5), Row("row3", 3))) { Tag = "CardView" } },

@@ -24,6 +24,7 @@ namespace Player
         public readonly TextWriter Output;
         public readonly GameServer Server;
         public readonly ApiServer Api;
+        GameObject spawned;
 
         public Session(Settings settings, TextWriter output, TextWriter log = null)
         {
@@ -39,6 +40,7 @@ namespace Player
             Server = new GameServer(settings, Output);
             SmartFox.Server = Server;
             Api = new ApiServer(settings.answers, Output);
+            API.BaseUrl = Api.Url;
         }
 
         /// <summary>Loads the LoginScene, the scene the game starts in, and lets it run a few frames (the login and the scene it loads).</summary>
@@ -144,6 +146,7 @@ namespace Player
         void Spawn(string typeName)
         {
             Component c = SceneBuilder.Spawn(NeedType(typeName));
+            spawned = c.gameObject;
             Output.WriteLine("spawned " + Engine.PathOf(c.gameObject));
         }
 
@@ -174,9 +177,12 @@ namespace Player
             return go.GetComponent<MonoBehaviour>();
         }
 
-        static object Instance(Type type)
+        /// <summary>The instance a call means: in the last spawned object first, then active ones, then the scene's before those kept across loads.</summary>
+        object Instance(Type type)
         {
-            Component found = Engine.Objects().OrderBy(g => g.activeInHierarchy ? 0 : 1)
+            Component found = Engine.Objects()
+                .OrderBy(g => spawned != null && g.transform.root == spawned.transform ? 0 : 1)
+                .ThenBy(g => g.activeInHierarchy ? 0 : 1).ThenBy(g => Engine.KeptOnLoad(g) ? 1 : 0)
                 .Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
             if (found != null) return found;
             if (typeof(Component).IsAssignableFrom(type)) throw new ArgumentException("no " + type.Name + " in the scene");
