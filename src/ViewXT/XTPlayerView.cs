@@ -170,10 +170,12 @@ namespace ViewXT
 
         public void SetEnableWin(bool _enable)
         {
+            Win.SetActive(_enable);
         }
 
         public void SetEnableLose(bool _enable)
         {
+            Lose.SetActive(_enable);
         }
 
         public void ShowAction(ConstXT.XTAction _action)
