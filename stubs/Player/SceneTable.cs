@@ -11,6 +11,7 @@ namespace Player
         {
             ["LoginScene"] = new[] { "AlertController", "LoginController" },
             ["BoiToanScene"] = new[] { "BoiToanController", "AnimationControllerCustom" },
+            ["XTScene"] = new[] { "XTInGameController", "PopupChatManager" },
         };
 
         public static readonly Dictionary<string, Rule> Rules = new Dictionary<string, Rule>
@@ -67,6 +68,14 @@ namespace Player
                 new Node("BackgroundImage", "Image") { Inactive = true }, new Node("backCard", "Image")) },
             ["PopupInviteManager.panel"] = new Rule { Inactive = true },
             ["PopupInviteManager.itemPrefab"] = new Rule { Prefab = true, Layout = new Node("ItemInvite", "Button", new Node("txtName", "Text"), new Node("txtChip", "Text")) },
+            // Xi To: five seats of five card slots, a face sprite a card id, two pick cards.
+            ["XTInGameController.InfoAllView"] = new Rule { Count = 5 },
+            ["XTDataHelper.lstValueRow"] = new Rule { Count = 9 },
+            ["XTCardView.lstCards"] = new Rule { Count = 52 },
+            ["XTCardView.imgCards"] = new Rule { Count = 25 },
+            ["XTCardView.cardDeals"] = new Rule { Count = 5 },
+            ["XTCardView.imgPickCards"] = new Rule { Count = 2 },
+            ["XTCardView.btnPickCards"] = new Rule { Count = 2 },
         };
 
         static Node Row(string name, int cards)
