@@ -248,7 +248,9 @@ namespace Player
                 button.onClick.Invoke();
             }
             else if (toggle != null) toggle.isOn = !toggle.isOn;
-            else throw new InvalidOperationException(path + " has no Button or Toggle");
+            else if (go.GetComponents<IPointerClickHandler>() is var taps && taps.Length > 0)
+                foreach (IPointerClickHandler h in taps) h.OnPointerClick(new PointerEventData { position = go.transform.position });
+            else throw new InvalidOperationException(path + " has no Button, Toggle or click handler");
         }
 
         void TypeInto(string path, string text)
