@@ -20,7 +20,7 @@ public class ResultLotteryManager : MonoBehaviour
     [SerializeField]
     private GameObject BetToDayModule;
     private Dictionary<int, DataBetBeforResult> DicBetBeforResult;
-    private Dictionary<int, DataBetAfterResult> DicBetAfterResult;
+    private Dictionary<int, DataBetAfterResult> DicBetAfterResult = new Dictionary<int, DataBetAfterResult>();
 
     private int StateBet;
 
@@ -243,6 +243,8 @@ public class ResultLotteryManager : MonoBehaviour
         ArrayNhi = nhi.Split('|');
         string num1_nhi = ArrayNhi[0].Trim();
         string num2_nhi = ArrayNhi[1].Trim();
+        ArrayNhi[0] = num1_nhi;
+        ArrayNhi[1] = num2_nhi;
         ShowModuleNhi(++Index, "Giải Nhì", num1_nhi, num2_nhi);
 
         ArrayBa = ba.Split('|');
@@ -312,7 +314,7 @@ public class ResultLotteryManager : MonoBehaviour
     private void ShowModuleDacBiet(int index, string type, string number, bool GiaiDacBiet = true)
     {
         KetQuaType KQ;
-        GameObject GOD = new GameObject();
+        GameObject GOD;
         if (GiaiDacBiet)
         {
             GOD = Instantiate(DacBietModule);
@@ -547,9 +549,8 @@ public class ResultLotteryManager : MonoBehaviour
                 Data.SolanXuatHien = Count.ToString();
 
                 DicBetAfterResult.Add(i, Data);
-
-                StateBet = 2;
             }
+            StateBet = 2;
         }
 
         CheckOnPanelResult();
@@ -898,7 +899,7 @@ public class ResultLotteryManager : MonoBehaviour
         {
             if (key == item.Key)
             {
-                string OldStr = item.Value.text;
+                string OldStr = item.Value.text.Replace("<color=#A500ECFF>", "").Replace("</color>", "");
                 string NewStr = string.Empty;
                 string chuoitrung = string.Empty;
                 string chuoidau = string.Empty;

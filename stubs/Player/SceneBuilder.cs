@@ -20,6 +20,8 @@ namespace Player
         public readonly Node[] Children;
         public bool Inactive;
         public string Tag;
+        /// <summary>A placeholder sprite of that name on the object's Image, as the designer set one.</summary>
+        public string Sprite;
 
         public Node(string name, string components = "", params Node[] children)
         {
@@ -203,6 +205,7 @@ namespace Player
                 if (go.GetComponent(t) == null) Wired(go.AddComponent(t));
             if (node.Inactive) go.SetActive(false);
             if (node.Tag != null) go.tag = node.Tag;
+            if (node.Sprite != null) go.GetComponent<Image>().sprite = new Sprite { name = node.Sprite };
             return go;
         }
 

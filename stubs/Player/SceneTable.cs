@@ -34,20 +34,6 @@ namespace Player
             ["PopupHomeManager.objInvited"] = new Rule { Prefab = true, Layout = new Node("objInvited", "PopupInvited") },
             ["ReporterGUI"] = new Rule { Layout = new Node("ReporterGUI", "Reporter") },
             ["PopupReceiveGiftMission.BgLightEffect"] = new Rule { Layout = new Node("BgLightEffect", "Animator") },
-            // The lottery's prize rows and bet rows are prefabs; its day arrows show their state on their Image;
-            // today's bets: two headers, the list, and the no-bet notice with its Text (children 0 to 3).
-            ["ResultLotteryManager.DacBietModule"] = new Rule { Prefab = true, Layout = new Node("DacBietModule", "KetQuaType") },
-            ["ResultLotteryManager.GiaiNhatModule"] = new Rule { Prefab = true, Layout = new Node("GiaiNhatModule", "KetQuaType") },
-            ["ResultLotteryManager.GiaiNhiModule"] = new Rule { Prefab = true, Layout = new Node("GiaiNhiModule", "KetQuaType") },
-            ["ResultLotteryManager.GiaiBaModule"] = new Rule { Prefab = true, Layout = new Node("GiaiBaModule", "KetQuaType") },
-            ["ResultLotteryManager.GiaiTuModule"] = new Rule { Prefab = true, Layout = new Node("GiaiTuModule", "KetQuaType") },
-            ["ResultLotteryManager.GiaiSauModule"] = new Rule { Prefab = true, Layout = new Node("GiaiSauModule", "KetQuaType") },
-            ["ResultLotteryManager.BetToDayModule"] = new Rule { Prefab = true, Layout = new Node("BetToDayModule", "ThangThuaModule") },
-            ["ResultLotteryManager.BtnLeft"] = new Rule { Layout = new Node("BtnLeft", "Image") },
-            ["ResultLotteryManager.BtnRight"] = new Rule { Layout = new Node("BtnRight", "Image") },
-            ["ResultLotteryManager.List_BetToDay"] = new Rule { Layout = new Node("List_BetToDay", "", new Node("Header"), new Node("Bets"), new Node("List"), new Node("NoBet", "", new Node("Text", "Text"))) },
-            // The lottery popup starts hidden; its results and bets panel sits inside it.
-            ["PopupLotteryManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", new Node("ResultLotteryManager", "ResultLotteryManager")) },
             // The rows that the event, profile, inbox and leaderboard popups make, and the chat's rows.
             ["PopupEventManager.objEventThumb"] = new Rule { Prefab = true, Layout = new Node("objEventThumb", "ItemEventThumbView") },
             ["PopupInfomationManager.objAvatar"] = new Rule { Prefab = true, Layout = new Node("objAvatar", "ItemAvatarInfoView") },
@@ -67,6 +53,24 @@ namespace Player
                 new Node("BackgroundImage", "Image") { Inactive = true }, new Node("backCard", "Image")) },
             ["PopupInviteManager.panel"] = new Rule { Inactive = true },
             ["PopupInviteManager.itemPrefab"] = new Rule { Prefab = true, Layout = new Node("ItemInvite", "Button", new Node("txtName", "Text"), new Node("txtChip", "Text")) },
+            // Lottery: the popup (hidden at start) holds the back and bet buttons and the results manager, whose
+            // results tab holds today's bets (the button to the results, and the list: two headers, the rows and the
+            // no-bet notice with its Text, children 0 to 3) and the results (title, day arrows showing their state on
+            // their Image, the prize rows); the prize rows and bet rows are prefabs.
+            ["PopupLotteryManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", new Node("btnBack"), new Node("BtnBet"),
+                new Node("ResultLotteryManager", "ResultLotteryManager", new Node("PanelResultManager", "", new Node("ImgBetTitle"),
+                    new Node("PanelBetToDay", "", new Node("BtnWatchResult6Day"), new Node("List_BetToDay", "", new Node("Header"), new Node("Bets"),
+                        new Node("Parent_BetToDay"), new Node("NoBet", "", new Node("Text", "Text")))),
+                    new Node("Border"),
+                    new Node("PanelResultInfo", "", new Node("ResultTitle"), new Node("BtnLeft", "Image") { Sprite = "arrow" },
+                        new Node("BtnRight", "Image") { Sprite = "arrow" }, new Node("List_Result", "", new Node("Parent_Result")))) { Inactive = true })) },
+            ["ResultLotteryManager.DacBietModule"] = new Rule { Prefab = true, Layout = new Node("DacBietModule", "KetQuaType") },
+            ["ResultLotteryManager.GiaiNhatModule"] = new Rule { Prefab = true, Layout = new Node("GiaiNhatModule", "KetQuaType") },
+            ["ResultLotteryManager.GiaiNhiModule"] = new Rule { Prefab = true, Layout = new Node("GiaiNhiModule", "KetQuaType") },
+            ["ResultLotteryManager.GiaiBaModule"] = new Rule { Prefab = true, Layout = new Node("GiaiBaModule", "KetQuaType") },
+            ["ResultLotteryManager.GiaiTuModule"] = new Rule { Prefab = true, Layout = new Node("GiaiTuModule", "KetQuaType") },
+            ["ResultLotteryManager.GiaiSauModule"] = new Rule { Prefab = true, Layout = new Node("GiaiSauModule", "KetQuaType") },
+            ["ResultLotteryManager.BetToDayModule"] = new Rule { Prefab = true, Layout = new Node("BetToDayModule", "ThangThuaModule") },
         };
 
         static Node Row(string name, int cards)

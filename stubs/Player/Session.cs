@@ -189,7 +189,7 @@ namespace Player
             return Activator.CreateInstance(type, true);
         }
 
-        /// <summary>A typed word as the parameter's type; a type with a static Get(int), such as a card, is made from its id, a plain object from {json}.</summary>
+        /// <summary>A typed word as the parameter's type; a type with a static Get(int), such as a card, is made from its id, a server message from {"cmd":..,params}, a plain object from {json}.</summary>
         object Convert(string word, Type type, string paramName)
         {
             if (typeof(Delegate).IsAssignableFrom(type))
@@ -207,6 +207,13 @@ namespace Player
                 Array array = Array.CreateInstance(et, list.Count);
                 list.CopyTo(array, 0);
                 return array;
+            }
+            if (type == typeof(GamePacket) && word.StartsWith("{"))
+            {
+                var all = (System.Text.Json.Nodes.JsonObject)System.Text.Json.Nodes.JsonNode.Parse(word);
+                string cmd = all["cmd"]?.ToString();
+                all.Remove("cmd");
+                return new GamePacket(cmd, Sfs2X.Entities.Data.SFSObject.NewFromJsonData(all.ToJsonString()));
             }
             if (word.StartsWith("{")) return System.Text.Json.JsonSerializer.Deserialize(word, type, new System.Text.Json.JsonSerializerOptions { IncludeFields = true });
             MethodInfo get = type.GetMethod("Get", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(int) }, null);
