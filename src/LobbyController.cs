@@ -75,6 +75,7 @@ public class LobbyController : MonoBehaviour
 		popupInvited.Init(BtnCancelInvitedOnClick, BtnOkInvitedOnClick);
 		Shop.Init(UpdateInfoUser, BtnBackShopOnClick);
 		popupInfoUser.Init(BtnSaveInfoOnClick, BtnCloseInfoOnClick);
+		Achivement.Init(BackAchivementOnClick);
 		Module.InitLobby(null);
 		View.SetEnablePanelFresher(true);
 		LoadingManager.Instance.ENABLE = false;
@@ -266,6 +267,7 @@ public class LobbyController : MonoBehaviour
 		List<RoomInfo> roomList = new List<RoomInfo>();
 		for (int i = 0; i < arrayData.Length; i++)
 		{
+			if (string.IsNullOrEmpty(arrayData[i])) continue;
 			RoomInfo room = new RoomInfo(arrayData[i]);
 			roomList.Add(room);
 		}

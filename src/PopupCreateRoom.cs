@@ -48,6 +48,7 @@ public class PopupCreateRoom : MonoBehaviour
         this.panel.SetActive(true);
         sliderbet.value = 0;
         inputPassword.text = string.Empty;
+        txtError.text = string.Empty;
     }
 
     public void ShowError(string _text)

@@ -156,7 +156,8 @@ namespace UnityEngine
                 MethodInfo m = Engine.FindMethod(c.GetType(), methodName, value);
                 if (m == null) continue;
                 received = true;
-                m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value });
+                try { m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value }); }
+                catch (TargetInvocationException e) { Engine.LogException(e.InnerException); }
             }
             return received;
         }

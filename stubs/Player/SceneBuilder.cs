@@ -44,6 +44,8 @@ namespace Player
         public Node Layout;
         /// <summary>A value for a plain field (number, string) or the concrete type for an abstract one.</summary>
         public object Value;
+        /// <summary>Properties the scene sets on the field's component (an engine one too), such as a slider's range.</summary>
+        public Dictionary<string, object> Set;
     }
 
     public sealed class SceneBuilder
@@ -189,7 +191,9 @@ namespace Player
             }
             if (type == typeof(GameObject)) return go;
             if (typeof(Transform).IsAssignableFrom(type)) return go.transform;
-            return go.GetComponent(concrete);
+            Component made = go.GetComponent(concrete);
+            if (rule?.Set != null) foreach (var p in rule.Set) concrete.GetProperty(p.Key).SetValue(made, p.Value);
+            return made;
         }
 
         /// <summary>An object laid out as the node says (children first, so that fields of the same name take them), with the field's component first.</summary>

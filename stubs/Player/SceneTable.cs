@@ -11,6 +11,8 @@ namespace Player
         {
             ["LoginScene"] = new[] { "AlertController", "LoginController" },
             ["BoiToanScene"] = new[] { "BoiToanController", "AnimationControllerCustom" },
+            // Lobby
+            ["WaitingRoom"] = new[] { "LobbyController" },
         };
 
         public static readonly Dictionary<string, Rule> Rules = new Dictionary<string, Rule>
@@ -67,7 +69,39 @@ namespace Player
                 new Node("BackgroundImage", "Image") { Inactive = true }, new Node("backCard", "Image")) },
             ["PopupInviteManager.panel"] = new Rule { Inactive = true },
             ["PopupInviteManager.itemPrefab"] = new Rule { Prefab = true, Layout = new Node("ItemInvite", "Button", new Node("txtName", "Text"), new Node("txtChip", "Text")) },
+            // Lobby: a room row (children 0 room id, 1 host, 2 bet, 4 lock); one title sprite a game id.
+            ["LobbyView.objItemRoom"] = new Rule { Prefab = true, Layout = new Node("ItemRoom", "ItemRoomView,Image,Button",
+                new Node("txtRoomId", "Text"), new Node("txtHost", "Text"), new Node("txtBet", "Text"), new Node("txtChipRequire", "Text"),
+                new Node("objLock"), new Node("txtPlayerQuantity", "Text"), new Node("imgPlayer", "Image")) },
+            ["LobbyDataHelper.lstNameGame"] = new Rule { Count = 12 },
+            // The lobby's room area hides while the shop or the leaderboard is open; each popup's widgets sit in its panel.
+            ["LobbyView.panelUI"] = new Rule { Layout = Nest("panelUI", "toggleFresher toggleJunior panelFresher panelJunior btnCreateRoom btnQuickGame btnRefresh inputRoomId btnEnter") },
+            ["PopupCreateRoom.sliderbet"] = new Rule { Set = new Dictionary<string, object> { ["maxValue"] = 100f, ["wholeNumbers"] = true } },
+            ["PopupCreateRoom.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "sliderbet txtBetCurrent inputPassword btnCancel btnOK txtError") },
+            ["PopupJoinGameManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "txtRoomId txtBet txtHost inputPassword txtError btnOk btnCancel") },
+            ["PopupInvited.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "txtHost txtRoomId txtBet btnCancel btnOk") },
+            ["PopupModuleManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "btnLogOut btnClose") },
+            ["PopupAchivementManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "toggleTopRich toggleTopWin toggleTopWinEvent ToggleTopEvent txtToggleTopEvent btnExit Loading",
+                Nest("panelTopRich", "trsfRichParent"), Nest("panelTopEvent", "trsfEventParent")) },
+            ["PopupShopManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "btnBack toggleCard toggleSMS toggleIAP TitlePromotion panelProcessingPayment txtTest Alert popupPurchased Full",
+                Nest("panelCard", "txtCardCost txtCardChip txtError btnChargingCard inputCardPin inputCardSerial dropProvider priceProvider"),
+                Nest("panelIAP", "trsfInAppParent"), Nest("panelSMS", "trsfSmsParentProvider trsfSmsParentItem"),
+                Nest("popupConfirm", "txtConfrimPrice btnConfrimSend btnConfimBack")) },
+            // The shop's alerts are its own, not the scene's.
+            ["PopupShopManager.Alert"] = new Rule { Own = true },
+            ["PopupShopManager.popupPurchased"] = new Rule { Own = true },
+            ["PopupInfomationManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", Nest("trsfPopup",
+                "imgAvatar imgBorderAvt txtName txtChip txtGold txtWin txtLose txtDraw btnChangeAvatar btnClose",
+                Nest("panelInfo", "inputUsername inputPhone inputEmail inputID toggleMale toggleFemale toggleNone txtErrorInfo btnSave btnChangePass"),
+                Nest("panelChangePass", "inputOldPass inputNewPass1 inputNewPass2 btnCancelPass btnUpdatePass txtErrorPass"),
+                Nest("panelAvatar", "trsfAvatarParent btnUpdateAvatar btnCancelUpdateAvatar"))) },
         };
+
+        /// <summary>An object holding plain objects named after the fields (space-separated), then the given ones.</summary>
+        static Node Nest(string name, string fields, params Node[] more)
+        {
+            return new Node(name, "", fields.Split(' ').Select(f => new Node(f)).Concat(more).ToArray());
+        }
 
         static Node Row(string name, int cards)
         {
