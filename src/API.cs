@@ -101,5 +101,4 @@ public class API : MonoBehaviour
     public void RequestDeleteInbox(string id, BaseCallBack.onCallBackString callBack) { Request("RequestDeleteInbox", callBack, "id", id); }
     public void RequestToInitPig(BaseCallBack.onCallBackString callBack) { Request("RequestToInitPig", callBack); }
     public void RequestNapTichLuy(BaseCallBack.onCallBackString callBack) { Request("RequestNapTichLuy", callBack); }
-    public void RequestReceiveNapTichLuy(int index, BaseCallBack.onCallBackString callBack) { Request("RequestReceiveNapTichLuy", callBack, "index", index.ToString()); }
 }

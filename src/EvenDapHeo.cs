@@ -27,10 +27,10 @@ public class EvenDapHeo : MonoBehaviour
     [SerializeField] private Button btnShopSilver;
     [SerializeField] private Button btnShopGold;
 
-    [SerializeField] private ShopPigController shopPig;
-    [SerializeField] private GameObject objItemShop;
     [SerializeField] private Transform trsfShopSilver;
     [SerializeField] private Transform trsfShopGold;
+    [SerializeField] private ShopPigController shopPig;
+    [SerializeField] private GameObject objItemShop;
 
     [SerializeField] private GameObject panelCard;
     [SerializeField] private Text txtCardPrice;

@@ -67,7 +67,7 @@ public class PopupExchangeManager : MonoBehaviour
     private static List<int> lstChipGold;
 
     /// <summary>
-    /// Entry k is the highest card value allowed at VIP level k+1. It runs parallel to lstCardValue
+    /// Entry k is the highest card value allowed at VIP level k+1. It may be longer than lstCardValue
     /// and lstCardGold, whose entries pair a card's face value with its gold cost at the same
     /// index.
     /// </summary>
@@ -213,6 +213,7 @@ public class PopupExchangeManager : MonoBehaviour
                 lstCardValueByVipLevel.Add(nodeVip[i1].AsInt);
                 i1++;
             }           
+            for (; i1 < nodeVip.Count; i1++) lstCardValueByVipLevel.Add(nodeVip[i1].AsInt);
         }
 
         // The chip map is keyed the other way round from the card map: each key is the gold paid

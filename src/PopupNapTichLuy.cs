@@ -56,7 +56,7 @@ public class PopupNapTichLuy : MonoBehaviour
         }
 
         CultureInfo ci = CultureInfo.GetCultureInfo("vi-VN");
-        txtCurMoney.text = (double.Parse(total.ToString())).ToString("#,###", ci.NumberFormat)+" VND";
+        txtCurMoney.text = (double.Parse(total.ToString())).ToString("#,##0", ci.NumberFormat)+" VND";
         for (int i = 0; i < dataConfig.Count; i++)
         {
             ItemTichLuyRenderer itemRenderer = Instantiate(objItemTichluy);

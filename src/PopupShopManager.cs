@@ -223,6 +223,7 @@ public class PopupShopManager : MonoBehaviour
         if (check == true)
         {   
             string txt = priceProvider.captionText.text;
+            CardPrice = txt;
             string cost = string.Empty;
 
             if (txt == "100000") cost = "100.000 VND";
@@ -521,7 +522,6 @@ public class PopupShopManager : MonoBehaviour
             UpdateChip(long.Parse(json["items"]["chip"].Value), long.Parse(json["items"]["gold"].Value), int.Parse(json["items"]["vippoint"].Value));
             callBackShopCard();
         }
-        callBackShopCard();
     }   
 
     private void ShowMessage(string _msg)
@@ -577,6 +577,7 @@ public class PopupShopManager : MonoBehaviour
         {   //Nha mang
 
 
+            if (dictProviderData[t] == null) continue;
             foreach (DictionaryEntry d in dictProviderData[t])
             {   //Item
                 var item = Instantiate(objItemSMS);

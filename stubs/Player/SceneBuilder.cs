@@ -44,6 +44,10 @@ namespace Player
         public Node Layout;
         /// <summary>A value for a plain field (number, string) or the concrete type for an abstract one.</summary>
         public object Value;
+        /// <summary>A dropdown's options; the first is chosen.</summary>
+        public string[] Options;
+        /// <summary>The field stays empty: the code fills it at run time.</summary>
+        public bool Empty;
     }
 
     public sealed class SceneBuilder
@@ -126,6 +130,7 @@ namespace Player
             foreach (FieldInfo f in InspectorFields(c.GetType()))
             {
                 Rule rule = RuleFor(c, f);
+                if (rule != null && rule.Empty) continue;
                 Type ft = f.FieldType;
                 object current = f.GetValue(c);
                 if (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
@@ -185,6 +190,11 @@ namespace Player
                 if (existing != null && concrete != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(concrete) && go.GetComponent(concrete) == null)
                     Wired(go.AddComponent(concrete));
                 if (rule != null && rule.Inactive) go.SetActive(false);
+                if (rule?.Options != null && go.GetComponent<Dropdown>() is Dropdown dd)
+                {
+                    dd.options = rule.Options.Select(o => new Dropdown.OptionData(o)).ToList();
+                    dd.value = 0;
+                }
                 if (rule != null && rule.Own && held.TryGetValue(concrete, out Component own) && own.gameObject == go) held.Remove(concrete);
             }
             if (type == typeof(GameObject)) return go;

@@ -67,7 +67,50 @@ namespace Player
                 new Node("BackgroundImage", "Image") { Inactive = true }, new Node("backCard", "Image")) },
             ["PopupInviteManager.panel"] = new Rule { Inactive = true },
             ["PopupInviteManager.itemPrefab"] = new Rule { Prefab = true, Layout = new Node("ItemInvite", "Button", new Node("txtName", "Text"), new Node("txtChip", "Text")) },
+            // Shop, exchange, hammer shop and cumulative top-up (issue 4): each popup's widgets sit in its panel,
+            // which starts hidden; the rows are prefabs; the dropdowns hold the designer's options.
+            ["PopupShopManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "",
+                new Node("toggleIAP"), new Node("toggleCard"), new Node("toggleSMS"), new Node("btnBack"),
+                new Node("panelIAP", "", new Node("trsfInAppParent")),
+                new Node("panelCard", "", new Node("txtCardCost"), new Node("txtCardChip"), new Node("dropProvider"), new Node("priceProvider"),
+                    new Node("inputCardPin"), new Node("inputCardSerial"), new Node("txtError") { Inactive = true }, new Node("btnChargingCard")),
+                new Node("panelSMS", "", new Node("trsfSmsParentProvider"), new Node("trsfSmsParentItem")),
+                new Node("popupConfirm", "", new Node("txtConfrimPrice"), new Node("btnConfrimSend"), new Node("btnConfimBack")) { Inactive = true },
+                new Node("panelProcessingPayment") { Inactive = true },
+                new Node("TitlePromotion", "", new Node("TxtPromote", "Text"))) },
+            ["PopupShopManager.dropProvider"] = new Rule { Options = new[] { "Mobifone", "Viettel", "Vinaphone" } },
+            ["PopupShopManager.priceProvider"] = new Rule { Options = new[] { "10000", "20000", "50000", "100000", "200000", "500000" } },
+            ["PopupShopManager.popupPurchased"] = new Rule { Own = true },
+            ["PopupShopManager.objItemInApp"] = new Rule { Prefab = true, Layout = new Node("objItemInApp", "ItemInAppView") },
+            ["PopupShopManager.objItemSMS"] = new Rule { Prefab = true, Layout = new Node("objItemSMS", "ItemSmsView") },
+            ["PopupShopManager.objItemProvider"] = new Rule { Prefab = true, Layout = new Node("objItemProvider", "ItemSmsProviderView") },
+            ["PopupExchangeManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "",
+                new Node("toggleCard"), new Node("toggleChip"), new Node("btnBack"), new Node("btnRule"), new Node("txtNameUser"),
+                new Node("txtChipUser"), new Node("txtGoldUser"), new Node("imgAvatar"), new Node("imgBorder"),
+                new Node("panelCard", "", new Node("trsfCardParentProvider"), new Node("trsfCardParentItem")),
+                new Node("panelChip", "", new Node("trsfChipParent")),
+                new Node("panelNoti", "", new Node("txtNoti")) { Inactive = true }) },
+            ["PopupExchangeManager.objItemProvider"] = new Rule { Prefab = true, Layout = new Node("objItemProvider", "ItemCardProviderExchangeView") },
+            ["PopupExchangeManager.objItemCard"] = new Rule { Prefab = true, Layout = new Node("objItemCard", "ItemCardValueExchangeView",
+                new Node("objLock", "", new Node("txtLock")) { Inactive = true }) },
+            ["PopupExchangeManager.objItemChip"] = new Rule { Prefab = true, Layout = new Node("objItemChip", "ItemChipExchangeView") },
+            // The hammer event panel: the hammer shop popup holds the two pack lists; the phone-card form starts hidden.
+            ["EvenDapHeo"] = new Rule { Layout = DapHeo("EvenDapHeo") },
+            ["PopupEventManager.objEvenDapHeo"] = new Rule { Inactive = true, Layout = DapHeo("objEvenDapHeo") },
+            ["EvenDapHeo.dropProvider"] = new Rule { Options = new[] { "Mobifone", "Viettel", "Vinaphone" } },
+            ["EvenDapHeo.objItemShop"] = new Rule { Prefab = true, Layout = new Node("objItemShop", "ItemShopPig") },
+            ["ItemShopPig.evenDH"] = new Rule { Empty = true },
+            ["ItemShopPig.ShopInApp"] = new Rule { Empty = true },
+            ["PopupNapTichLuy.objItemTichluy"] = new Rule { Prefab = true },
         };
+
+        static Node DapHeo(string name)
+        {
+            return new Node(name, "EvenDapHeo",
+                new Node("shopPig", "", new Node("trsfShopSilver"), new Node("trsfShopGold")) { Inactive = true },
+                new Node("panelCard", "", new Node("txtCardPrice"), new Node("dropProvider"), new Node("inputCardPin"), new Node("inputCardSerial"),
+                    new Node("txtCardError") { Inactive = true }, new Node("btnCardSend"), new Node("btnCardBack")) { Inactive = true });
+        }
 
         static Node Row(string name, int cards)
         {
