@@ -48,6 +48,10 @@ namespace Player
         public object Value;
         /// <summary>Properties the scene sets on the field's component (an engine one too), such as a slider's range.</summary>
         public Dictionary<string, object> Set;
+        /// <summary>A dropdown's options; the first is chosen.</summary>
+        public string[] Options;
+        /// <summary>The field stays empty: the code fills it at run time.</summary>
+        public bool Empty;
     }
 
     public sealed class SceneBuilder
@@ -130,6 +134,7 @@ namespace Player
             foreach (FieldInfo f in InspectorFields(c.GetType()))
             {
                 Rule rule = RuleFor(c, f);
+                if (rule != null && rule.Empty) continue;
                 Type ft = f.FieldType;
                 object current = f.GetValue(c);
                 if (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
@@ -189,6 +194,11 @@ namespace Player
                 if (existing != null && concrete != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(concrete) && go.GetComponent(concrete) == null)
                     Wired(go.AddComponent(concrete));
                 if (rule != null && rule.Inactive) go.SetActive(false);
+                if (rule?.Options != null && go.GetComponent<Dropdown>() is Dropdown dd)
+                {
+                    dd.options = rule.Options.Select(o => new Dropdown.OptionData(o)).ToList();
+                    dd.value = 0;
+                }
                 if (rule != null && rule.Own && held.TryGetValue(concrete, out Component own) && own.gameObject == go) held.Remove(concrete);
             }
             if (type == typeof(GameObject)) return go;

@@ -96,24 +96,62 @@ namespace Player
             ["PopupModuleManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "btnLogOut btnClose") },
             ["PopupAchivementManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "toggleTopRich toggleTopWin toggleTopWinEvent ToggleTopEvent txtToggleTopEvent btnExit Loading",
                 Nest("panelTopRich", "trsfRichParent"), Nest("panelTopEvent", "trsfEventParent")) },
-            ["PopupShopManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "btnBack toggleCard toggleSMS toggleIAP TitlePromotion panelProcessingPayment txtTest Alert popupPurchased Full",
-                Nest("panelCard", "txtCardCost txtCardChip txtError btnChargingCard inputCardPin inputCardSerial dropProvider priceProvider"),
-                Nest("panelIAP", "trsfInAppParent"), Nest("panelSMS", "trsfSmsParentProvider trsfSmsParentItem"),
-                Nest("popupConfirm", "txtConfrimPrice btnConfrimSend btnConfimBack")) },
             // The shop's alerts are its own, not the scene's.
             ["PopupShopManager.Alert"] = new Rule { Own = true },
-            ["PopupShopManager.popupPurchased"] = new Rule { Own = true },
             ["PopupInfomationManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", Nest("trsfPopup",
                 "imgAvatar imgBorderAvt txtName txtChip txtGold txtWin txtLose txtDraw btnChangeAvatar btnClose",
                 Nest("panelInfo", "inputUsername inputPhone inputEmail inputID toggleMale toggleFemale toggleNone txtErrorInfo btnSave btnChangePass"),
                 Nest("panelChangePass", "inputOldPass inputNewPass1 inputNewPass2 btnCancelPass btnUpdatePass txtErrorPass"),
                 Nest("panelAvatar", "trsfAvatarParent btnUpdateAvatar btnCancelUpdateAvatar"))) },
+            // Shop, exchange, hammer shop and cumulative top-up (issue 4): each popup's widgets sit in its panel,
+            // which starts hidden; the rows are prefabs; the dropdowns hold the designer's options.
+            ["PopupShopManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "",
+                new Node("toggleIAP"), new Node("toggleCard"), new Node("toggleSMS"), new Node("btnBack"),
+                new Node("panelIAP", "", new Node("trsfInAppParent")),
+                new Node("panelCard", "", new Node("txtCardCost"), new Node("txtCardChip"), new Node("dropProvider"), new Node("priceProvider"),
+                    new Node("inputCardPin"), new Node("inputCardSerial"), new Node("txtError") { Inactive = true }, new Node("btnChargingCard")),
+                new Node("panelSMS", "", new Node("trsfSmsParentProvider"), new Node("trsfSmsParentItem")),
+                new Node("popupConfirm", "", new Node("txtConfrimPrice"), new Node("btnConfrimSend"), new Node("btnConfimBack")) { Inactive = true },
+                new Node("panelProcessingPayment") { Inactive = true },
+                new Node("TitlePromotion", "", new Node("TxtPromote", "Text"))) },
+            ["PopupShopManager.dropProvider"] = new Rule { Options = new[] { "Mobifone", "Viettel", "Vinaphone" } },
+            ["PopupShopManager.priceProvider"] = new Rule { Options = new[] { "10000", "20000", "50000", "100000", "200000", "500000" } },
+            ["PopupShopManager.popupPurchased"] = new Rule { Own = true },
+            ["PopupShopManager.objItemInApp"] = new Rule { Prefab = true, Layout = new Node("objItemInApp", "ItemInAppView") },
+            ["PopupShopManager.objItemSMS"] = new Rule { Prefab = true, Layout = new Node("objItemSMS", "ItemSmsView") },
+            ["PopupShopManager.objItemProvider"] = new Rule { Prefab = true, Layout = new Node("objItemProvider", "ItemSmsProviderView") },
+            ["PopupExchangeManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "",
+                new Node("toggleCard"), new Node("toggleChip"), new Node("btnBack"), new Node("btnRule"), new Node("txtNameUser"),
+                new Node("txtChipUser"), new Node("txtGoldUser"), new Node("imgAvatar"), new Node("imgBorder"),
+                new Node("panelCard", "", new Node("trsfCardParentProvider"), new Node("trsfCardParentItem")),
+                new Node("panelChip", "", new Node("trsfChipParent")),
+                new Node("panelNoti", "", new Node("txtNoti")) { Inactive = true }) },
+            ["PopupExchangeManager.objItemProvider"] = new Rule { Prefab = true, Layout = new Node("objItemProvider", "ItemCardProviderExchangeView") },
+            ["PopupExchangeManager.objItemCard"] = new Rule { Prefab = true, Layout = new Node("objItemCard", "ItemCardValueExchangeView",
+                new Node("objLock", "", new Node("txtLock")) { Inactive = true }) },
+            ["PopupExchangeManager.objItemChip"] = new Rule { Prefab = true, Layout = new Node("objItemChip", "ItemChipExchangeView") },
+            // The hammer event panel: the hammer shop popup holds the two pack lists; the phone-card form starts hidden.
+            ["EvenDapHeo"] = new Rule { Layout = DapHeo("EvenDapHeo") },
+            ["PopupEventManager.objEvenDapHeo"] = new Rule { Inactive = true, Layout = DapHeo("objEvenDapHeo") },
+            ["EvenDapHeo.dropProvider"] = new Rule { Options = new[] { "Mobifone", "Viettel", "Vinaphone" } },
+            ["EvenDapHeo.objItemShop"] = new Rule { Prefab = true, Layout = new Node("objItemShop", "ItemShopPig") },
+            ["ItemShopPig.evenDH"] = new Rule { Empty = true },
+            ["ItemShopPig.ShopInApp"] = new Rule { Empty = true },
+            ["PopupNapTichLuy.objItemTichluy"] = new Rule { Prefab = true },
         };
 
         /// <summary>An object holding plain objects named after the fields (space-separated), then the given ones.</summary>
         static Node Nest(string name, string fields, params Node[] more)
         {
             return new Node(name, "", fields.Split(' ').Select(f => new Node(f)).Concat(more).ToArray());
+        }
+
+        static Node DapHeo(string name)
+        {
+            return new Node(name, "EvenDapHeo",
+                new Node("shopPig", "", new Node("trsfShopSilver"), new Node("trsfShopGold")) { Inactive = true },
+                new Node("panelCard", "", new Node("txtCardPrice"), new Node("dropProvider"), new Node("inputCardPin"), new Node("inputCardSerial"),
+                    new Node("txtCardError") { Inactive = true }, new Node("btnCardSend"), new Node("btnCardBack")) { Inactive = true });
         }
 
         static Node Row(string name, int cards)

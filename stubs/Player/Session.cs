@@ -31,6 +31,7 @@ namespace Player
             Settings = settings;
             Output = TextWriter.Synchronized(output);
             Engine.Reset();
+            ResetStatics();
             Engine.Out = Output;
             Engine.Log = log ?? Console.Error;
             Engine.SceneBuilder = SceneBuilder.Build;
@@ -41,6 +42,20 @@ namespace Player
             SmartFox.Server = Server;
             Api = new ApiServer(settings.answers, Output);
             API.BaseUrl = Api.Url;
+        }
+
+        /// <summary>The game's static state as a new run of the app has it: each field at its initial value (its
+        /// type's static initializer runs again; reflection's Invoke of it does nothing once it has run).</summary>
+        static unsafe void ResetStatics()
+        {
+            foreach (Type type in typeof(MyInfo).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            {
+                FieldInfo[] fields = type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .Where(f => !f.IsLiteral && !f.IsInitOnly).ToArray();
+                if (fields.Length == 0) continue;
+                foreach (FieldInfo f in fields) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                if (type.TypeInitializer != null) ((delegate*<void>)type.TypeInitializer.MethodHandle.GetFunctionPointer())();
+            }
         }
 
         /// <summary>Loads the LoginScene, the scene the game starts in, and lets it run a few frames (the login and the scene it loads).</summary>
