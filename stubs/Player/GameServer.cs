@@ -46,7 +46,7 @@ namespace Player
                     ISFSObject data = SFSObject.NewFromJsonData(System.Text.Json.JsonSerializer.Serialize(new
                     {
                         uid = settings.userId, chip = settings.chip, gold = settings.gold, vp = settings.vipPoint,
-                        avatar = settings.avatar, unread = settings.unreadInbox, promotion = new { value = settings.promotion },
+                        avatar = settings.avatar, unread = settings.unreadInbox, promotion = new { value = settings.promotion }, bonus_daily = settings.bonusDaily,
                         @event = settings.events,
                         payment = settings.payment, exchange = settings.exchange,
                         card_payment = new { card = settings.payment, sms = settings.payment, cardMobi = settings.payment, cardVietel = settings.payment, cardVina = settings.payment },

@@ -44,6 +44,8 @@ namespace Player
         public Node Layout;
         /// <summary>A value for a plain field (number, string) or the concrete type for an abstract one.</summary>
         public object Value;
+        /// <summary>The field takes the object at that path of the scene, one that another component shows too.</summary>
+        public string Same;
     }
 
     public sealed class SceneBuilder
@@ -180,7 +182,7 @@ namespace Player
             }
             else
             {
-                Transform existing = Descendant(owner.transform, name);
+                Transform existing = Descendant(owner.transform, name) ?? (rule?.Same != null ? Engine.Find(rule.Same)?.transform : null);
                 go = existing != null ? existing.gameObject : Build(rule?.Layout ?? new Node(name), owner.transform, concrete);
                 if (existing != null && concrete != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(concrete) && go.GetComponent(concrete) == null)
                     Wired(go.AddComponent(concrete));

@@ -11,6 +11,8 @@ namespace Player
         {
             ["LoginScene"] = new[] { "AlertController", "LoginController" },
             ["BoiToanScene"] = new[] { "BoiToanController", "AnimationControllerCustom" },
+            // Home: the controller and, beside it, the coins that fly to the header.
+            ["HomeSceneV2"] = new[] { "HomeControllerV2", "AnimHomeController" },
         };
 
         public static readonly Dictionary<string, Rule> Rules = new Dictionary<string, Rule>
@@ -67,7 +69,55 @@ namespace Player
                 new Node("BackgroundImage", "Image") { Inactive = true }, new Node("backCard", "Image")) },
             ["PopupInviteManager.panel"] = new Rule { Inactive = true },
             ["PopupInviteManager.itemPrefab"] = new Rule { Prefab = true, Layout = new Node("ItemInvite", "Button", new Node("txtName", "Text"), new Node("txtChip", "Text")) },
+            // Home (HomeSceneV2): the header and the buttons sit in the main panel; the Home popups' widgets sit
+            // in their panels, and what Home shows on demand starts hidden.
+            ["HomeControllerV2.View"] = new Rule { Layout = new Node("View", "", Panel("panelUI", "txtUsername", "txtChip", "imgAvatar",
+                "imgBorderAvt", "btnJoinLobby", "btnShop", "btnAvatar", "btnModule", "btnEvent", "btnInbox", "ImgUnreadInbox", "TxtUnreadInbox",
+                "btnShowRank", "girlLeft", "MainGame")) },
+            ["HomeViewV2.panelVideoReward"] = new Rule { Inactive = true, Layout = new Node("panelVideoReward", "PopupVideoReward") },
+            ["HomeViewV2.PanelDapHeo"] = new Rule { Inactive = true },
+            ["HomeControllerV2.popupAlert"] = new Rule { Own = true },
+            ["PopupInboxManager.ImgUnreadInbox"] = new Rule { Same = "View/panelUI/ImgUnreadInbox" },
+            ["PopupInboxManager.TxtUnreadInbox"] = new Rule { Same = "View/panelUI/TxtUnreadInbox" },
+            ["HomeControllerV2.panelNapTichLuy"] = new Rule { Layout = new Node("panelNapTichLuy", "PopupNapTichLuy") },
+            ["HomeControllerV2.showFillInfo"] = new Rule { Inactive = true },
+            ["HomeControllerV2.giftCode"] = new Rule { Inactive = true, Layout = new Node("giftCode", "", new Node("panelPopup", "", new Node("txtChipUser"),
+                Panel("panelGiftCode", "txtGiftCode", "btnOK", "btnClose", "txtError"), Panel("panelReceiveGift", "txtGoldReceive", "btnOKReceive"))) },
+            ["PopupAlertManager.ImgGoldTime"] = new Rule { Inactive = true },
+            ["AlertPromotion.panel"] = new Rule { Inactive = true, Layout = Panel("panel", "txtValue", "btnClose") },
+            ["PopupInvited.panel"] = new Rule { Inactive = true, Layout = Panel("panel", "txtHost", "txtRoomId", "txtBet", "btnCancel", "btnOk") },
+            ["PopupMissionManager.panel"] = new Rule { Inactive = true, Layout = Panel("panel", "txtContent", "btnClose") },
+            ["PopupSpecialWheelManager.panel"] = new Rule { Inactive = true, Layout = Panel("panel", "txtWheel", "txtResult", "btnClose") },
+            ["TournamentEvent.panelEvent"] = new Rule { Inactive = true, Layout = Panel("panelEvent", "txtEvent1", "txtEvent2", "btnCloseEvent") },
+            ["TournamentEvent.panelWaitingRoom"] = new Rule { Inactive = true, Layout = Panel("panelWaitingRoom", "txtWaitingRoom", "btnExitWaitingRoom") },
+            ["TournamentEvent.panelLeaderBoard"] = new Rule { Inactive = true, Layout = Panel("panelLeaderBoard", "txtLeaderBoard", "btnCloseLeaderBoard") },
+            ["PopupFullManager.panel"] = new Rule { Inactive = true, Layout = Panel("panel", "txtTitle", "txtContent", "btnCancel", "btnOk") },
+            ["PopupModuleManager.panel"] = new Rule { Inactive = true, Layout = Panel("panel", "btnLogOut", "btnClose") },
+            ["PopupAchivementManager.panel"] = new Rule { Inactive = true, Layout = Panel("panel", "toggleTopRich", "toggleTopWin", "toggleTopWinEvent",
+                "panelTopRich", "panelTopEvent", "ToggleTopEvent", "txtToggleTopEvent", "trsfRichParent", "trsfEventParent", "btnExit", "Loading") },
+            ["PopupInfomationManager.panel"] = new Rule { Inactive = true, Layout = Panel("panel", "panelInfo", "panelChangePass", "trsfPopup",
+                "btnSave", "btnChangePass", "btnClose", "imgAvatar", "imgBorderAvt", "txtName", "txtChip", "txtGold", "txtWin", "txtLose", "txtDraw",
+                "inputUsername", "inputPhone", "inputEmail", "inputID", "toggleMale", "toggleFemale", "toggleNone", "txtErrorInfo", "panelAvatar",
+                "trsfAvatarParent", "btnChangeAvatar", "btnUpdateAvatar", "btnCancelUpdateAvatar", "inputOldPass", "inputNewPass1", "inputNewPass2",
+                "btnCancelPass", "btnUpdatePass", "txtErrorPass") },
+            ["PopupShopManager.panel"] = new Rule { Inactive = true, Layout = Panel("panel", "panelCard", "panelIAP", "panelSMS", "popupConfirm", "btnBack",
+                "toggleCard", "toggleSMS", "toggleIAP", "txtCardCost", "txtCardChip", "txtError", "txtConfrimPrice", "btnChargingCard", "btnConfrimSend",
+                "btnConfimBack", "inputCardPin", "inputCardSerial", "dropProvider", "priceProvider", "trsfInAppParent", "trsfSmsParentProvider",
+                "trsfSmsParentItem", "panelProcessingPayment", "txtTest") },
+            ["PopupEventManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", new Node("trsfItemParent"), new Node("imgMain"),
+                new Node("imgAction"), new Node("btnAction"), new Node("btnWebView"), new Node("btnBack"), new Node("btnFreeWheel"), new Node("btnFirstTimePurchase"),
+                new Node("firstTimePurchasePanel", "PopupFirstTimePurchase") { Inactive = true }) },
+            ["PopupExchangeManager.panel"] = new Rule { Inactive = true, Layout = Panel("panel", "panelChip", "panelCard", "btnBack", "btnRule", "toggleCard",
+                "toggleChip", "txtNameUser", "txtChipUser", "txtGoldUser", "imgAvatar", "imgBorder", "txtNoti", "trsfChipParent", "trsfCardParentProvider",
+                "trsfCardParentItem") },
+            ["PopupInboxManager.panel"] = new Rule { Inactive = true, Layout = Panel("panel", "trsfPopup", "inboxList", "inboxDetail", "btnExit", "btnBack",
+                "trsfItemInboxParent", "txtDetailFromName", "txtDetailTitle", "txtDetailDesc", "txtNoMessage") },
         };
+
+        static Node Panel(string name, params string[] children)
+        {
+            return new Node(name, "", children.Select(c => new Node(c)).ToArray());
+        }
 
         static Node Row(string name, int cards)
         {

@@ -91,6 +91,7 @@ namespace Player
                     case "chat": Server.Chat(rest); break;
                     case "moderator": Server.Moderator(rest); break;
                     case "disconnect": Server.Drop(); break;
+                    case "active": NeedObject(words[1]).SetActive(words[2] == "on"); break;
                     default: Output.WriteLine("! unknown command " + words[0]); return;
                 }
             }

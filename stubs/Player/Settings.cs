@@ -18,6 +18,8 @@ namespace Player
         public string avatar { get; set; } = "avatar_1";
         public int unreadInbox { get; set; }
         public int promotion { get; set; } = 1;
+        /// <summary>The daily VIP bonus chips of the login answer.</summary>
+        public int bonusDaily { get; set; }
         /// <summary>The server's switches in the login answer: payment (every channel and card provider) and exchange.</summary>
         public bool payment { get; set; } = true;
         public bool exchange { get; set; } = true;
