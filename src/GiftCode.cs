@@ -68,8 +68,6 @@ public class GiftCode : MonoBehaviour
 		int wheel = int.Parse(N ["wheel_receive"].Value);
 		int wheelCur = int.Parse(N ["wheel"].Value);
 		long chipCur = long.Parse (N ["chip"].Value);
-		MyInfo.CHIP = chipCur;
-		txtChipUser.text = MyInfo.CHIP.ToString();
 		string receiveChip = string.Empty;
 		if (chip>0) {
 			receiveChip = chip +" chip";
@@ -78,6 +76,8 @@ public class GiftCode : MonoBehaviour
 			receiveChip += " và " + wheel + " vòng quay đặc biệt" ;
 		}
 		AnimHomeController.api.playGold ((int) chip, 20, Vector3.one, HomeViewV2.api.getGoldTranform (), null, false);
+		MyInfo.CHIP = chipCur;
+		txtChipUser.text = MyInfo.CHIP.ToString();
 		StartCoroutine (showGiftAlertReceive (receiveChip));
 	}
 

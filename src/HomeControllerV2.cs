@@ -459,14 +459,14 @@ public class HomeControllerV2 : MonoBehaviour
         string[] arrData = data.Split('#');
 
         string nickname = arrData[0];
-        int gid = int.Parse(arrData[1]);
-        int roomid = int.Parse(arrData[2]);
-        int betvalue = int.Parse(arrData[3]);
-        long totalchip = long.Parse(arrData[4]);
+        int roomid = int.Parse(arrData[1]);
+        int level = int.Parse(arrData[2]);
+        int gid = int.Parse(arrData[3]);
+        long betvalue = long.Parse(arrData[4]);
         long requirechip = long.Parse(arrData[5]);
         string otp = arrData[6];
-        GameHelper.currentGid = roomid;
-        popupInvited.Show(nickname, gid, roomid, betvalue, totalchip, requirechip, otp);
+        GameHelper.currentGid = gid;
+        popupInvited.Show(nickname, roomid, level, gid, betvalue, requirechip, otp);
     }
 
     //Info User Region
@@ -579,7 +579,7 @@ public class HomeControllerV2 : MonoBehaviour
                 break;
             case "129":
                 print("Message: " + param.GetString("Message"));
-                popupAlert.Show(param.GetString("Message"), popupFull.Hide, false);
+                popupAlert.Show(param.GetString("Message"), popupAlert.Hide, false);
                 UpdateInfoUser(param.GetLong("chip"), param.GetLong("gold"), param.GetInt("vp"));
                 break;
             case "130":
