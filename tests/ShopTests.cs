@@ -123,12 +123,12 @@ dump objEvenDapHeo/txtHammers[1]", null, "RequestAdsFreeHammer", @"{""status"":1
     [Fact]
     public void CumulativeTopUpShowsTheTotalAndEachMilestoneThenCloseUpdatesHomeChips()
     {
-        string output = Run("spawn HomeViewV2\nspawn PopupNapTichLuy\ncall PopupNapTichLuy.Init\ndump PopupNapTichLuy\nclick PopupNapTichLuy/btnClose\ndump HomeViewV2/txtChip",
+        string output = Run("call HomeControllerV2.ShowNapTichLuy\ndump panelNapTichLuy\ncall MyInfo.set_CHIP 7000000\nclick panelNapTichLuy/btnClose\ndump panelUI/txtChip",
             null, "RequestNapTichLuy", @"{""status"":""1"",""total"":""250000"",""receive_index"":[0],""config"":[{""total"":""100000"",""chip"":""50000"",""wheel"":""1""},
             {""total"":""200000"",""chip"":""120000"",""wheel"":""2""},{""total"":""500000"",""chip"":""400000"",""wheel"":""5""}]}");
         Assert.Contains("txtCurMoney: \"250.000 VND\"", output);
         Assert.Matches("\"100.000 VND\"(.|\n)*sprReceived(.|\n)*\"200.000 VND\"(.|\n)*sprReached(.|\n)*\"5\"\n.*sprNotReached", output);
-        Assert.Contains("HomeViewV2/txtChip: \"5.000.000\"", output);
+        Assert.Contains("panelUI/txtChip: \"7.000.000\"", output);
 
         output = Run("spawn PopupNapTichLuy\ncall PopupNapTichLuy.Init\ndump PopupNapTichLuy", null, "RequestNapTichLuy", @"{""status"":""0"",""config"":[]}");
         Assert.Contains("txtCurMoney: \"0 VND\"", output);

@@ -82,11 +82,12 @@ namespace StandIn
 
         /// <summary>
         /// The object at a path from a root ("Root/child/grandchild"); else one whose path ends with it; else one whose
-        /// path holds its names in order and ends with its last ("Popup/btnOk" for "Popup/panel/btnOk"). Active ones first.
+        /// path holds its names in order and ends with its last ("Popup/btnOk" for "Popup/panel/btnOk"). Those under the preferred root first, then active ones.
         /// </summary>
-        public static GameObject Find(string path)
+        public static GameObject Find(string path, GameObject preferredRoot = null)
         {
-            List<GameObject> all = Objects().OrderBy(g => g.activeInHierarchy ? 0 : 1).ToList();
+            List<GameObject> all = Objects().OrderBy(g => preferredRoot != null && g.transform.root == preferredRoot.transform ? 0 : 1)
+                .ThenBy(g => g.activeInHierarchy ? 0 : 1).ToList();
             string[] want = path.Split('/');
             return all.FirstOrDefault(g => PathOf(g) == path)
                 ?? all.FirstOrDefault(g => PathOf(g).EndsWith("/" + path))

@@ -52,6 +52,8 @@ namespace Player
         public string[] Options;
         /// <summary>The field stays empty: the code fills it at run time.</summary>
         public bool Empty;
+        /// <summary>The field takes the object at that path of the scene, one that another component shows too.</summary>
+        public string Same;
     }
 
     public sealed class SceneBuilder
@@ -189,7 +191,7 @@ namespace Player
             }
             else
             {
-                Transform existing = Descendant(owner.transform, name);
+                Transform existing = Descendant(owner.transform, name) ?? (rule?.Same != null ? Engine.Find(rule.Same)?.transform : null);
                 go = existing != null ? existing.gameObject : Build(rule?.Layout ?? new Node(name), owner.transform, concrete);
                 if (existing != null && concrete != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(concrete) && go.GetComponent(concrete) == null)
                     Wired(go.AddComponent(concrete));

@@ -14,6 +14,8 @@ namespace Player
             ["XTScene"] = new[] { "XTInGameController", "PopupChatManager" },
             // Lobby
             ["WaitingRoom"] = new[] { "LobbyController" },
+            // Home: the controller and, beside it, the coins that fly to the header.
+            ["HomeSceneV2"] = new[] { "HomeControllerV2", "AnimHomeController" },
         };
 
         public static readonly Dictionary<string, Rule> Rules = new Dictionary<string, Rule>
@@ -92,8 +94,6 @@ namespace Player
             ["PopupCreateRoom.sliderbet"] = new Rule { Set = new Dictionary<string, object> { ["maxValue"] = 100f, ["wholeNumbers"] = true } },
             ["PopupCreateRoom.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "sliderbet txtBetCurrent inputPassword btnCancel btnOK txtError") },
             ["PopupJoinGameManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "txtRoomId txtBet txtHost inputPassword txtError btnOk btnCancel") },
-            ["PopupInvited.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "txtHost txtRoomId txtBet btnCancel btnOk") },
-            ["PopupModuleManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "btnLogOut btnClose") },
             ["PopupAchivementManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "toggleTopRich toggleTopWin toggleTopWinEvent ToggleTopEvent txtToggleTopEvent btnExit Loading",
                 Nest("panelTopRich", "trsfRichParent"), Nest("panelTopEvent", "trsfEventParent")) },
             // The shop's alerts are its own, not the scene's.
@@ -138,6 +138,32 @@ namespace Player
             ["ItemShopPig.evenDH"] = new Rule { Empty = true },
             ["ItemShopPig.ShopInApp"] = new Rule { Empty = true },
             ["PopupNapTichLuy.objItemTichluy"] = new Rule { Prefab = true },
+            // Home (HomeSceneV2): the header and the buttons sit in the main panel; the Home popups' widgets sit
+            // in their panels, and what Home shows on demand starts hidden.
+            ["HomeControllerV2.View"] = new Rule { Layout = new Node("View", "", Nest("panelUI", "txtUsername txtChip imgAvatar imgBorderAvt btnJoinLobby btnShop btnAvatar btnModule btnEvent btnInbox ImgUnreadInbox TxtUnreadInbox btnShowRank girlLeft MainGame")) },
+            ["HomeViewV2.panelVideoReward"] = new Rule { Inactive = true, Layout = new Node("panelVideoReward", "PopupVideoReward") },
+            ["HomeViewV2.PanelDapHeo"] = new Rule { Inactive = true },
+            ["HomeControllerV2.popupAlert"] = new Rule { Own = true },
+            ["PopupInboxManager.ImgUnreadInbox"] = new Rule { Same = "View/panelUI/ImgUnreadInbox" },
+            ["PopupInboxManager.TxtUnreadInbox"] = new Rule { Same = "View/panelUI/TxtUnreadInbox" },
+            ["HomeControllerV2.panelNapTichLuy"] = new Rule { Layout = new Node("panelNapTichLuy", "PopupNapTichLuy") },
+            ["HomeControllerV2.showFillInfo"] = new Rule { Inactive = true },
+            ["HomeControllerV2.giftCode"] = new Rule { Inactive = true, Layout = new Node("giftCode", "", new Node("panelPopup", "", new Node("txtChipUser"),
+                Nest("panelGiftCode", "txtGiftCode btnOK btnClose txtError"), Nest("panelReceiveGift", "txtGoldReceive btnOKReceive"))) },
+            ["PopupAlertManager.ImgGoldTime"] = new Rule { Inactive = true },
+            ["AlertPromotion.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "txtValue btnClose") },
+            ["PopupInvited.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "txtHost txtRoomId txtBet btnCancel btnOk") },
+            ["PopupMissionManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "txtContent btnClose") },
+            ["PopupSpecialWheelManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "txtWheel txtResult btnClose") },
+            ["TournamentEvent.panelEvent"] = new Rule { Inactive = true, Layout = Nest("panelEvent", "txtEvent1 txtEvent2 btnCloseEvent") },
+            ["TournamentEvent.panelWaitingRoom"] = new Rule { Inactive = true, Layout = Nest("panelWaitingRoom", "txtWaitingRoom btnExitWaitingRoom") },
+            ["TournamentEvent.panelLeaderBoard"] = new Rule { Inactive = true, Layout = Nest("panelLeaderBoard", "txtLeaderBoard btnCloseLeaderBoard") },
+            ["PopupFullManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "txtTitle txtContent btnCancel btnOk") },
+            ["PopupModuleManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "btnLogOut btnClose") },
+            ["PopupEventManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", new Node("trsfItemParent"), new Node("imgMain"),
+                new Node("imgAction"), new Node("btnAction"), new Node("btnWebView"), new Node("btnBack"), new Node("btnFreeWheel"), new Node("btnFirstTimePurchase"),
+                new Node("firstTimePurchasePanel", "PopupFirstTimePurchase") { Inactive = true }) },
+            ["PopupInboxManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "trsfPopup inboxList inboxDetail btnExit btnBack trsfItemInboxParent txtDetailFromName txtDetailTitle txtDetailDesc txtNoMessage") },
         };
 
         /// <summary>An object holding plain objects named after the fields (space-separated), then the given ones.</summary>

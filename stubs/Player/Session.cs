@@ -106,6 +106,7 @@ namespace Player
                     case "chat": Server.Chat(rest); break;
                     case "moderator": Server.Moderator(rest); break;
                     case "disconnect": Server.Drop(); break;
+                    case "active": NeedObject(words[1]).SetActive(words[2] == "on"); break;
                     default: Output.WriteLine("! unknown command " + words[0]); return;
                 }
             }
@@ -153,9 +154,10 @@ namespace Player
             return SceneBuilder.FindType(name) ?? throw new ArgumentException("no type " + name);
         }
 
-        static GameObject NeedObject(string path)
+        /// <summary>The object at the path, in the last spawned object first.</summary>
+        GameObject NeedObject(string path)
         {
-            return Engine.Find(path) ?? throw new ArgumentException("no object " + path);
+            return Engine.Find(path, spawned) ?? throw new ArgumentException("no object " + path);
         }
 
         void Spawn(string typeName)
@@ -259,7 +261,7 @@ namespace Player
 
         // ---- input -----------------------------------------------------------------------------
 
-        static GameObject Active(string path)
+        GameObject Active(string path)
         {
             GameObject go = NeedObject(path);
             if (!go.activeInHierarchy) throw new InvalidOperationException(path + " is not active");
