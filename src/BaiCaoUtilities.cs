@@ -138,7 +138,7 @@ public static class BaiCaoUtilities
 
         SortCardsList(cards);
 
-        if (cards[0].Value + 1 != cards[2].Value || cards[2].Value + 1 != cards[4].Value)
+        if (cards[0].Value + 1 != cards[2].Value || cards[2].Value + 1 != cards[4].Value || cards[5].Value > 14)
             return false;
 
         for (int i = 0; i < 6; i += 2)
@@ -160,7 +160,7 @@ public static class BaiCaoUtilities
 
         if (cards[0].Value + 1 != cards[2].Value ||
             cards[2].Value + 1 != cards[4].Value ||
-            cards[4].Value + 1 != cards[6].Value)
+            cards[4].Value + 1 != cards[6].Value || cards[7].Value > 14)
             return false;
 
         for (int i = 0; i < 8; i += 2)

@@ -374,6 +374,9 @@ public class TLMNRoomController : MonoBehaviour
             case "110":
                 HandleUserExit(param);
                 break;
+            default:
+                HandleNextWork();
+                break;
         }
     }
 
@@ -387,7 +390,7 @@ public class TLMNRoomController : MonoBehaviour
                 popupAlert.Show("Bạn bị mời ra khỏi bàn vì không đủ tiền, vui lòng nạp thêm!", delegate
                 {
                     GamePacket _param = new GamePacket("5");
-                    _param.Put("gid", 5);
+                    _param.Put("gid", GameHelper.currentGid);
                     sfs.SendZoneRequest(_param);
                 }, false);
             }
@@ -842,7 +845,7 @@ public class TLMNRoomController : MonoBehaviour
     {
         if (isNewRound)
         {
-            foreach (Card card in player.currentSelectCards)
+            foreach (Card card in player.currentSelectCards.ToArray())
             {
                 player.PickCard(card);
             }
@@ -853,7 +856,7 @@ public class TLMNRoomController : MonoBehaviour
     {
         if (!TLMNUtilities.CheckSendAbility(player.cards, currentCards, player.currentSelectCards, false, false))
         {
-            foreach (Card card in player.currentSelectCards)
+            foreach (Card card in player.currentSelectCards.ToArray())
             {
                 player.PickCard(card);
             }

@@ -168,7 +168,7 @@ public static class TLMNUtilities
 
         TLMNUtilities.SortCardsList(cards);
 
-        if (cards[0].Value + 1 != cards[2].Value || cards[2].Value + 1 != cards[4].Value)
+        if (cards[0].Value + 1 != cards[2].Value || cards[2].Value + 1 != cards[4].Value || cards[5].Value > 14)
         {
             return false;
         }
@@ -193,7 +193,7 @@ public static class TLMNUtilities
 
         TLMNUtilities.SortCardsList(cards);
 
-        if (cards[0].Value + 1 != cards[2].Value || cards[2].Value + 1 != cards[4].Value || cards[4].Value + 1 != cards[6].Value)
+        if (cards[0].Value + 1 != cards[2].Value || cards[2].Value + 1 != cards[4].Value || cards[4].Value + 1 != cards[6].Value || cards[7].Value > 14)
         {
             return false;
         }

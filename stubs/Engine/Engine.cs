@@ -180,6 +180,7 @@ namespace StandIn
 
         public static void LogException(Exception e)
         {
+            while (e is TargetInvocationException t && t.InnerException != null) e = t.InnerException;
             Errors.Add(e);
             Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
         }

@@ -12,6 +12,8 @@ namespace Player
             ["LoginScene"] = new[] { "AlertController", "LoginController" },
             ["BoiToanScene"] = new[] { "BoiToanController", "AnimationControllerCustom" },
             ["XTScene"] = new[] { "XTInGameController", "PopupChatManager" },
+            // Tien Len
+            ["TLMNScene"] = new[] { "TLMNRoomController", "PopupChatManager" },
         };
 
         public static readonly Dictionary<string, Rule> Rules = new Dictionary<string, Rule>
@@ -61,13 +63,6 @@ namespace Player
                 new Node("emotion0", "ItemIdView,Image"), new Node("emotion1", "ItemIdView,Image"), new Node("emotion2", "ItemIdView,Image")) },
             ["PopupChatManager.trsfQuickParent"] = new Rule { Layout = new Node("trsfQuickParent", "",
                 new Node("quick0", "ItemIdView"), new Node("quick1", "ItemIdView"), new Node("quick2", "ItemIdView")) },
-            // A Tien Len card: the face Image (a Button too), children 0..2 the value and suit Images, then
-            // the dimming overlay and the back.
-            ["Deck.cardPrefab"] = new Rule { Prefab = true, Layout = new Node("Card", "Image,Button",
-                new Node("Value", "Image"), new Node("SmallSuit", "Image"), new Node("BigSuit", "Image"),
-                new Node("BackgroundImage", "Image") { Inactive = true }, new Node("backCard", "Image")) },
-            ["PopupInviteManager.panel"] = new Rule { Inactive = true },
-            ["PopupInviteManager.itemPrefab"] = new Rule { Prefab = true, Layout = new Node("ItemInvite", "Button", new Node("txtName", "Text"), new Node("txtChip", "Text")) },
             // Xi To: five seats of five card slots, a face sprite a card id, two pick cards.
             ["XTInGameController.InfoAllView"] = new Rule { Count = 5 },
             ["XTDataHelper.lstValueRow"] = new Rule { Count = 9 },
@@ -76,7 +71,51 @@ namespace Player
             ["XTCardView.cardDeals"] = new Rule { Count = 5 },
             ["XTCardView.imgPickCards"] = new Rule { Count = 2 },
             ["XTCardView.btnPickCards"] = new Rule { Count = 2 },
+            // Tien Len: the player's seat, and the three enemies side by side (the chat finds a seat by its
+            // sibling index); the countdown, the turn timers, the play buttons and the popups start hidden.
+            ["TLMNRoomController"] = new Rule { Layout = new Node("TLMNRoomController", "",
+                Seat("player", new Node("buttonsGroup", "", new Node("btnSendCard", "Image") { Sprite = "btnSendCard" },
+                    new Node("passBtn", "Image") { Sprite = "passBtn" }) { Inactive = true }),
+                new Node("enemies", "", Seat("Enemy1", EnemyInfo()), Seat("Enemy2", EnemyInfo()), Seat("Enemy3", EnemyInfo())),
+                new Node("statusTextObject", "", new Node("countDownText")) { Inactive = true },
+                // The cheat inputs, which nothing opens.
+                new Node("cheat", "", new Node("cheatBtn"), new Node("input0"), new Node("input1"), new Node("input2"), new Node("input3"), new Node("txtCheat")) { Inactive = true }) },
+            ["TLMNRoomController.enemies"] = new Rule { Count = 3, Names = new[] { "Enemy1", "Enemy2", "Enemy3" } },
+            ["TLMNRoomController.rankSprite"] = new Rule { Count = 4 },
+            ["TLMNRoomController.cardTypeSprites"] = new Rule { Count = 8 },
+            // A Tien Len card: the face Image (a Button too), children 0..2 the value and suit Images, then
+            // the dimming overlay and the back.
+            ["Deck.cardPrefab"] = new Rule { Prefab = true, Layout = new Node("Card", "Image,Button",
+                new Node("Value", "Image"), new Node("SmallSuit", "Image"), new Node("BigSuit", "Image"),
+                new Node("BackgroundImage", "Image") { Inactive = true }, new Node("backCard", "Image")) },
+            ["PopupInviteManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", new Node("content"), new Node("btnRefresh"), new Node("btnClose")) },
+            ["PopupInviteManager.itemPrefab"] = new Rule { Prefab = true, Layout = new Node("ItemInvite", "Button", new Node("txtName", "Text"), new Node("txtChip", "Text")) },
+            ["PopupFullManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", new Node("txtTitle"), new Node("txtContent"), new Node("btnCancel"), new Node("btnOk")) },
+            ["PopupModuleManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", new Node("btnLogOut"), new Node("btnClose")) },
+            // The room's chat: the popup's widgets in its panel; a bubble and an emotion a seat (0 the player's).
+            ["PopupChatManager"] = new Rule { Layout = new Node("PopupChatManager", "",
+                new Node("popupChat", "", new Node("toggleEmotion"), new Node("toggleQuick"), new Node("inputChat"), new Node("btnSendChat"),
+                    new Node("panelEmotion", "", new Node("trsfEmotionParent", "", Enumerable.Range(0, 3).Select(i => new Node("emotion" + i, "ItemIdView,Image")).ToArray())),
+                    new Node("panelQuick", "", new Node("trsfQuickParent", "", Enumerable.Range(0, 3).Select(i => new Node("quick" + i, "ItemIdView")).ToArray()))),
+                new Node("lstObjChatEmotion[0]", "Image") { Inactive = true }, new Node("lstObjChatEmotion[1]", "Image") { Inactive = true },
+                new Node("lstObjChatEmotion[2]", "Image") { Inactive = true }, new Node("lstObjChatEmotion[3]", "Image") { Inactive = true }) },
+            ["PopupChatManager.lstObjChatEmotion"] = new Rule { Count = 4 },
+            ["PopupChatManager.lstObjChatText"] = new Rule { Count = 4 },
         };
+
+        /// <summary>A Tien Len seat: its turn timer and marker hidden, and what else it holds.</summary>
+        static Node Seat(string name, params Node[] more)
+        {
+            return new Node(name, "", new[] { new Node("timerBackground", "", new Node("timerImage")) { Inactive = true },
+                new Node("focusPlayer") { Inactive = true }, new Node("avatar", "Image,Button") }.Concat(more).ToArray());
+        }
+
+        /// <summary>An enemy's name, chips and level, hidden while the seat is empty, and its face-down hand.</summary>
+        static Node[] EnemyInfo()
+        {
+            return new[] { new Node("enemyInfo", "", new Node("displayName"), new Node("gold"), new Node("txtLevel")) { Inactive = true },
+                new Node("sampleCard", "Image") { Inactive = true, Sprite = "sampleCard" } };
+        }
 
         static Node Row(string name, int cards)
         {
