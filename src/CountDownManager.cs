@@ -37,19 +37,13 @@ public class CountDownManager : MonoBehaviour
     public void Show()
     {
         isStart = true;
-        SetEnable(true);
+        panel.SetActive(true);
         Update();
     }
 
     public void Stop()
     {
         isStart = false;
-        SetEnable(false);
-    }
-
-    void SetEnable(bool _enable)
-    {
-        panel.SetActive(_enable);
-        txtTime.gameObject.SetActive(_enable);
+        panel.SetActive(false);
     }
 }

@@ -554,6 +554,9 @@ namespace ControllerXT
                     PlaySound("Sounds/Common/RoiPhong");
                     RspExitGame(gp);
                     break;
+                default:
+                    HandleNextWorkInQueue();
+                    break;
             }
         }
 
@@ -721,6 +724,7 @@ namespace ControllerXT
             int idCard = param.GetInt("cid");
             if (!dictIdPos.ContainsKey(id))
             {
+                HandleNextWorkInQueue();
                 return;
             }
             int pos = dictIdPos[id];
@@ -774,6 +778,7 @@ namespace ControllerXT
             {
                 DealACardComplete(posClients, auid);
                 ShowBtnActions(auid == MyInfo.SFS_ID);
+                HandleNextWorkInQueue();
             }));
             View.ShowBetGameCurrent(BetTotal, BetCurrent);
         }
@@ -815,6 +820,7 @@ namespace ControllerXT
 				{
                     CardView.handleDragOpenCard(0, CurrentHandCardsCount - 1, true);
                 }
+                HandleNextWorkInQueue();
             }));
             View.ShowBetGameCurrent(BetTotal, BetCurrent);
         }
@@ -845,7 +851,6 @@ namespace ControllerXT
             }
             TurnRound++;
             IsFirstRaise = true;
-            HandleNextWorkInQueue();
         }
 
         void RspFold(GamePacket _param)
@@ -855,6 +860,7 @@ namespace ControllerXT
             View.HideRaiseParent();
             if (!dictIdPos.ContainsKey(id))
             {
+                HandleNextWorkInQueue();
                 return;
             }
             int posClient = dictIdPos[id];
@@ -1193,7 +1199,6 @@ namespace ControllerXT
             }
             else
             {
-                InfoAll[_position].IsReady = false;
                 InfoAll[_position].IsJoined = false;
                 if (State != TableState.Result)
                 {
@@ -1207,6 +1212,7 @@ namespace ControllerXT
                     View.HideRaiseParent();
                     CardView.SetEnableBackCard(_position, true);
                 }
+                InfoAll[_position].IsReady = false;
             }
         }
 

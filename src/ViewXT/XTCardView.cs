@@ -14,7 +14,7 @@ namespace ViewXT
     /// The cards on the table: five slots a seat (slot idx of seat pos is imgCards[pos * 5 + idx]),
     /// shown face up by BaseCardInfo id or as a back, lit or dimmed; a slot shows once a card is
     /// dealt to it and while its seat's hand row is on. Also the flying deal cards, the two pick
-    /// cards (a tap picks the one to show) and the slider dragged to turn the own last card.
+    /// cards in their panel (a tap picks the one to show) and the slider dragged to turn the own last card.
     /// </summary>
     public class XTCardView : MonoBehaviour
     {
@@ -29,6 +29,8 @@ namespace ViewXT
         private Image[] imgCards;
         [SerializeField]
         private GameObject[] cardDeals;
+        [SerializeField]
+        private GameObject panelPickCard;
         [SerializeField]
         private Image[] imgPickCards;
         [SerializeField]
@@ -173,11 +175,7 @@ namespace ViewXT
 
         public void SetEnablePickCard(bool _enable)
         {
-            for (int i = 0; i < imgPickCards.Length; i++)
-            {
-                imgPickCards[i].gameObject.SetActive(_enable);
-                btnPickCards[i].gameObject.SetActive(_enable);
-            }
+            panelPickCard.SetActive(_enable);
         }
 
         public void ShowPickCards(int[] _handCards)

@@ -182,6 +182,7 @@ namespace Player
             {
                 Transform existing = Descendant(owner.transform, name);
                 go = existing != null ? existing.gameObject : Build(rule?.Layout ?? new Node(name), owner.transform, concrete);
+                if (existing == null && !single) go.name = name; // elements laid out alike keep their own names
                 if (existing != null && concrete != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(concrete) && go.GetComponent(concrete) == null)
                     Wired(go.AddComponent(concrete));
                 if (rule != null && rule.Inactive) go.SetActive(false);

@@ -69,13 +69,26 @@ namespace Player
             ["PopupInviteManager.panel"] = new Rule { Inactive = true },
             ["PopupInviteManager.itemPrefab"] = new Rule { Prefab = true, Layout = new Node("ItemInvite", "Button", new Node("txtName", "Text"), new Node("txtChip", "Text")) },
             // Xi To: five seats of five card slots, a face sprite a card id, two pick cards.
-            ["XTInGameController.InfoAllView"] = new Rule { Count = 5 },
+            // A seat hides its chips and level with panelChip, its timer ring with panelCoutDown, the
+            // action label with imgAction; the pick cards and their timer sit in the pick panel.
+            ["XTInGameController.InfoAllView"] = new Rule { Count = 5, Layout = new Node("InfoAllView", "",
+                new Node("panelChip", "", new Node("txtChip"), new Node("txtLevel")),
+                new Node("panelCoutDown", "", new Node("imgTime")) { Inactive = true },
+                new Node("imgAction", "", new Node("txtAction")) { Inactive = true },
+                new Node("Win") { Inactive = true }, new Node("Lose") { Inactive = true }) },
+            ["XTInGameController.CardView"] = new Rule { Layout = new Node("CardView", "", new Node("panelPickCard", "",
+                new Node("imgPickCards[0]"), new Node("imgPickCards[1]"), new Node("btnPickCards[0]"), new Node("btnPickCards[1]"),
+                new Node("CountDownPickCard", "XTCountDownPickCard"))) },
+            ["CountDownManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", new Node("txtTime")) },
             ["XTDataHelper.lstValueRow"] = new Rule { Count = 9 },
             ["XTCardView.lstCards"] = new Rule { Count = 52 },
             ["XTCardView.imgCards"] = new Rule { Count = 25 },
             ["XTCardView.cardDeals"] = new Rule { Count = 5 },
             ["XTCardView.imgPickCards"] = new Rule { Count = 2 },
             ["XTCardView.btnPickCards"] = new Rule { Count = 2 },
+            // The chat shows at any of the room's seats (five in Xi To).
+            ["PopupChatManager.lstObjChatEmotion"] = new Rule { Count = 5 },
+            ["PopupChatManager.lstObjChatText"] = new Rule { Count = 5 },
         };
 
         static Node Row(string name, int cards)
