@@ -54,7 +54,17 @@ namespace Player
             ["PopupChatManager.trsfQuickParent"] = new Rule { Layout = new Node("trsfQuickParent", "",
                 new Node("quick0", "ItemIdView"), new Node("quick1", "ItemIdView"), new Node("quick2", "ItemIdView")) },
             // Xi To: five seats of five card slots, a face sprite a card id, two pick cards.
-            ["XTInGameController.InfoAllView"] = new Rule { Count = 5 },
+            // A seat hides its chips and level with panelChip, its timer ring with panelCoutDown, the
+            // action label with imgAction; the pick cards and their timer sit in the pick panel.
+            ["XTInGameController.InfoAllView"] = new Rule { Count = 5, Layout = new Node("InfoAllView", "",
+                new Node("panelChip", "", new Node("txtChip"), new Node("txtLevel")),
+                new Node("panelCoutDown", "", new Node("imgTime")) { Inactive = true },
+                new Node("imgAction", "", new Node("txtAction")) { Inactive = true },
+                new Node("Win") { Inactive = true }, new Node("Lose") { Inactive = true }) },
+            ["XTInGameController.CardView"] = new Rule { Layout = new Node("CardView", "", new Node("panelPickCard", "",
+                new Node("imgPickCards[0]"), new Node("imgPickCards[1]"), new Node("btnPickCards[0]"), new Node("btnPickCards[1]"),
+                new Node("CountDownPickCard", "XTCountDownPickCard"))) },
+            ["CountDownManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", new Node("txtTime")) },
             ["XTDataHelper.lstValueRow"] = new Rule { Count = 9 },
             ["XTCardView.lstCards"] = new Rule { Count = 52 },
             ["XTCardView.imgCards"] = new Rule { Count = 25 },
@@ -185,8 +195,9 @@ namespace Player
                     new Node("panelQuick", "", new Node("trsfQuickParent", "", Enumerable.Range(0, 3).Select(i => new Node("quick" + i, "ItemIdView")).ToArray()))),
                 new Node("lstObjChatEmotion[0]", "Image") { Inactive = true }, new Node("lstObjChatEmotion[1]", "Image") { Inactive = true },
                 new Node("lstObjChatEmotion[2]", "Image") { Inactive = true }, new Node("lstObjChatEmotion[3]", "Image") { Inactive = true }) },
-            ["PopupChatManager.lstObjChatEmotion"] = new Rule { Count = 4 },
-            ["PopupChatManager.lstObjChatText"] = new Rule { Count = 4 },
+            // The chat shows at any of the room's seats (five in Xi To).
+            ["PopupChatManager.lstObjChatEmotion"] = new Rule { Count = 5 },
+            ["PopupChatManager.lstObjChatText"] = new Rule { Count = 5 },
         };
 
         /// <summary>An object holding plain objects named after the fields (space-separated), then the given ones.</summary>
