@@ -62,7 +62,7 @@ public class SFS : MonoBehaviour
         sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, evt => Notify("OnSFSResponse", new GamePacket((string)evt.Params["cmd"], (ISFSObject)evt.Params["params"])));
         sfs.AddEventListener(SFSEvent.PUBLIC_MESSAGE, evt => Notify("OnPublicMsg", evt.Params["message"]));
         sfs.AddEventListener(SFSEvent.MODERATOR_MESSAGE, evt => Notify("OnModeratorMessage", evt.Params["message"]));
-        sfs.AddEventListener(SFSEvent.PING_PONG, evt => { if (PingPongManager.instance != null) PingPongManager.instance.Show((int)((Time.realtimeSinceStartup - pingTime) * 1000) + " ms"); });
+        sfs.AddEventListener(SFSEvent.PING_PONG, evt => { if (PingPongManager.instance != null) PingPongManager.instance.Show((int)System.Math.Round((Time.realtimeSinceStartup - pingTime) * 1000) + " ms"); });
     }
 
     void Update()

@@ -1,4 +1,9 @@
+using System.IO;
+using System.Linq;
+using Player;
 using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The remaining components: the Mau Binh hand, the fortune scene, the Bai Cao pick card and the small views.</summary>
@@ -88,5 +93,42 @@ wait 1");
         Assert.False(Active("PopupReceiveGiftMission/PanelReceiveGiftMission"));
         Assert.True(Active("PopupReceiveGiftMission"));
         Assert.InRange(Engine.Find("Rotate").transform.eulerAngles.y, 99f, 103f);
+    }
+
+    [Fact]
+    public void PingShowsTheMeasuredTime()
+    {
+        string output = Harness.Run("spawn PingPongManager\ncall SFS.Ping\ndump PingPongManager");
+        Assert.Contains("-> ping", output);
+        Assert.Contains("PingPongManager/txtTime: \"20 ms\"", output); // the answer came a frame later
+    }
+
+    [Fact]
+    public void GiftShowsGoldAndCircleAndFliesFromItsParentToTheHomeChips()
+    {
+        using (var session = new Session(new Settings(), TextWriter.Null, TextWriter.Null))
+        {
+            session.Start();
+            Engine.Find("imgAvatar").transform.position = new Vector3(100, 0, 0);
+            HomeViewV2.api.getGoldTranform().position = new Vector3(-300, 330, 0);
+            session.Run(new StringReader("spawn BaseGiftReceive\ncall BaseGiftReceive.Init 5000 2 imgAvatar true\nwait 0.3"), false);
+            GameObject gift = Engine.Find("BaseGiftReceive");
+            Assert.Equal("5000", Engine.Find("BaseGiftReceive/txtGold").GetComponent<Text>().text);
+            Assert.Equal("2", Engine.Find("BaseGiftReceive/txtCircle").GetComponent<Text>().text);
+            Assert.InRange(gift.transform.position.x, -299f, 99f);
+            Assert.InRange(gift.transform.position.y, 1f, 329f);
+            session.Execute("wait 0.4");
+            Assert.False(gift.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void InvitationIsMadeOnceAndXemBoiLoadsTheFortuneScene()
+    {
+        Harness.Run("spawn PopupHomeManager\ncall PopupHomeManager.ShowInvited\ncall PopupHomeManager.ShowInvited");
+        Assert.Single(Engine.Objects(), g => g.GetComponent<PopupInvited>() != null && g.transform.parent?.name == "trsfParent");
+        Harness.Run("call HomeControllerV2.ShowXemBoi");
+        Assert.NotNull(Engine.Find("BoiToanController"));
+        Assert.Null(Engine.Find("HomeControllerV2"));
     }
 }

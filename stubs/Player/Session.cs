@@ -206,13 +206,14 @@ namespace Player
             return Activator.CreateInstance(type, true);
         }
 
-        /// <summary>A typed word as the parameter's type; a type with a static Get(int), such as a card, is made from its id, a server message from {"cmd":..,params}, a plain object from {json}.</summary>
+        /// <summary>A typed word as the parameter's type; a type with a static Get(int), such as a card, is made from its id, a server message from {"cmd":..,params}, a plain object from {json}, an object from its path.</summary>
         object Convert(string word, Type type, string paramName)
         {
             if (typeof(Delegate).IsAssignableFrom(type))
                 return word == "-" ? Callback(type, paramName) : null;
             if (word == "null" && !type.IsValueType) return null;
             if (type == typeof(string)) return word;
+            if (type == typeof(GameObject)) return NeedObject(word);
             if (type.IsEnum) return Enum.Parse(type, word, true);
             if (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
