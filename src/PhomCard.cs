@@ -31,10 +31,11 @@ public class PhomCard : MonoBehaviour, IPointerClickHandler
         }
     }
 
+    // Only the cards in the player's hand are picked.
     public void OnPointerClick(PointerEventData eventData)
     {
         PhomRoomController room = PhomRoomController.Instance;
-        if (room.IsAutoPickingCard || room.NotDoneEndGameAnimation())
+        if (transform.parent != room.PlayerSlot.HandZone.transform || room.IsAutoPickingCard || room.NotDoneEndGameAnimation())
             return;
         room.PlayerSlot.PickCard(this);
     }

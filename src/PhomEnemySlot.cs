@@ -106,7 +106,6 @@ public class PhomEnemySlot : PhomSlot
         {
             inviteBtn.gameObject.SetActive(true);
         }
-        SfsId = -1;
         IsActive = false;
     }
 }

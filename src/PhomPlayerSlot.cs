@@ -59,6 +59,7 @@ public class PhomPlayerSlot : PhomSlot
     public void AnimateSortHandZone()
     {
         HideMeldBorders();
+        HideButton(5); // the selection goes with the sort
 
         PhomUtil.ResetCardsState(Combination.GetSortedCards());
         
@@ -117,6 +118,7 @@ public class PhomPlayerSlot : PhomSlot
                 meldOrder = newMeldOrder;
             }
         }
+        if (meld2End == 0) meld2End = HandZone.transform.childCount - 3; // no loose card: the melds run to the hand's end
 
         float cardGap = 126f * Screen.width / 1600f; // 126 is the ORIGIN card location gap, 1600 is the original width
 

@@ -344,6 +344,7 @@ public class PhomRoomController : MonoBehaviour {
             }
         }
 
+        if (_enemyIndex == -1) return; // not at the table
         PopupChatManager.instance.RspChat(_enemyIndex, _msg);
     }
 
@@ -464,6 +465,7 @@ public class PhomRoomController : MonoBehaviour {
                 } break;
             default: break;
         }
+        if (WorkDone) HandleNextWorkInQueue(); // handled at once: the queue goes on
     }
 
     void RspExitGame(GamePacket gp) {
@@ -849,7 +851,7 @@ public class PhomRoomController : MonoBehaviour {
         eatenSlot.EatenCards.Add(beEatenCard);
 
         beEatenSlot.AnimateMinusMoney(changedMoney, beEatenSlotNewMoney);
-        eatenSlot.AnimatePlusMoney((long)Math.Round(changedMoney * 0.95f), eatenSlotNewMoney);
+        eatenSlot.AnimatePlusMoney((long)Math.Round(changedMoney * 0.95), eatenSlotNewMoney);
         beEatenSlot.AnimateShowBeLaidOffRound(laidOffRound, gameRound);
         eatenSlot.AnimateShowLaidOffRound(laidOffRound, gameRound);
 
@@ -1183,7 +1185,7 @@ public class PhomRoomController : MonoBehaviour {
 
         PhomEnemySlot exitedSlot = (PhomEnemySlot)GetSlotById(exitedPlayerId);
 
-        int index = 0;
+        int index = -1;
         for (int i = 0; i < EnemySlots.Count; i++) {
             if (EnemySlots[i].SfsId == exitedPlayerId) {
                 index = i;
@@ -1192,9 +1194,11 @@ public class PhomRoomController : MonoBehaviour {
 
         AnimateMarkRoundStarter(GetSlotById(newRoundStarterId));
 
+        if (index != -1) {
         EnemySlots[index].AnimateExit(Deck);
         EnemySlots[index].Reset();
         EnemySlots[index].IsActive = false;
+        }
 
         yield return new WaitForSeconds(0.3f);
 

@@ -384,6 +384,7 @@ public abstract class PhomSlot : MonoBehaviour {
         {
             tweenColor.Pause();
         }
+        TimerImage.transform.GetChild(0).GetComponent<Image>().color = Color.white; // each turn starts from the timer's colour
         tweenColor = TimerImage.transform.GetChild(0).GetComponent<Image>().DOColor(Color.red, PhomRoomController.Instance.TurnTime);
         tweenColor.Play();
         TimerImage.SetActive(true);

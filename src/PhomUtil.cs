@@ -160,10 +160,10 @@ public static class PhomUtil
         return groups;
     }
 
-    // EnemySlots run from the next seat on: server position my + 1 is index 0.
+    // EnemySlots[i] is the seat 3 - i places after mine (my + 1 is index 2), as the chat shows it at bubble 3 - i.
     public static int GetEnemySlotIndexByPosition(int myServerPosition, int enemyServerPosition)
     {
-        return (enemyServerPosition - myServerPosition + 4) % 4 - 1;
+        return 3 - (enemyServerPosition - myServerPosition + 4) % 4;
     }
 
     public static PhomEnemySlot GetEnemySlotByPosition(List<PhomEnemySlot> enemySlots, int myServerPosition, int enemyServerPosition)

@@ -20,6 +20,8 @@ namespace Player
         public readonly Node[] Children;
         public bool Inactive;
         public string Tag;
+        /// <summary>The art of the object's Image, a blank sprite of that name.</summary>
+        public string Sprite;
 
         public Node(string name, string components = "", params Node[] children)
         {
@@ -106,23 +108,35 @@ namespace Player
             return null;
         }
 
-        /// <summary>The fields a designer fills in the inspector: public ones not hidden, and [SerializeField] ones.</summary>
-        static IEnumerable<FieldInfo> InspectorFields(Type type)
+        /// <summary>The fields a scene saves: public ones and [SerializeField] ones.</summary>
+        static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
             var chain = new List<Type>();
             for (Type t = type; t != null && !IsEngineType(t); t = t.BaseType) chain.Insert(0, t);
             foreach (Type t in chain)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || f.GetCustomAttribute<HideInInspector>() != null) continue;
+                    if (f.IsInitOnly || f.IsNotSerialized) continue;
                     if (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) yield return f;
                 }
+        }
+
+        /// <summary>The fields a designer fills in the inspector: the saved ones not hidden.</summary>
+        static IEnumerable<FieldInfo> InspectorFields(Type type)
+        {
+            return SerializedFields(type).Where(f => f.GetCustomAttribute<HideInInspector>() == null);
         }
 
         void Wire(Component c)
         {
             if (c is Dropdown dd && dd.captionText == null) dd.captionText = Child(dd.transform, "Label").AddComponent<Text>();
             if (IsEngineType(c.GetType())) return;
+            // A hidden saved list or array is loaded empty, as Unity loads it.
+            foreach (FieldInfo f in SerializedFields(c.GetType()).Where(f => f.GetValue(c) == null && f.GetCustomAttribute<HideInInspector>() != null))
+            {
+                if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+            }
             foreach (FieldInfo f in InspectorFields(c.GetType()))
             {
                 Rule rule = RuleFor(c, f);
@@ -203,6 +217,7 @@ namespace Player
                 if (go.GetComponent(t) == null) Wired(go.AddComponent(t));
             if (node.Inactive) go.SetActive(false);
             if (node.Tag != null) go.tag = node.Tag;
+            if (node.Sprite != null) go.GetComponent<Image>().sprite = new Sprite { name = node.Sprite };
             return go;
         }
 

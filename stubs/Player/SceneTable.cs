@@ -12,6 +12,8 @@ namespace Player
             ["LoginScene"] = new[] { "AlertController", "LoginController" },
             ["BoiToanScene"] = new[] { "BoiToanController", "AnimationControllerCustom" },
             ["XTScene"] = new[] { "XTInGameController", "PopupChatManager" },
+            // Phom
+            ["PhomScene"] = new[] { "PhomRoomController", "PopupChatManager" },
         };
 
         public static readonly Dictionary<string, Rule> Rules = new Dictionary<string, Rule>
@@ -76,6 +78,32 @@ namespace Player
             ["XTCardView.cardDeals"] = new Rule { Count = 5 },
             ["XTCardView.imgPickCards"] = new Rule { Count = 2 },
             ["XTCardView.btnPickCards"] = new Rule { Count = 2 },
+            // Phom. The room: the deck's back and count, the message, the end-game zone and the score panel start hidden.
+            ["PhomRoomController"] = new Rule { Layout = new Node("PhomRoomController", "",
+                new Node("DeckZone", "", new Node("DeckCardBack", "Image") { Sprite = "DeckCardBack" }, new Node("SingleCardBack"), new Node("NumOfCardsLeft", "Text")) { Inactive = true },
+                new Node("MessageZone", "", new Node("Message", "Text")) { Inactive = true },
+                new Node("EndGameStatusZone") { Inactive = true }, new Node("ScorePanel") { Inactive = true }) },
+            // The player's seat: the hand's first three children are the meld borders; the six buttons in
+            // PhomButton order, hidden until a turn. Enemy seats start empty.
+            ["PhomRoomController.PlayerSlot"] = new Rule { Layout = new Node("PlayerSlot", "",
+                new Node("HandZone", "", Enumerable.Range(0, 3).Select(i => new Node("MeldBorders[" + i + "]", "Image") { Sprite = "MeldBorder", Inactive = true }).ToArray()),
+                new Node("ButtonsZone", "", new[] { "Draw", "Meld", "Discard", "LayDown", "SendCard", "ChangeCombo" }
+                    .Select(b => new Node(b, "Image,Button") { Sprite = b, Inactive = true }).ToArray()) { Inactive = true }) },
+            ["PhomEnemySlot.Avatar"] = new Rule { Inactive = true },
+            ["PhomEnemySlot.AvatarBorder"] = new Rule { Inactive = true },
+            // A seat's turn timer (child 0 its fill), round-starter mark and end-game images start hidden.
+            ["PhomSlot.TimerImage"] = new Rule { Inactive = true, Layout = new Node("TimerImage", "", new Node("Fill", "Image")) },
+            ["PhomSlot.RoundStarterImage"] = new Rule { Inactive = true, Layout = new Node("RoundStarterImage", "Image") { Sprite = "RoundStarter" } },
+            ["PhomSlot.EndGameImage"] = new Rule { Inactive = true },
+            ["PhomSlot.EndGameSpecial"] = new Rule { Inactive = true },
+            ["EndGameSprites.Sprites"] = new Rule { Count = 9 },
+            // 52 cards: child 0 the notice mark (hidden), child 7 the mask.
+            ["PhomDeck.Cards"] = new Rule { Count = 52, Layout = new Node("Card", "Image",
+                new[] { new Node("NoticeMark", "Image") { Inactive = true, Sprite = "NoticeMark" } }
+                .Concat(Enumerable.Range(1, 6).Select(i => new Node("Face" + i))).Append(new Node("Mask", "Image")).ToArray()) { Sprite = "card" } },
+            // The room's chat: a bubble a seat, 0 the player's.
+            ["PopupChatManager.lstObjChatEmotion"] = new Rule { Count = 4 },
+            ["PopupChatManager.lstObjChatText"] = new Rule { Count = 4 },
         };
 
         static Node Row(string name, int cards)
