@@ -81,9 +81,11 @@ public class PopupInboxManager : MonoBehaviour
     public void Init(BaseCallBack.onCallBack _back)
     {
         txtNoMessage.gameObject.SetActive(false);
+        btnExit.onClick.RemoveListener(BtnExitOnClick);
         btnExit.onClick.AddListener(BtnExitOnClick);
         _exitOnClick = _back;
 
+        btnBack.onClick.RemoveListener(BtnBackOnClick);
         btnBack.onClick.AddListener(BtnBackOnClick);
         RequestInbox();
     }

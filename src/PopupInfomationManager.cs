@@ -188,6 +188,7 @@ public class PopupInfomationManager : MonoBehaviour
 
     private void BtnCancelUpdateAvatarOnClick()
     {
+        imgAvatar.sprite = MyInfo.sprAvatar;
         SetEnablePanelRight(true, false, false);
     }
 

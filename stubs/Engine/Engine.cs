@@ -83,14 +83,17 @@ namespace StandIn
         /// <summary>
         /// The object at a path from a root ("Root/child/grandchild"); else one whose path ends with it; else one whose
         /// path holds its names in order and ends with its last ("Popup/btnOk" for "Popup/panel/btnOk"). Active ones first.
+        /// "path#n" is the n-th (from 0) of the objects that fit, such as one of several rows copied from one prefab.
         /// </summary>
         public static GameObject Find(string path)
         {
+            int hash = path.LastIndexOf('#'), nth = 0;
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
             List<GameObject> all = Objects().OrderBy(g => g.activeInHierarchy ? 0 : 1).ToList();
             string[] want = path.Split('/');
-            return all.FirstOrDefault(g => PathOf(g) == path)
-                ?? all.FirstOrDefault(g => PathOf(g).EndsWith("/" + path))
-                ?? all.FirstOrDefault(g => g.name == want[want.Length - 1] && InOrder(PathOf(g).Split('/'), want));
+            return all.Where(g => PathOf(g) == path).Skip(nth).FirstOrDefault()
+                ?? all.Where(g => PathOf(g).EndsWith("/" + path)).Skip(nth).FirstOrDefault()
+                ?? all.Where(g => g.name == want[want.Length - 1] && InOrder(PathOf(g).Split('/'), want)).Skip(nth).FirstOrDefault();
         }
 
         static bool InOrder(string[] names, string[] want)

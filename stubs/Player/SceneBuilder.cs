@@ -50,6 +50,8 @@ namespace Player
     {
         const int DefaultCount = 3;
         readonly Dictionary<Type, Component> held = new Dictionary<Type, Component>();
+        /// <summary>The components being wired, outermost first, prefabs' too.</summary>
+        static readonly List<Component> wiring = new List<Component>();
         readonly bool prefab;
 
         SceneBuilder(bool prefab) { this.prefab = prefab; }
@@ -123,6 +125,13 @@ namespace Player
         {
             if (c is Dropdown dd && dd.captionText == null) dd.captionText = Child(dd.transform, "Label").AddComponent<Text>();
             if (IsEngineType(c.GetType())) return;
+            wiring.Add(c);
+            try { WireFields(c); }
+            finally { wiring.RemoveAt(wiring.Count - 1); }
+        }
+
+        void WireFields(Component c)
+        {
             foreach (FieldInfo f in InspectorFields(c.GetType()))
             {
                 Rule rule = RuleFor(c, f);
@@ -171,6 +180,9 @@ namespace Player
             Type concrete = rule?.Value as Type ?? type;
             if (single && !prefab && rule?.Prefab != true && rule?.Own != true && !IsEngineType(concrete) && held.TryGetValue(concrete, out Component same))
                 return same;
+            // a part's field for the component that holds it (a row's panel) takes that one, so that the two don't make each other without end
+            Component up = single && rule?.Prefab != true && rule?.Own != true ? wiring.LastOrDefault(w => w.GetType() == concrete) : null;
+            if (up != null) return up;
             GameObject go;
             if (rule != null && rule.Prefab)
             {

@@ -48,18 +48,6 @@ namespace Player
             ["ResultLotteryManager.List_BetToDay"] = new Rule { Layout = new Node("List_BetToDay", "", new Node("Header"), new Node("Bets"), new Node("List"), new Node("NoBet", "", new Node("Text", "Text"))) },
             // The lottery popup starts hidden; its results and bets panel sits inside it.
             ["PopupLotteryManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", new Node("ResultLotteryManager", "ResultLotteryManager")) },
-            // The rows that the event, profile, inbox and leaderboard popups make, and the chat's rows.
-            ["PopupEventManager.objEventThumb"] = new Rule { Prefab = true, Layout = new Node("objEventThumb", "ItemEventThumbView") },
-            ["PopupInfomationManager.objAvatar"] = new Rule { Prefab = true, Layout = new Node("objAvatar", "ItemAvatarInfoView") },
-            ["PopupInboxManager.objItemInbox"] = new Rule { Prefab = true, Layout = new Node("objItemInbox", "ItemInboxView") },
-            ["PopupAchivementManager.objItemTopRich"] = new Rule { Prefab = true, Layout = new Node("objItemTopRich", "ItemTopChipView",
-                new Node("txtRank", "Text"), new Node("txtName", "Text"), new Node("txtChip", "Text")) },
-            ["PopupAchivementManager.objItemTopEvent"] = new Rule { Prefab = true, Layout = new Node("objItemTopEvent", "ItemTopWinEventView",
-                new Node("txtRank", "Text"), new Node("txtName", "Text"), new Node("txtWin", "Text"), new Node("txtLose", "Text")) },
-            ["PopupChatManager.trsfEmotionParent"] = new Rule { Layout = new Node("trsfEmotionParent", "",
-                new Node("emotion0", "ItemIdView,Image"), new Node("emotion1", "ItemIdView,Image"), new Node("emotion2", "ItemIdView,Image")) },
-            ["PopupChatManager.trsfQuickParent"] = new Rule { Layout = new Node("trsfQuickParent", "",
-                new Node("quick0", "ItemIdView"), new Node("quick1", "ItemIdView"), new Node("quick2", "ItemIdView")) },
             // A Tien Len card: the face Image (a Button too), children 0..2 the value and suit Images, then
             // the dimming overlay and the back.
             ["Deck.cardPrefab"] = new Rule { Prefab = true, Layout = new Node("Card", "Image,Button",
@@ -67,7 +55,55 @@ namespace Player
                 new Node("BackgroundImage", "Image") { Inactive = true }, new Node("backCard", "Image")) },
             ["PopupInviteManager.panel"] = new Rule { Inactive = true },
             ["PopupInviteManager.itemPrefab"] = new Rule { Prefab = true, Layout = new Node("ItemInvite", "Button", new Node("txtName", "Text"), new Node("txtChip", "Text")) },
+
+            // ---- Popups (issue 5): event, profile, chat, inbox and leaderboard popups ----
+            // Each popup's widgets sit in its panel, hidden until Show; its sub-panels start hidden where Show or a click opens them.
+            ["PopupEventManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "",
+                new Node("trsfItemParent"), new Node("imgMain"), new Node("btnAction", "", new Node("imgAction")),
+                new Node("btnWebView"), new Node("btnBack"), new Node("btnFreeWheel"), new Node("btnFirstTimePurchase"),
+                new Node("firstTimePurchasePanel") { Inactive = true }, new Node("Wheel") { Inactive = true },
+                // the hammer event's panel (its own layout is the shop area's)
+                new Node("objEvenDapHeo", "EvenDapHeo") { Inactive = true }) },
+            ["PopupEventManager.objEventThumb"] = new Rule { Prefab = true, Layout = new Node("objEventThumb", "ItemEventThumbView") },
+            ["EvenDapHeo.objItemShop"] = new Rule { Prefab = true, Layout = new Node("objItemShop", "ItemShopPig") },
+            ["PopupInfomationManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", new Node("trsfPopup", "",
+                new Node("imgAvatar"), new Node("imgBorderAvt"), new Node("txtName"), new Node("txtChip"), new Node("txtGold"),
+                new Node("btnChangeAvatar"), new Node("btnClose"),
+                new Node("panelInfo", "", new Node("inputUsername"), new Node("inputEmail"), new Node("inputID"), new Node("inputPhone"),
+                    new Node("toggleMale"), new Node("toggleFemale"), new Node("toggleNone"), new Node("txtErrorInfo"), new Node("btnSave"), new Node("btnChangePass")),
+                new Node("panelChangePass", "", new Node("inputOldPass"), new Node("inputNewPass1"), new Node("inputNewPass2"),
+                    new Node("txtErrorPass"), new Node("btnUpdatePass"), new Node("btnCancelPass")) { Inactive = true },
+                new Node("panelAvatar", "", new Node("trsfAvatarParent"), new Node("btnUpdateAvatar"), new Node("btnCancelUpdateAvatar")) { Inactive = true })) },
+            ["PopupInfomationManager.objAvatar"] = new Rule { Prefab = true, Layout = new Node("objAvatar", "ItemAvatarInfoView") },
+            // The chat popup (its emotion toggle off: the quick phrases show), and the bubbles of the room's four seats.
+            ["PopupChatManager"] = new Rule { Layout = new Node("PopupChatManager", "",
+                new Node("popupChat", "", new Node("inputChat"), new Node("btnSendChat"), new Node("toggleEmotion"), new Node("toggleQuick"),
+                    new Node("panelEmotion", "", new Node("trsfEmotionParent", "", Rows("emotion", "ItemIdView,Image", 3))) { Inactive = true },
+                    new Node("panelQuick", "", new Node("trsfQuickParent", "", Rows("quick", "ItemIdView", 3)))),
+                new Node("btnClose"), new Node("btnChat"),
+                new Node("seats", "", Rows("lstObjChatEmotion", "Image", 4, true).Concat(Rows("lstObjChatText", "Text", 4, true)).ToArray())) },
+            ["PopupChatManager.lstObjChatEmotion"] = new Rule { Count = 4 },
+            ["PopupChatManager.lstObjChatText"] = new Rule { Count = 4 },
+            ["PopupInboxManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", new Node("trsfPopup", "",
+                new Node("inboxList", "", new Node("trsfItemInboxParent"), new Node("txtNoMessage")),
+                new Node("inboxDetail", "", new Node("txtDetailTitle"), new Node("txtDetailFromName"), new Node("txtDetailDesc")) { Inactive = true },
+                new Node("btnBack") { Inactive = true }, new Node("btnExit"))) },
+            ["PopupInboxManager.objItemInbox"] = new Rule { Prefab = true, Layout = new Node("objItemInbox", "ItemInboxView") },
+            ["PopupAchivementManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "",
+                new Node("toggleTopRich"), new Node("toggleTopWin"), new Node("toggleTopWinEvent", "", new Node("txtToggleTopEvent")),
+                new Node("panelTopRich", "", new Node("trsfRichParent")), new Node("panelTopEvent", "", new Node("trsfEventParent")) { Inactive = true },
+                new Node("btnExit"), new Node("Loading") { Inactive = true }) },
+            ["PopupAchivementManager.objItemTopRich"] = new Rule { Prefab = true, Layout = new Node("objItemTopRich", "ItemTopChipView",
+                new Node("txtRank", "Text"), new Node("txtName", "Text"), new Node("txtChip", "Text")) },
+            ["PopupAchivementManager.objItemTopEvent"] = new Rule { Prefab = true, Layout = new Node("objItemTopEvent", "ItemTopWinEventView",
+                new Node("txtRank", "Text"), new Node("txtName", "Text"), new Node("txtWin", "Text"), new Node("txtLose", "Text")) },
         };
+
+        /// <summary>Objects named name0.. with those components; as a list field's elements, name[0].. and hidden.</summary>
+        static Node[] Rows(string name, string components, int count, bool elements = false)
+        {
+            return Enumerable.Range(0, count).Select(i => new Node(elements ? name + "[" + i + "]" : name + i, components) { Inactive = elements }).ToArray();
+        }
 
         static Node Row(string name, int cards)
         {
