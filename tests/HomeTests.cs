@@ -130,7 +130,7 @@ click Module/btnLogOut",
         Assert.Contains("api RequestNapTichLuy", output);
         Assert.Contains("Shop/panel/toggleIAP: toggle on", dumps[1]);
         Assert.DoesNotContain("txtUsername", dumps[1]);
-        Assert.Contains("Inbox/panel/trsfItemInboxParent/objItemInbox(Clone)/txtTitle: \"1. Chào\"", dumps[2]);
+        Assert.Contains("trsfItemInboxParent/objItemInbox(Clone)/txtTitle: \"1. Chào\"", dumps[2]);
         Assert.Contains("txtUsername", dumps[2]);
         Assert.DoesNotContain("TxtUnreadInbox", dumps[2]);
         Assert.DoesNotContain("objItemInbox", dumps[3]);

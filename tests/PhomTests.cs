@@ -201,7 +201,7 @@ dump PhomRoomController/popupAlert
 click PhomRoomController/popupAlert/btnOk
 wait 0.5"));
         Assert.Empty(Engine.Errors);
-        Has(d[1], "PopupChatManager/lstObjChatText[1]: \"Xin chào\"", "EnemySlots[0]/UserName: \"Cuong\"");
+        Has(d[1], "/lstObjChatText[1]: \"Xin chào\"", "EnemySlots[0]/UserName: \"Cuong\"");
         Assert.DoesNotContain("An", d[1]);
         Has(d[1], "-> 44 {} (room)", "-> 45 {\"uid\":9} (room)");
         Has(d[2], "txtContent: \"Bạn bị mời ra khỏi bàn vì không đủ tiền, vui lòng nạp thêm!\"", "-> 5 {\"gid\":4}");

@@ -103,6 +103,7 @@ public class ShopTests
     public void HammerShopIsNotPaidAndTheFreeHammerHasNoVideo()
     {
         string output = Run(@"spawn PopupEventManager
+call PopupEventManager.Show
 call PopupEventManager.RequestToInitPig
 click btnShopGold
 dump shopPig

@@ -43,18 +43,6 @@ namespace Player
             ["PopupHomeManager.objInvited"] = new Rule { Prefab = true, Layout = new Node("objInvited", "PopupInvited") },
             ["ReporterGUI"] = new Rule { Layout = new Node("ReporterGUI", "Reporter") },
             ["PopupReceiveGiftMission.BgLightEffect"] = new Rule { Layout = new Node("BgLightEffect", "Animator") },
-            // The rows that the event, profile, inbox and leaderboard popups make, and the chat's rows.
-            ["PopupEventManager.objEventThumb"] = new Rule { Prefab = true, Layout = new Node("objEventThumb", "ItemEventThumbView") },
-            ["PopupInfomationManager.objAvatar"] = new Rule { Prefab = true, Layout = new Node("objAvatar", "ItemAvatarInfoView") },
-            ["PopupInboxManager.objItemInbox"] = new Rule { Prefab = true, Layout = new Node("objItemInbox", "ItemInboxView") },
-            ["PopupAchivementManager.objItemTopRich"] = new Rule { Prefab = true, Layout = new Node("objItemTopRich", "ItemTopChipView",
-                new Node("txtRank", "Text"), new Node("txtName", "Text"), new Node("txtChip", "Text")) },
-            ["PopupAchivementManager.objItemTopEvent"] = new Rule { Prefab = true, Layout = new Node("objItemTopEvent", "ItemTopWinEventView",
-                new Node("txtRank", "Text"), new Node("txtName", "Text"), new Node("txtWin", "Text"), new Node("txtLose", "Text")) },
-            ["PopupChatManager.trsfEmotionParent"] = new Rule { Layout = new Node("trsfEmotionParent", "",
-                new Node("emotion0", "ItemIdView,Image"), new Node("emotion1", "ItemIdView,Image"), new Node("emotion2", "ItemIdView,Image")) },
-            ["PopupChatManager.trsfQuickParent"] = new Rule { Layout = new Node("trsfQuickParent", "",
-                new Node("quick0", "ItemIdView"), new Node("quick1", "ItemIdView"), new Node("quick2", "ItemIdView")) },
             // Xi To: five seats of five card slots, a face sprite a card id, two pick cards.
             // A seat hides its chips and level with panelChip, its timer ring with panelCoutDown, the
             // action label with imgAction; the pick cards and their timer sit in the pick panel.
@@ -101,15 +89,8 @@ namespace Player
             ["PopupCreateRoom.sliderbet"] = new Rule { Set = new Dictionary<string, object> { ["maxValue"] = 100f, ["wholeNumbers"] = true } },
             ["PopupCreateRoom.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "sliderbet txtBetCurrent inputPassword btnCancel btnOK txtError") },
             ["PopupJoinGameManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "txtRoomId txtBet txtHost inputPassword txtError btnOk btnCancel") },
-            ["PopupAchivementManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "toggleTopRich toggleTopWin toggleTopWinEvent ToggleTopEvent txtToggleTopEvent btnExit Loading",
-                Nest("panelTopRich", "trsfRichParent"), Nest("panelTopEvent", "trsfEventParent")) },
             // The shop's alerts are its own, not the scene's.
             ["PopupShopManager.Alert"] = new Rule { Own = true },
-            ["PopupInfomationManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", Nest("trsfPopup",
-                "imgAvatar imgBorderAvt txtName txtChip txtGold txtWin txtLose txtDraw btnChangeAvatar btnClose",
-                Nest("panelInfo", "inputUsername inputPhone inputEmail inputID toggleMale toggleFemale toggleNone txtErrorInfo btnSave btnChangePass"),
-                Nest("panelChangePass", "inputOldPass inputNewPass1 inputNewPass2 btnCancelPass btnUpdatePass txtErrorPass"),
-                Nest("panelAvatar", "trsfAvatarParent btnUpdateAvatar btnCancelUpdateAvatar"))) },
             // Shop, exchange, hammer shop and cumulative top-up (issue 4): each popup's widgets sit in its panel,
             // which starts hidden; the rows are prefabs; the dropdowns hold the designer's options.
             ["PopupShopManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "",
@@ -139,7 +120,6 @@ namespace Player
             ["PopupExchangeManager.objItemChip"] = new Rule { Prefab = true, Layout = new Node("objItemChip", "ItemChipExchangeView") },
             // The hammer event panel: the hammer shop popup holds the two pack lists; the phone-card form starts hidden.
             ["EvenDapHeo"] = new Rule { Layout = DapHeo("EvenDapHeo") },
-            ["PopupEventManager.objEvenDapHeo"] = new Rule { Inactive = true, Layout = DapHeo("objEvenDapHeo") },
             ["EvenDapHeo.dropProvider"] = new Rule { Options = new[] { "Mobifone", "Viettel", "Vinaphone" } },
             ["EvenDapHeo.objItemShop"] = new Rule { Prefab = true, Layout = new Node("objItemShop", "ItemShopPig") },
             ["ItemShopPig.evenDH"] = new Rule { Empty = true },
@@ -167,10 +147,6 @@ namespace Player
             ["TournamentEvent.panelLeaderBoard"] = new Rule { Inactive = true, Layout = Nest("panelLeaderBoard", "txtLeaderBoard btnCloseLeaderBoard") },
             ["PopupFullManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "txtTitle txtContent btnCancel btnOk") },
             ["PopupModuleManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "btnLogOut btnClose") },
-            ["PopupEventManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", new Node("trsfItemParent"), new Node("imgMain"),
-                new Node("imgAction"), new Node("btnAction"), new Node("btnWebView"), new Node("btnBack"), new Node("btnFreeWheel"), new Node("btnFirstTimePurchase"),
-                new Node("firstTimePurchasePanel", "PopupFirstTimePurchase") { Inactive = true }) },
-            ["PopupInboxManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "trsfPopup inboxList inboxDetail btnExit btnBack trsfItemInboxParent txtDetailFromName txtDetailTitle txtDetailDesc txtNoMessage") },
             // Tien Len: the player's seat, and the three enemies side by side (the chat finds a seat by its
             // sibling index); the countdown, the turn timers, the play buttons and the popups start hidden.
             ["TLMNRoomController"] = new Rule { Layout = new Node("TLMNRoomController", "",
@@ -191,12 +167,6 @@ namespace Player
             ["PopupInviteManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", new Node("content"), new Node("btnRefresh"), new Node("btnClose")) },
             ["PopupInviteManager.itemPrefab"] = new Rule { Prefab = true, Layout = new Node("ItemInvite", "Button", new Node("txtName", "Text"), new Node("txtChip", "Text")) },
             // The room's chat: the popup's widgets in its panel; a bubble and an emotion a seat (0 the player's).
-            ["PopupChatManager"] = new Rule { Layout = new Node("PopupChatManager", "",
-                new Node("popupChat", "", new Node("toggleEmotion"), new Node("toggleQuick"), new Node("inputChat"), new Node("btnSendChat"),
-                    new Node("panelEmotion", "", new Node("trsfEmotionParent", "", Enumerable.Range(0, 3).Select(i => new Node("emotion" + i, "ItemIdView,Image")).ToArray())),
-                    new Node("panelQuick", "", new Node("trsfQuickParent", "", Enumerable.Range(0, 3).Select(i => new Node("quick" + i, "ItemIdView")).ToArray()))),
-                new Node("lstObjChatEmotion[0]", "Image") { Inactive = true }, new Node("lstObjChatEmotion[1]", "Image") { Inactive = true },
-                new Node("lstObjChatEmotion[2]", "Image") { Inactive = true }, new Node("lstObjChatEmotion[3]", "Image") { Inactive = true }) },
             // The chat shows at any of the room's seats (five in Xi To).
             ["PopupChatManager.lstObjChatEmotion"] = new Rule { Count = 5 },
             ["PopupChatManager.lstObjChatText"] = new Rule { Count = 5 },
@@ -224,6 +194,44 @@ namespace Player
                 new[] { new Node("NoticeMark", "Image") { Inactive = true, Sprite = "NoticeMark" } }
                 .Concat(Enumerable.Range(1, 6).Select(i => new Node("Face" + i))).Append(new Node("Mask", "Image")).ToArray()) { Sprite = "card" } },
             // The room's chat: a bubble a seat, 0 the player's.
+            // ---- Popups (issue 5): event, profile, chat, inbox and leaderboard popups ----
+            // Each popup's widgets sit in its panel, hidden until Show; its sub-panels start hidden where Show or a click opens them.
+            ["PopupEventManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "",
+                new Node("trsfItemParent"), new Node("imgMain"), new Node("btnAction", "", new Node("imgAction")),
+                new Node("btnWebView"), new Node("btnBack"), new Node("btnFreeWheel"), new Node("btnFirstTimePurchase"),
+                new Node("firstTimePurchasePanel", "PopupFirstTimePurchase") { Inactive = true }, new Node("Wheel") { Inactive = true },
+                // the hammer event's panel
+                DapHeo("objEvenDapHeo", true)) },
+            ["PopupEventManager.objEventThumb"] = new Rule { Prefab = true, Layout = new Node("objEventThumb", "ItemEventThumbView") },
+            ["PopupInfomationManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", new Node("trsfPopup", "",
+                new Node("imgAvatar"), new Node("imgBorderAvt"), new Node("txtName"), new Node("txtChip"), new Node("txtGold"),
+                new Node("btnChangeAvatar"), new Node("btnClose"),
+                new Node("panelInfo", "", new Node("inputUsername"), new Node("inputEmail"), new Node("inputID"), new Node("inputPhone"),
+                    new Node("toggleMale"), new Node("toggleFemale"), new Node("toggleNone"), new Node("txtErrorInfo"), new Node("btnSave"), new Node("btnChangePass")),
+                new Node("panelChangePass", "", new Node("inputOldPass"), new Node("inputNewPass1"), new Node("inputNewPass2"),
+                    new Node("txtErrorPass"), new Node("btnUpdatePass"), new Node("btnCancelPass")) { Inactive = true },
+                new Node("panelAvatar", "", new Node("trsfAvatarParent"), new Node("btnUpdateAvatar"), new Node("btnCancelUpdateAvatar")) { Inactive = true })) },
+            ["PopupInfomationManager.objAvatar"] = new Rule { Prefab = true, Layout = new Node("objAvatar", "ItemAvatarInfoView") },
+            // The chat popup (its emotion toggle off: the quick phrases show), and the bubbles of the room's four seats.
+            ["PopupChatManager"] = new Rule { Layout = new Node("PopupChatManager", "",
+                new Node("popupChat", "", new Node("inputChat"), new Node("btnSendChat"), new Node("toggleEmotion"), new Node("toggleQuick"),
+                    new Node("panelEmotion", "", new Node("trsfEmotionParent", "", Rows("emotion", "ItemIdView,Image", 3))) { Inactive = true },
+                    new Node("panelQuick", "", new Node("trsfQuickParent", "", Rows("quick", "ItemIdView", 3)))),
+                new Node("btnClose"), new Node("btnChat"),
+                new Node("seats", "", Rows("lstObjChatEmotion", "Image", 4, true).Concat(Rows("lstObjChatText", "Text", 4, true)).ToArray())) },
+            ["PopupInboxManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "", new Node("trsfPopup", "",
+                new Node("inboxList", "", new Node("trsfItemInboxParent"), new Node("txtNoMessage")),
+                new Node("inboxDetail", "", new Node("txtDetailTitle"), new Node("txtDetailFromName"), new Node("txtDetailDesc")) { Inactive = true },
+                new Node("btnBack") { Inactive = true }, new Node("btnExit"))) },
+            ["PopupInboxManager.objItemInbox"] = new Rule { Prefab = true, Layout = new Node("objItemInbox", "ItemInboxView") },
+            ["PopupAchivementManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "",
+                new Node("toggleTopRich"), new Node("toggleTopWin"), new Node("toggleTopWinEvent", "", new Node("txtToggleTopEvent")),
+                new Node("panelTopRich", "", new Node("trsfRichParent")), new Node("panelTopEvent", "", new Node("trsfEventParent")) { Inactive = true },
+                new Node("btnExit"), new Node("Loading") { Inactive = true }) },
+            ["PopupAchivementManager.objItemTopRich"] = new Rule { Prefab = true, Layout = new Node("objItemTopRich", "ItemTopChipView",
+                new Node("txtRank", "Text"), new Node("txtName", "Text"), new Node("txtChip", "Text")) },
+            ["PopupAchivementManager.objItemTopEvent"] = new Rule { Prefab = true, Layout = new Node("objItemTopEvent", "ItemTopWinEventView",
+                new Node("txtRank", "Text"), new Node("txtName", "Text"), new Node("txtWin", "Text"), new Node("txtLose", "Text")) },
         };
 
         /// <summary>An object holding plain objects named after the fields (space-separated), then the given ones.</summary>
@@ -232,12 +240,12 @@ namespace Player
             return new Node(name, "", fields.Split(' ').Select(f => new Node(f)).Concat(more).ToArray());
         }
 
-        static Node DapHeo(string name)
+        static Node DapHeo(string name, bool hidden = false)
         {
             return new Node(name, "EvenDapHeo",
                 new Node("shopPig", "", new Node("trsfShopSilver"), new Node("trsfShopGold")) { Inactive = true },
                 new Node("panelCard", "", new Node("txtCardPrice"), new Node("dropProvider"), new Node("inputCardPin"), new Node("inputCardSerial"),
-                    new Node("txtCardError") { Inactive = true }, new Node("btnCardSend"), new Node("btnCardBack")) { Inactive = true });
+                    new Node("txtCardError") { Inactive = true }, new Node("btnCardSend"), new Node("btnCardBack")) { Inactive = true }) { Inactive = hidden };
         }
 
         /// <summary>A Tien Len seat: its turn timer and marker hidden, and what else it holds.</summary>
@@ -252,6 +260,11 @@ namespace Player
         {
             return new[] { new Node("enemyInfo", "", new Node("displayName"), new Node("gold"), new Node("txtLevel")) { Inactive = true },
                 new Node("sampleCard", "Image") { Inactive = true, Sprite = "sampleCard" } };
+        }
+
+        static Node[] Rows(string name, string components, int count, bool elements = false)
+        {
+            return Enumerable.Range(0, count).Select(i => new Node(elements ? name + "[" + i + "]" : name + i, components) { Inactive = elements }).ToArray();
         }
 
         static Node Row(string name, int cards)
