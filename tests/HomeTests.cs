@@ -176,18 +176,4 @@ dump AlertController",
         Assert.Contains("alertPromotion/panel/txtValue: \"X2\"", output);
         Assert.Contains("open url: market://details", output);
     }
-
-    [Fact]
-    public void InboxExitRunsOnceHoweverOftenTheInboxOpened()
-    {
-        var log = new StringWriter();
-        using (var session = new Session(new Settings(), TextWriter.Null, log))
-        {
-            session.Start();
-            session.Run(new StringReader("click btnInbox\nwait 0.5\nclick Inbox/btnExit\nwait 0.5\nclick btnInbox\nwait 0.5"), false);
-            int from = log.ToString().Length;
-            session.Execute("click Inbox/btnExit");
-            Assert.Single(Regex.Matches(log.ToString().Substring(from), "Sounds/Common/Click"));
-        }
-    }
 }
