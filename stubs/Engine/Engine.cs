@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player loop: a deterministic clock that advances a fixed step a
 // frame, the lifecycle messages (Awake, OnEnable, Start, Update, OnDisable, OnDestroy) found by
-// reflection, coroutines, Invoke, deferred Destroy and scene loads. The player (stubs/Player) drives it.
+// reflection, coroutines, deferred Destroy and scene loads. The player (stubs/Player) drives it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -32,7 +32,6 @@ namespace StandIn
         static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
-        static readonly List<(MonoBehaviour mb, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         static readonly List<GameObject> pendingBuild = new List<GameObject>();
         static int building;
         static string pendingScene;
@@ -40,7 +39,7 @@ namespace StandIn
         public static void Reset()
         {
             foreach (GameObject go in roots.ToList()) DestroyNow(go);
-            roots.Clear(); coroutines.Clear(); destroyQueue.Clear(); invokes.Clear(); pendingBuild.Clear();
+            roots.Clear(); coroutines.Clear(); destroyQueue.Clear(); pendingBuild.Clear();
             Errors.Clear();
             building = 0; pendingScene = null; ActiveScene = "";
             FrameCount = 0; Now = 0f;
@@ -210,11 +209,6 @@ namespace StandIn
                 if (mb.enabledCalled && !mb.started && !mb.destroyed) { mb.started = true; Call(mb, "Start"); }
             foreach (MonoBehaviour mb in Behaviours())
                 if (mb.enabledCalled && mb.started && !mb.destroyed) Call(mb, "Update");
-            foreach (var inv in invokes.Where(i => i.at <= Now + 1e-4f).ToList())
-            {
-                invokes.Remove(inv);
-                if (inv.mb) Call(inv.mb, inv.method);
-            }
             foreach (Coroutine co in coroutines.ToList())
                 if (!co.done && co.Ready()) Advance(co);
             coroutines.RemoveAll(c => c.done);
@@ -289,7 +283,6 @@ namespace StandIn
             if (mb.enabledCalled) { mb.enabledCalled = false; Call(mb, "OnDisable"); }
             if (mb.awoken) Call(mb, "OnDestroy");
             StopAllCoroutines(mb);
-            invokes.RemoveAll(i => i.mb == mb);
         }
 
         // ---- coroutines ------------------------------------------------------------------------
@@ -340,13 +333,6 @@ namespace StandIn
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in coroutines) if (co.owner == owner) co.done = true;
-        }
-
-        internal static void Invoke(MonoBehaviour mb, string method, float time) { invokes.Add((mb, method, Now + time)); }
-
-        internal static void CancelInvoke(MonoBehaviour mb, string method)
-        {
-            invokes.RemoveAll(i => i.mb == mb && (method == null || i.method == method));
         }
     }
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { values[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static void SetString(string key, string value) { values[key] = value; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteKey(string key) { values.Remove(key); }
         public static void Save() { }
     }
@@ -141,7 +140,6 @@ namespace UnityEngine
         public string text { get; private set; } = "";
         public byte[] bytes { get; private set; } = new byte[0];
         public string error { get; private set; }
-        public bool isDone { get { return true; } }
         public Texture2D texture { get { return new Texture2D(1, 1) { name = url }; } }
 
         public WWW(string url) : this(url, (WWWForm)null) { }

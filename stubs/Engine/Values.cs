@@ -100,6 +100,5 @@ namespace UnityEngine
         public static float deltaTime { get { return Engine.Step; } }
         public static float time { get { return Engine.Now; } }
         public static float realtimeSinceStartup { get { return Engine.Now; } }
-        public static int frameCount { get { return Engine.FrameCount; } }
     }
 }

@@ -47,8 +47,6 @@ namespace SimpleJSON
         }
 
         public int AsInt { get { return (int)AsDouble; } }
-        public long AsLong { get { return long.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out long l) ? l : (long)AsDouble; } }
-        public bool AsBool { get { return bool.TryParse(Value, out bool b) ? b : Value != "" && Value != "0"; } }
 
         double AsDouble { get { return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : 0; } }
 

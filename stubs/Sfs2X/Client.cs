@@ -35,8 +35,6 @@ namespace Sfs2X
             list.Add(listener);
         }
 
-        public void RemoveAllEventListeners() { listeners.Clear(); }
-
         public void Connect(ConfigData config)
         {
             if (Server == null) { Dispatch(new SFSEvent(SFSEvent.CONNECTION, new Dictionary<string, object> { { "success", false } })); return; }

@@ -115,8 +115,6 @@ namespace Sfs2X.Entities.Data
     {
         internal readonly List<KeyValuePair<string, object>> entries = new List<KeyValuePair<string, object>>();
 
-        public static SFSObject NewInstance() { return new SFSObject(); }
-
         public static ISFSObject NewFromJsonData(string json)
         {
             using (JsonDocument doc = JsonDocument.Parse(json))
