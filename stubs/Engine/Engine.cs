@@ -205,9 +205,10 @@ namespace StandIn
         {
             FrameCount++;
             Now += Step;
-            foreach (MonoBehaviour mb in Behaviours())
+            List<MonoBehaviour> live = Behaviours();
+            foreach (MonoBehaviour mb in live)
                 if (mb.enabledCalled && !mb.started && !mb.destroyed) { mb.started = true; Call(mb, "Start"); }
-            foreach (MonoBehaviour mb in Behaviours())
+            foreach (MonoBehaviour mb in live)
                 if (mb.enabledCalled && mb.started && !mb.destroyed) Call(mb, "Update");
             foreach (Coroutine co in coroutines.ToList())
                 if (!co.done && co.Ready()) Advance(co);
