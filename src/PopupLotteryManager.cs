@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using Sfs2X.Entities.Data;
 using UnityEngine;
 using UnityEngine.UI;
@@ -108,14 +107,13 @@ public class PopupLotteryManager : MonoBehaviour
         }
     }
 
-    // Today's results, rebuilt so that no earlier mark stays, with each bet's number marked where it came. A mark
-    // replaces an earlier one on the same number, so the bets marking one digit go first and those marking three last.
+    // Today's results, rebuilt so that no earlier mark stays, with each bet's number marked where it came.
     private void ShowBetsInResult()
     {
         if (results.Count == 0 || betsToDay.Count == 0)
             return;
         resultLottery.ShowResultDefault();
-        foreach (KeyValuePair<string, int> bet in betsToDay.OrderBy(b => b.Value >= 5 ? 0 : b.Value == 1 || b.Value == 2 ? 2 : 1))
+        foreach (KeyValuePair<string, int> bet in betsToDay)
             resultLottery.TimSoTrung(bet.Key, bet.Value);
     }
 }

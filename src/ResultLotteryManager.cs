@@ -902,7 +902,6 @@ public class ResultLotteryManager : MonoBehaviour
                 string OldStr = item.Value.text.Replace("<color=#A500ECFF>", "").Replace("</color>", "");
                 string NewStr = string.Empty;
                 string chuoitrung = string.Empty;
-                string chuoidau = string.Empty;
 
                 bool _chuoitrung = false;
 
@@ -934,7 +933,6 @@ public class ResultLotteryManager : MonoBehaviour
                 {
                     NewStr = OldStr.Substring(0, 3);
                     chuoitrung = OldStr.Substring(3, 1);
-                    chuoidau = OldStr.Substring(4, 1);
                 }
                 else if (type == "duoi")
                 {
@@ -942,17 +940,20 @@ public class ResultLotteryManager : MonoBehaviour
                     chuoitrung = OldStr.Substring(4, 1);
                 }
 
-                if (type == "dau")
-                {
-                    item.Value.text = NewStr + "<color=#A500ECFF>" + chuoitrung + "</color>" + chuoidau;
-                    return;
-                }
                 if (_chuoitrung)
                 {
-                    item.Value.text = "<color=#A500ECFF>" + OldStr + "</color>";
-                    return;
+                    chuoitrung = OldStr;
                 }
-                item.Value.text = NewStr + "<color=#A500ECFF>" + chuoitrung + "</color>";
+
+                // A mark already on the number stays: the marks on one number overlap or touch, so they join into one.
+                int From = NewStr.Length, To = From + chuoitrung.Length;
+                int OldFrom = item.Value.text.IndexOf("<color=#A500ECFF>");
+                if (OldFrom >= 0)
+                {
+                    From = Math.Min(From, OldFrom);
+                    To = Math.Max(To, item.Value.text.IndexOf("</color>") - "<color=#A500ECFF>".Length);
+                }
+                item.Value.text = OldStr.Substring(0, From) + "<color=#A500ECFF>" + OldStr.Substring(From, To - From) + "</color>" + OldStr.Substring(To);
             }
         }
     }

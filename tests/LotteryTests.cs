@@ -74,12 +74,16 @@ public class LotteryTests
         Assert.Single(Regex.Matches(output, Mark));
     }
 
-    [Fact]
-    public void TwoBetsOnOnePrizeMarkItOnceTheWiderMarkStaying()
+    // Several won bets on one prize ("type number" each): every digit that one of them marks stays marked, whatever their order.
+    [Theory]
+    [InlineData("1 340,0 40,4 40", "12" + Mark + "340</color>")]
+    [InlineData("6 0,5 4", "123" + Mark + "40</color>")]
+    [InlineData("5 4,6 0", "123" + Mark + "40</color>")]
+    public void BetsOnOnePrizeKeepAllTheirMarks(string bets, string marked)
     {
-        string output = Harness.Run(Open + Results + Bets(2, Won(1, "340") + "," + Won(0, "40") + "," + Won(4, "40"))
+        string output = Harness.Run(Open + Results + Bets(2, string.Join(",", bets.Split(',').Select(b => Won(int.Parse(b.Split(' ')[0]), b.Split(' ')[1]))))
             + "call ResultLotteryManager.OffPanelBetResult\ndump DacBietModule(Clone)");
-        Assert.Contains("Number_1_Txt: \"12" + Mark + "340</color>\"", output);
+        Assert.Contains("Number_1_Txt: \"" + marked + "\"", output);
     }
 
     [Fact]
