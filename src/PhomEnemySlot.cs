@@ -102,6 +102,7 @@ public class PhomEnemySlot : PhomSlot
         Gold.gameObject.SetActive(false);
         Avatar.gameObject.SetActive(false);
         AvatarBorder.gameObject.SetActive(false);
+        txtLevel.text = string.Empty;
         if (inviteBtn != null)
         {
             inviteBtn.gameObject.SetActive(true);

@@ -183,13 +183,17 @@ dump"));
         Assert.Equal(4000000, MyInfo.CHIP);
         Assert.Equal("WaitingRoom", Engine.ActiveScene);
 
-        // Cuong sits at EnemySlots[0]; a chat and an exit from someone not at the table change no seat.
+        // Cuong sits at EnemySlots[0]; a chat and an exit from someone not at the table change no seat. An's emptied
+        // seat shows nothing of An, his level included, until Dung sits there.
         string[] d = Dumps(Run(Room(I + "$" + An + "$$" + Seat(10, "Cuong", 100000)) + @"chat 8#2#Xin chào
 chat 99#2#Ai đây
 server {'cmd':'NoticeExit','ExitedPlayerId':99,'NewRoundStarterId':7}
 server {'cmd':'NoticeExit','ExitedPlayerId':8,'NewRoundStarterId':7}
 wait 1
 dump
+server {'cmd':'6','Slots':'" + I + "$" + Seat(11, "Dung", 300000) + "$$" + Seat(10, "Cuong", 100000) + @"'}
+wait 1
+dump EnemySlots[2]
 call OnInviteClick
 server {'cmd':'44','ui':'9#u9#Binh#200000'}
 click ItemInvite(Clone)
@@ -203,9 +207,11 @@ wait 0.5"));
         Assert.Empty(Engine.Errors);
         Has(d[1], "/lstObjChatText[1]: \"Xin chào\"", "EnemySlots[0]/UserName: \"Cuong\"");
         Assert.DoesNotContain("An", d[1]);
-        Has(d[1], "-> 44 {} (room)", "-> 45 {\"uid\":9} (room)");
-        Has(d[2], "txtContent: \"Bạn bị mời ra khỏi bàn vì không đủ tiền, vui lòng nạp thêm!\"", "-> 5 {\"gid\":4}");
-        Has(d[3], "txtContent: \"Mất kết nối với máy chủ.\"", "-> login tester");
+        Assert.DoesNotContain("EnemySlots[2]/txtLevel", d[1]);
+        Has(d[2], "EnemySlots[2]/UserName: \"Dung\"", "EnemySlots[2]/txtLevel: \"5\"");
+        Has(d[2], "-> 44 {} (room)", "-> 45 {\"uid\":9} (room)");
+        Has(d[3], "txtContent: \"Bạn bị mời ra khỏi bàn vì không đủ tiền, vui lòng nạp thêm!\"", "-> 5 {\"gid\":4}");
+        Has(d[4], "txtContent: \"Mất kết nối với máy chủ.\"", "-> login tester");
     }
 
     [Fact]
