@@ -55,7 +55,7 @@ public class AnimHomeController : MonoBehaviour
 		if (addedGold == 0)
 			return;
 		
-		var firstTimeUpdateGold = MyInfo.CHIP;
+		var firstTimeUpdateGold = isAnimatingGold ? curGold : MyInfo.CHIP;
 		curGold = firstTimeUpdateGold + addedGold;
 		var numOld = goldList.Count;
 		var valuePerGold = (int)(addedGold / numPrefab);
@@ -102,9 +102,9 @@ public class AnimHomeController : MonoBehaviour
 					if (numGoldComplete >= goldList.Count) {
 						if(HomeViewV2.api != null){
 							HomeViewV2.api.UpdateChip (Utilities.GetStringMoneyByLong (curGold, false));
-							if(isAddChip){
-								MyInfo.CHIP = curGold;
-							}
+						}
+						if(isAddChip){
+							MyInfo.CHIP = curGold;
 						}
 						resetGold ();
 						if (cb != null) {

@@ -1,7 +1,10 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Text.RegularExpressions;
 using Player;
 using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Home (HomeSceneV2): the header, the lobby buttons, invitations, server pushes, the popups, the gift code and the start alerts.</summary>
@@ -174,5 +177,26 @@ dump AlertController",
         Assert.Contains("panelAlert/txtContent: \"Quà tặng VIP mỗi ngày\n5000 chip\"", output);
         Assert.Contains("alertPromotion/panel/txtValue: \"X2\"", output);
         Assert.Contains("open url: market://details", output);
+    }
+
+    [Fact]
+    public void GoldCoinsCreditEachRewardWhileOthersFlyAndWithoutHome()
+    {
+        using (var session = new Session(new Settings(), TextWriter.Null, TextWriter.Null))
+        {
+            session.Start();
+            Transform chips = HomeViewV2.api.getGoldTranform();
+            AnimHomeController.api.playGold(1000, 2, Vector3.zero, chips);
+            session.Execute("wait 0.1");
+            AnimHomeController.api.playGold(2000, 2, Vector3.zero, chips);
+            session.Execute("wait 1");
+            Assert.Equal(5003000, MyInfo.CHIP);
+            Assert.Equal("5.003.000", chips.GetComponent<Text>().text);
+            session.Execute("scene BoiToanScene");
+            session.Execute("spawn AnimHomeController");
+            AnimHomeController.api.playGold(500, 1, Vector3.zero, Engine.Find("AnimHomeController").transform);
+            session.Execute("wait 1");
+            Assert.Equal(5003500, MyInfo.CHIP);
+        }
     }
 }
