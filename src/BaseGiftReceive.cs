@@ -23,6 +23,7 @@ public class BaseGiftReceive : MonoBehaviour
 		txtGold.text = gold.ToString ();
 		txtCircle.text = circle.ToString ();
 		if(isAnimate){
+			gameObject.SetActive (true);
 			StartCoroutine (animateGiftToTarget());
 		}
 	}

@@ -119,6 +119,10 @@ wait 1");
             Assert.InRange(gift.transform.position.y, 1f, 329f);
             session.Execute("wait 0.4");
             Assert.False(gift.activeSelf);
+            session.Execute("call BaseGiftReceive.Init 5000 2 imgAvatar true");
+            session.Execute("wait 0.3");
+            Assert.True(gift.activeSelf);
+            Assert.InRange(gift.transform.position.x, -299f, 99f);
         }
     }
 
