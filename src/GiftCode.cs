@@ -78,7 +78,7 @@ public class GiftCode : MonoBehaviour
 		AnimHomeController.api.playGold ((int) chip, 20, Vector3.one, HomeViewV2.api.getGoldTranform (), null, false);
 		MyInfo.CHIP = chipCur;
 		txtChipUser.text = MyInfo.CHIP.ToString();
-		StartCoroutine (showGiftAlertReceive (receiveChip));
+		AlertController.api.StartCoroutine (showGiftAlertReceive (receiveChip));
 	}
 
 	IEnumerator showGiftAlertReceive (string receive)

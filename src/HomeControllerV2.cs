@@ -186,7 +186,7 @@ public class HomeControllerV2 : MonoBehaviour
         PlayerPrefs.SetInt("rating", countRating + 1);
 
         int countWheel = PlayerPrefs.GetInt("SpecWheel", 0);
-        if (countRating == 1)
+        if (countWheel == 1)
         {
             specWheelPopup.showPopupSpecWhell();
         }

@@ -89,7 +89,7 @@ public class HomeViewV2 : MonoBehaviour {
 	}
 	void Update ()
 	{
-		if (Input.GetKeyUp(KeyCode.Return)){
+		if (Input.GetKeyUp(KeyCode.Escape)){
 			AlertController.api.showAlert("Bạn có muốn thoát game?", Application.Quit);
 		}
 	}

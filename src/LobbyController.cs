@@ -275,7 +275,7 @@ public class LobbyController : MonoBehaviour
 		for (int i = 0; i < roomList.Count; i++)
 		{
 			RoomInfo _roomInfo = roomList[i];
-			ItemRoomInfo _room = new ItemRoomInfo(currentLevel, _roomInfo.roomId, _roomInfo.bettingMoney, _roomInfo.require, _roomInfo.playerNumber, GameHelper.currentGid, _roomInfo.isPass, _roomInfo.host);
+			ItemRoomInfo _room = new ItemRoomInfo(level, _roomInfo.roomId, _roomInfo.bettingMoney, _roomInfo.require, _roomInfo.playerNumber, GameHelper.currentGid, _roomInfo.isPass, _roomInfo.host);
 			AddRoom(_room);
 			if (level == 1)
 				View.AddItemRoomFresherView(i, _room, _roomInfo.isPass, ItemRoomOnClick);

@@ -32,6 +32,7 @@ public class TimeCountDownController : MonoBehaviour {
 
 		gameObject.SetActive(true);
 		this.isInited = true;
+		StopAllCoroutines ();
         Debug.LogError("baseTimeCountDown " + baseTimeCountDown);
 		if (gameObject.activeInHierarchy)
 			StartCoroutine (UpdateTime ());
