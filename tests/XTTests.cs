@@ -170,6 +170,13 @@ dump XTInGameController");
         Assert.Contains("InfoAllView[0]/panelCoutDown", d[1]);
         Assert.DoesNotContain("InfoAllView[1]/panelCoutDown", d[1]);
     }
+
+    [Fact]
+    public void ATurnTimerThatRunsOutCallsBack()
+    {
+        Assert.Contains("callback _onComplete()", Harness.Run("spawn XTPlayerView\ncall XTPlayerView.ShowCountDown 2 -\nwait 3.5"));
+    }
+
     /// <summary>The kind of the hand, then its lit cards ('1') in the order given.</summary>
     static void Hand(XTType kind, string lit, params int[] ids)
     {

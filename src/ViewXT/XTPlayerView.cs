@@ -137,6 +137,7 @@ namespace ViewXT
             txtChipResult.gameObject.SetActive(true);
             // Start at y 50 every time, so a repeated call restarts the rise rather than
             // continuing from where the last tween left the text.
+            rectTxtChipResult.DOKill();
             rectTxtChipResult.anchoredPosition = new Vector2(0, 50);
             if (_isWin)
             {
@@ -236,6 +237,7 @@ namespace ViewXT
                 if (timeCurrent < 0)
                 {
                     OnCompleteCountDown();
+                    if (onCompleteCountDown != null) onCompleteCountDown();
                 }
             }
         }
