@@ -28,6 +28,7 @@ public class XTCountDownPickCard : MonoBehaviour
             if (timeCurrent < 0)
             {
                 OnComplete();
+                if (onComplete != null) onComplete();
             }
         }
     }
@@ -58,5 +59,6 @@ public class XTCountDownPickCard : MonoBehaviour
             StopCoroutine(countDownThread);
             countDownThread = null;
         }
+        panel.SetActive(false);
     }
 }

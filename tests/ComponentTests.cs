@@ -129,7 +129,11 @@ dump");
     [Fact]
     public void PickCardCountdownDrainsItsSlider()
     {
-        string output = Harness.Run("spawn XTCountDownPickCard\ncall XTCountDownPickCard.Show 3\nwait 2\ndump");
-        Assert.Matches("XTCountDownPickCard/imgTime: slider 0\\.[45]\\d", output);
+        // run out, the timer calls back and hides its panel
+        string[] parts = Harness.Run("spawn XTCountDownPickCard\ncall XTCountDownPickCard.Show 3 -\nwait 2\ndump\nwait 2.5").Split("> wait 2.5");
+        Assert.Matches("XTCountDownPickCard/imgTime: slider 0\\.[45]\\d", parts[0]);
+        Assert.DoesNotContain("callback", parts[0]);
+        Assert.Contains("callback _onComplete()", parts[1]);
+        Assert.Null(GameObject.Find("XTCountDownPickCard/panel"));
     }
 }
