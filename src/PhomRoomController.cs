@@ -617,6 +617,7 @@ public class PhomRoomController : MonoBehaviour {
 
         if (RunningSubCoroutine) {
             IsGettedGameRoomInfo = false;
+            yield break; // the watcher's routine goes on holding the queue
         } else {
             IsGettedGameRoomInfo = true;
         }

@@ -58,10 +58,13 @@ wait 0.5
             "EnemySlots[2]/UserName: \"An\"\nEnemySlots[2]/Avatar: [Avatars/avatar_2]\nEnemySlots[2]/Gold: \"300.000\"");
         Has(d[2], "EnemySlots[1]/UserName: \"Binh\"", "SecondsUntilStartGameText: \"3\"", "BoardInfoText: \"Đang chờ ván mới bắt đầu...\"");
 
-        // A watcher of a game running sees each seat's discards, eaten cards and laid-down melds.
-        Has(Run(Room(Seat(7, "tester", 5000000, "1|0|0|") + "$" + Seat(8, "An", 300000, cards: "|5,6|7|0,1,2|") + "$$", "WatcherGetGameRoomInfoOK") + "dump"),
+        // A watcher of a game running sees each seat's discards, eaten cards and laid-down melds, and Binh, who joins
+        // in the same frame (the game server's messages wait while SFS is off).
+        string watched = Seat(7, "tester", 5000000, "1|0|0|") + "$" + Seat(8, "An", 300000, cards: "|5,6|7|0,1,2|") + "$";
+        Has(Run(Room(watched + "$", "WatcherGetGameRoomInfoOK").Replace("\nserver", "\nactive SFS off\nserver")
+                + "server {'cmd':'6','Slots':'" + watched + Binh + "$'}\nactive SFS on\ndump"),
             "EnemySlots[2]/DiscardZone/Card5: [card]\nEnemySlots[2]/DiscardZone/Card6: [card]\nEnemySlots[2]/UpperLayDownZone/Card0",
-            "EnemySlots[2]/EatenZone/Card7: [card]", "BoardInfoText: \"Bàn đang chơi, vui lòng chờ giây lát...\"");
+            "EnemySlots[2]/EatenZone/Card7: [card]", "EnemySlots[1]/UserName: \"Binh\"", "BoardInfoText: \"Bàn đang chơi, vui lòng chờ giây lát...\"");
     }
 
     [Fact]
