@@ -382,7 +382,7 @@ public abstract class PhomSlot : MonoBehaviour {
         TimerImage.transform.GetChild(0).GetComponent<Image>().fillAmount = 0.9f;
         if (tweenColor != null)
         {
-            tweenColor.Pause();
+            tweenColor.Kill();
         }
         TimerImage.transform.GetChild(0).GetComponent<Image>().color = Color.white; // each turn starts from the timer's colour
         tweenColor = TimerImage.transform.GetChild(0).GetComponent<Image>().DOColor(Color.red, PhomRoomController.Instance.TurnTime);

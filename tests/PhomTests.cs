@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using DG.Tweening;
 using Player;
 using StandIn;
 using UnityEngine;
@@ -77,6 +78,7 @@ wait 0.5
             + "PlayerSlot/ButtonsZone/Discard: [Discard]\n", "PlayerSlot/TimerImage/Fill");
         Has(d[2], "PlayerSlot/ButtonsZone/Draw: [Draw]\nPlayerSlot/ButtonsZone/Meld: [Meld]\nPlayerSlot/UserName", "EnemySlots[2]/DiscardZone/Card10/NoticeMark: [NoticeMark]");
         Assert.Equal(new List<int> { 9, 11 }, Ids(Me.CurrentSelectedCards));
+        Assert.Equal(1, Me.TimerImage.transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().DOKill()); // the first turn's colour tween is gone
     }
 
     [Fact]
