@@ -336,6 +336,8 @@ public class PhomPlayerSlot : PhomSlot
     public void PickRecommendedLaidDownCards()
     {
         PhomRoomController.Instance.IsAutoPickingCard = true;
+        foreach (PhomCard card in CurrentSelectedCards) // the cards picked by hand go down
+            card.transform.position = new Vector3(card.transform.position.x, card.transform.position.y - Screen.height * 0.065f);
         CurrentSelectedCards.Clear();
         foreach(PhomCard card in Combination.ChosenMeld)
         {
