@@ -242,30 +242,36 @@ public class PopupExchangeManager : MonoBehaviour
 
     public void Show()
     {
-        // Nothing is shown until rates have arrived, unless a VIP point change forces a rebuild.
-        if (!isRequested && !GameHelper.IsChangeVippoint)
+        // Nothing is shown until rates have arrived; a VIP point change waits for them too.
+        if (!isRequested)
             return;
 
         // Rebuilt after a VIP point change because each card's lock depends on the VIP level.
         if (!isInited || GameHelper.IsChangeVippoint)
         {
-            InitCard();
+            // The card lists exist once an answer has listed a provider; until then only chips are shown.
+            if (lstCardProvider != null)
+                InitCard();
             InitChip();
             isInited = true;
 
             // Expects at least one provider in the parsed data.
-            CurrentProvider = lstCardProvider[0];
-            lstProvider[0].EnableToggle = true;
-            toggleCard.isOn = true;
+            if (lstCardProvider != null)
+            {
+                CurrentProvider = lstCardProvider[0];
+                lstProvider[0].EnableToggle = true;
+                toggleCard.isOn = true;
+            }
             GameHelper.IsChangeVippoint = false;
         }
 
         ShowUserInfo(CHIP, GOLD, VIPPOINT, AvatarNAME);
         panel.SetActive(true);
-        toggleCard.isOn = true;
+        if (lstCardProvider != null)
+            toggleCard.isOn = true;
 
-        // With exchange disabled, the card option is hidden and only chips remain.
-        if (!GameHelper.EnableExchange)
+        // With exchange disabled or no card lists, the card option is hidden and only chips remain.
+        if (!GameHelper.EnableExchange || lstCardProvider == null)
         {
             InitHideCard();
         }

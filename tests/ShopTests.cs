@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using Player;
+using StandIn;
 using Xunit;
 
 /// <summary>The shop (card, SMS and in-app top-up), the exchange, the hammer shop and the cumulative top-up.</summary>
@@ -97,6 +99,24 @@ public class ShopTests
         Assert.Contains("txtValue: \"50.000\"", output);
         Assert.DoesNotContain("txtLock", output);
         Assert.Contains("txtNoti: \"Không đủ Gold\"", output);
+    }
+
+    [Fact]
+    public void ExchangeShowsTheChipsWithNoCardProviderAndWaitsForTheRatesAfterAVipChange()
+    {
+        string output = Run(Exchange + "dump PopupExchangeManager", null,
+            "RequestExchangeData", @"{""gold_to_card"":{""provider"":[],""rate"":{}},""vip_exchange_card"":[],""gold_to_chip"":{""1000"":100000}}");
+        Assert.Contains("objItemChip(Clone)/txtChip: \"100.000\"", output);
+        Assert.DoesNotContain("toggleCard", output);
+        var log = new StringWriter();
+        using (var session = new Session(new Settings(), log, TextWriter.Null))
+        {
+            session.Start();
+            GameHelper.IsChangeVippoint = true;
+            session.Run(new StringReader(Exchange), false);
+        }
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.False(Engine.Find("PopupExchangeManager/panel").activeSelf);
     }
 
     [Fact]
