@@ -157,6 +157,11 @@ public class PopupAchivementManager : MonoBehaviour
     void RspTopRich(string _json)
     {
         JSONNode _node = JSONNode.Parse(_json);
+        if (_node == null || String.IsNullOrEmpty(_node.ToString()))
+        {
+            LOADING = false;
+            return;
+        }
 
         JSONNode _data = _node["data"];
         Debug.Log(_data.Count + " - " + _data.ToString());
@@ -164,7 +169,8 @@ public class PopupAchivementManager : MonoBehaviour
         {
 
             string _name = _data[i]["username"].Value;
-            long _chip = long.Parse(_data[i]["items"]["chip"].Value);
+            long _chip;
+            long.TryParse(_data[i]["items"]["chip"].Value, out _chip);
             this.ShowItemTopRich(i, _name, _chip);
         }
 

@@ -114,7 +114,7 @@ public class PopupEventManager : MonoBehaviour
         // Download the banner only when it is not cached yet; the sprite overload of OnShowSprMain
         // stores the result on the item view.
         if (lstItemMain[_index].SprBig == null)
-            StartCoroutine(GameHelper.Thread(lstItemMain[_index].UrlSpr, OnShowSprMain));
+            StartCoroutine(GameHelper.Thread(lstItemMain[_index].UrlSpr, _spr => OnShowSprMain(_index, _spr)));
         else
             OnShowSprMain();
 
@@ -128,7 +128,7 @@ public class PopupEventManager : MonoBehaviour
         if (b)
         {
             if (lstItemMain[_index].SprAction == null)
-                StartCoroutine(GameHelper.Thread(lstItemMain[_index].UrlSpr, OnShowSprAction));
+                StartCoroutine(GameHelper.Thread(lstItemMain[_index].UrlSprAction, _spr => OnShowSprAction(_index, _spr)));
             else
                 OnShowSprAction();
         }
@@ -141,13 +141,14 @@ public class PopupEventManager : MonoBehaviour
         imgMain.sprite = lstItemMain[CurrentIndex].SprBig;
     }
     /// <summary>
-    /// Writes into whichever item CurrentIndex points to when the download completes, then displays
-    /// it.
+    /// Writes into the item the download was started for, then displays it if that item is still
+    /// the selected one.
     /// </summary>
-    private void OnShowSprMain(Sprite _spr)
+    private void OnShowSprMain(int _index, Sprite _spr)
     {
-        lstItemMain[CurrentIndex].SprBig = _spr;
-        imgMain.sprite = _spr;
+        lstItemMain[_index].SprBig = _spr;
+        if (_index == CurrentIndex)
+            imgMain.sprite = _spr;
     }
 
     private void OnShowSprAction()
@@ -157,11 +158,14 @@ public class PopupEventManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Caches the downloaded action sprite on the current item and makes the action image visible.
+    /// Caches the downloaded action sprite on its item and, if that item is still selected, makes the
+    /// action image visible.
     /// </summary>
-    private void OnShowSprAction(Sprite _spr)
+    private void OnShowSprAction(int _index, Sprite _spr)
     {
-        lstItemMain[CurrentIndex].SprAction = _spr;
+        lstItemMain[_index].SprAction = _spr;
+        if (_index != CurrentIndex)
+            return;
         imgAction.gameObject.SetActive(true);
         imgAction.sprite = _spr;
     }

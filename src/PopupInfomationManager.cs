@@ -230,6 +230,8 @@ public class PopupInfomationManager : MonoBehaviour
     {
         Debug.Log("Update AVATAR: " + JSONNode.Parse(_json).Value);
         JSONNode dataJson = JSONNode.Parse(_json);
+        if (!string.IsNullOrEmpty(dataJson["code"].Value))
+            return;
         nameAvtCurrent = dataJson["avatar"].Value;
         MyInfo.AvatarName = nameAvtCurrent;
         Debug.LogError("JALVENOR=====MyInfo.AvatarName==========" + MyInfo.AvatarName);

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Text.Json.Nodes;
 using Player;
 using StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The event, profile, chat, inbox and leaderboard popups, each spawned as a scene would hold it.</summary>
@@ -20,7 +22,7 @@ public class PopupsTests
     public void EventsShowTheChosenBannerItsLinkTheWheelAndTheHammerPanel()
     {
         var settings = new Settings { events = (JsonArray)JsonNode.Parse(J(@"[{'thumb':'http://127.0.0.1:1/t0','banner':'http://127.0.0.1:1/b0'},
-            {'thumb':'http://127.0.0.1:1/t1','banner':'http://127.0.0.1:1/b1','link':'http://event.example/1'}]")) };
+            {'thumb':'http://127.0.0.1:1/t1','banner':'http://127.0.0.1:1/b1','link':'http://event.example/1','button':'http://127.0.0.1:1/a1'}]")) };
         string output = Harness.Run(@"
 spawn PopupEventManager
 call PopupEventManager.Init -
@@ -49,7 +51,7 @@ click btnHammers[1]", Answers("RequestToInitPig", @"{'iron_hammer':'2','silver_h
         Assert.Contains("panel/imgMain: [http://127.0.0.1:1/b0]", dumps[1]);
         Assert.DoesNotContain("imgAction", dumps[1]);
         Assert.Contains("panel/imgMain: [http://127.0.0.1:1/b1]", dumps[2]);
-        Assert.Contains("btnAction/imgAction:", dumps[2]);
+        Assert.Contains("btnAction/imgAction: [http://127.0.0.1:1/a1]", dumps[2]);
         Assert.Contains("open url: http://event.example/1", dumps[2]);
         // the first event is the wheel's: while it turns, no other event and no back
         Assert.Contains("imgMain: [http://127.0.0.1:1/b0]", dumps[3]);
@@ -60,6 +62,26 @@ click btnHammers[1]", Answers("RequestToInitPig", @"{'iron_hammer':'2','silver_h
             "txtWheelMedium: \"3\"", "txtCardMin: \"" + n0(20000) + "\"", "trsfShopGold/objItemShop(Clone)/TxtAppPrice: \"0.99$\"",
             "btnHammers[1] is not interactable" })
             Assert.Contains(line, dumps[4]);
+    }
+
+    [Fact]
+    public void ABannerThatArrivesAfterAnotherThumbnailIsChosenStaysWithItsOwnEvent()
+    {
+        var output = new StringWriter();
+        var settings = new Settings { events = (JsonArray)JsonNode.Parse(J(@"[{'thumb':'http://127.0.0.1:1/t0','banner':'http://127.0.0.1:1/b0'},
+            {'thumb':'http://127.0.0.1:1/t1','banner':'http://127.0.0.1:1/b1'}]")) };
+        using (var session = new Session(settings, output, TextWriter.Null))
+        {
+            session.Start();
+            session.Run(new StringReader("spawn PopupEventManager\ncall PopupEventManager.Init -\ncall PopupEventManager.Show"), false);
+            // the second event, then the first again, while the second's banner still downloads
+            Engine.Find("btnThumb#1").GetComponent<Button>().onClick.Invoke();
+            Engine.Find("btnThumb#0").GetComponent<Button>().onClick.Invoke();
+            session.Run(new StringReader("wait 0.1\ndump imgMain\nclick btnThumb#1\ndump imgMain"), true);
+        }
+        string[] dumps = output.ToString().Split("> dump");
+        Assert.Contains("imgMain: [http://127.0.0.1:1/b0]", dumps[1]);
+        Assert.Contains("imgMain: [http://127.0.0.1:1/b1]", dumps[2]);
     }
 
     [Fact]
@@ -146,9 +168,9 @@ dump txtErrorPass", Answers("RequestUpdatePassword", "{'code':'2','message':'M�
     }
 
     [Fact]
-    public void CancellingTheAvatarPickerShowsTheSavedAvatarAgain()
+    public void CancellingTheAvatarPickerOrARefusedUpdateShowsTheSavedAvatarAgain()
     {
-        string output = Harness.Run(@"
+        const string update = @"
 spawn PopupInfomationManager
 call PopupInfomationManager.Init - -
 call PopupInfomationManager.Show
@@ -156,11 +178,12 @@ click btnChangeAvatar
 click btnAvatar#2
 click btnUpdateAvatar
 wait 0.1
-click btnChangeAvatar
-click btnAvatar#4
-click btnCancelUpdateAvatar
-dump imgAvatar", Answers("RequestUpdateUserAvatar", "{'avatar':'avatar_3'}"));
+";
+        string output = Harness.Run(update + "click btnChangeAvatar\nclick btnAvatar#4\nclick btnCancelUpdateAvatar\ndump imgAvatar", Answers("RequestUpdateUserAvatar", "{'avatar':'avatar_3'}"));
         Assert.Contains("imgAvatar: [Avatars/avatar_3]", output.Split("> dump")[1]);
+        output = Harness.Run(update + "click btnCancelUpdateAvatar\ndump imgAvatar", Answers("RequestUpdateUserAvatar", "{'code':'3','message':'Lỗi'}"));
+        Assert.Contains("imgAvatar: [Avatars/avatar_1]", output.Split("> dump")[1]);
+        Assert.Equal("avatar_1", MyInfo.AvatarName);
     }
 
     [Fact]
@@ -244,11 +267,13 @@ dump PopupAchivementManager
 toggle toggleTopRich off
 toggle toggleTopWinEvent on
 dump PopupAchivementManager
-click btnExit", Answers("RequestTopChip", "{'data':[{'username':'lan','items':{'chip':'98000000'}},{'username':'minh','items':{'chip':'1500000'}}]}",
+click btnExit", Answers("RequestTopChip", "{'data':[{'username':'lan','items':{'chip':'98000000'}},{'username':'minh','items':{'chip':'1500000'}},{'username':'tuan','items':{}}]}",
             "RequestTopWinEvent", "{'game':'Tiến Lên','data':[{'username':'hoa','win':12,'lose':3}]}"));
         string[] dumps = output.Split("> dump");
         Assert.Contains("txtToggleTopEvent: \"Tiến Lên\"", dumps[1]);
         Assert.Matches("txtRank: \"2\"\\s+\\S+txtName: \"minh\"\\s+\\S+txtChip: \"1.500.000\"", dumps[1]);
+        Assert.Matches("txtRank: \"3\"\\s+\\S+txtName: \"tuan\"\\s+\\S+txtChip: \"0\"", dumps[1]);
+        Assert.False(Engine.Find("PopupAchivementManager/Loading").activeSelf);
         Assert.DoesNotContain("objItemTopEvent", dumps[1]);
         Assert.Matches("txtRank: \"1\"\\s+\\S+txtName: \"hoa\"\\s+\\S+txtWin: \"12\"\\s+\\S+txtLose: \"3\"", dumps[2]);
         Assert.DoesNotContain("objItemTopRich", dumps[2]);
