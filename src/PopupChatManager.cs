@@ -213,7 +213,7 @@ public class PopupChatManager : MonoBehaviour
             Debug.Log("Index: " + (_index + 1));
             if (twChatEmotion != null)
             {
-                twChatEmotion.Pause();
+                this.lstObjChatEmotion[_position].DOKill();
                 this.lstObjChatEmotion[_position].transform.localScale = new Vector3(3, 3, 0);
             }
 
