@@ -540,6 +540,7 @@ public class TLMNRoomController : MonoBehaviour
     {
         this.StopCoroutine("ResetGame");
         processReset();
+        workDone = false;
 
         statusTextObject.SetActive(false);
         isStarting = true;
