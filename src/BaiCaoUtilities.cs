@@ -217,7 +217,7 @@ public static class BaiCaoUtilities
 
                 listCardPlaying = (from x in listCardPlaying orderby x.Value, x.Type select x).ToList();
 
-                List<Card> listHintPair4 = GetAllPairHint(playerCards.Values.ToList(), 4, listCardPlaying[0]);
+                List<Card> listHintPair4 = GetAllPairSequence(playerCards.Values.ToList(), 4).SelectMany(x => x).ToList();
                 foreach (Card x in listHintPair4)
                     x.setCanUse(true);
             }
@@ -229,7 +229,7 @@ public static class BaiCaoUtilities
             {
                 listCardPlaying = (from x in listCardPlaying orderby x.Value, x.Type select x).ToList();
 
-                List<Card> listHintPair4 = GetAllPairHint(playerCards.Values.ToList(), 4, listCardPlaying[0]);
+                List<Card> listHintPair4 = GetAllFourOfAKindHint(playerCards.Values.ToList());
                 foreach (Card x in listHintPair4)
                     x.setCanUse(true);
             }
@@ -244,7 +244,7 @@ public static class BaiCaoUtilities
 
             if (cardType == BaiCaoCardType.FOUR_OF_A_KIND)
             {
-                List<Card> listHintPair4 = GetAllPairHint(playerCards.Values.ToList(), 4, listCardPlaying[0]);
+                List<Card> listHintPair4 = GetAllPairSequence(playerCards.Values.ToList(), 4).SelectMany(x => x).ToList();
                 foreach (Card x in listHintPair4)
                     x.setCanUse(true);
             }
@@ -330,7 +330,7 @@ public static class BaiCaoUtilities
 
         if (isNewRound)
         {
-            if (isFirstGame)
+            if (isFirstGame && cardTypeAfter != BaiCaoCardType.NULL)
             {
                 int i_min = cardsAfter[0].Id;
                 foreach (var card in playerCards)
@@ -447,7 +447,7 @@ public static class BaiCaoUtilities
         for (int i = 0; i < sequenceLeng; i++)
         {
             List<Card> lisCardValue = playerCard.Where(x => x.Value == curPairValue).ToList();
-            if (lisCardValue.Count >= 2)
+            if (lisCardValue.Count >= 2 && curPairValue < 15)
             {
                 for (int j = 0; j < 2; j++)
                 {
@@ -713,7 +713,7 @@ public static class BaiCaoUtilities
 
             int numOfStraight = 0;
             Card maxCard = callCard;
-            foreach (Card s in cards)
+            foreach (Card s in cards.OrderBy(x => x.Value))
             {
 
                 if (callCard == s)
@@ -725,7 +725,7 @@ public static class BaiCaoUtilities
                     maxCard = s;
                 }
                 else
-                    break;
+                    continue;
             }
 
             if (numOfStraight >= 2)

@@ -261,7 +261,7 @@ public static class TLMNUtilities
                     element.setCanUse(true);
                 }
                 listCardPlaying = listCardPlaying.OrderBy(x => x.Value).ThenBy(x => (int)x.Type).ToList();
-                leftCards = GetAllPairHint(playerCards.Values.ToList(), 4, listCardPlaying[0]);
+                leftCards = GetAllPairSequence(playerCards.Values.ToList(), 4).SelectMany(x => x).ToList();
                 foreach (Card element in leftCards)
                 {
                     element.setCanUse(true);
@@ -274,7 +274,7 @@ public static class TLMNUtilities
             if (type == TLMNCardType.THREE_PAIR_SEQUENCE)
             {
                 listCardPlaying = listCardPlaying.OrderBy(x => x.Value).ThenBy(x => (int)x.Type).ToList();
-                List<Card> leftCards = GetAllPairHint(playerCards.Values.ToList(), 4, listCardPlaying[0]);
+                List<Card> leftCards = GetAllFourOfAKindHint(playerCards.Values.ToList());
                 foreach (Card element in leftCards)
                 {
                     element.setCanUse(true);
@@ -292,7 +292,7 @@ public static class TLMNUtilities
             }
             if (type == TLMNCardType.FOUR_OF_A_KIND)
             {
-                List<Card> checkleftCards = GetAllPairHint(playerCards.Values.ToList(), 4, listCardPlaying[0]);
+                List<Card> checkleftCards = GetAllPairSequence(playerCards.Values.ToList(), 4).SelectMany(x => x).ToList();
                 foreach (Card element in checkleftCards)
                 {
                     element.setCanUse(true);
@@ -377,7 +377,7 @@ public static class TLMNUtilities
 
         if (isNewRound)
         {
-            if (isFirstGame)
+            if (isFirstGame && typeAfter != TLMNCardType.NULL)
             {
                 int firstPlayerHasThreeClub = cardsAfter[0].Id;
                 foreach (KeyValuePair<int, Card> element in playerCards)
@@ -517,7 +517,7 @@ public static class TLMNUtilities
         for (int i = 0; i < sequenceLeng; i++)
         {
             List<Card> curPairList = playerCard.Where(x => x.Value == curPairValue).ToList();
-            if (curPairList.Count >= 2)
+            if (curPairList.Count >= 2 && curPairValue < 15)
             {
                 for (int j = 0; j < 2; j++)
                 {
@@ -819,7 +819,7 @@ public static class TLMNUtilities
 
             Card pre = start;
 
-            foreach (Card c in cards)
+            foreach (Card c in cards.OrderBy(x => x.Value))
             {
                 if (start == c)
                 {
@@ -828,7 +828,7 @@ public static class TLMNUtilities
 
                 if (pre.Value + 1 != c.Value || c.Value == 15)
                 {
-                    break;
+                    continue;
                 }
                 
                 ++count;
@@ -863,7 +863,7 @@ public static class TLMNUtilities
                 }
             }
 
-            if (count >= 3)
+            if (count >= 2)
             {
                 return true;
             }

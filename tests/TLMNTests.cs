@@ -254,6 +254,7 @@ call TLMNRoomController.RequestSendCard"));
             Assert.True(check(hand, new List<Card>(), C(8, 4, 0), true, true));
             Assert.False(check(hand, new List<Card>(), C(4), true, true));
             Assert.False(check(hand, new List<Card>(), C(0, 8), true, true));
+            Assert.False(check(hand, new List<Card>(), new List<Card>(), true, true));
         }
     }
 
@@ -268,7 +269,30 @@ call TLMNRoomController.RequestSendCard"));
             Assert.Equal(new[] { 21, 24 }, Lit(hand));
             hint(hand, C(0, 1, 4, 5, 8, 9), false);
             Assert.Equal(new[] { 12, 13, 16, 17, 20, 21 }, Lit(hand));
+            // Four 5s and pairs of 6, 7, 8: the four of a kind, the pair sequences or both beat each table.
+            var bombs = Hand(8, 9, 10, 11, 12, 13, 16, 17, 20, 21);
+            foreach (var table in new[] { C(4, 5, 6, 7), C(48, 49), C(24, 25, 28, 29, 32, 33) })
+            {
+                hint(bombs, table, false);
+                Assert.Equal(bombs.Keys.ToArray(), Lit(bombs));
+            }
+            var high = Hand(36, 37, 40, 41, 44, 45, 48, 49);
+            hint(high, C(0, 1, 4, 5, 8, 9), false);
+            Assert.Equal(new[] { 36, 37, 40, 41, 44, 45 }, Lit(high));
         }
+    }
+
+    [Fact]
+    public void AHandIsSearchedForItsCombinations()
+    {
+        var straights = new Func<List<Card>, bool>[] { TLMNUtilities.ContainStraight, BaiCaoUtilities.ContainStraight };
+        foreach (var contains in straights)
+        {
+            Assert.True(contains(C(28, 0, 20, 24)));
+            Assert.True(contains(C(0, 4, 5, 8)));
+            Assert.False(contains(C(0, 4, 12, 16)));
+        }
+        Assert.True(TLMNUtilities.ContainThreeOfAKind(C(4, 5, 6, 8)));
     }
 
     static int[] Lit(Dictionary<int, Card> hand)
