@@ -35,15 +35,18 @@ public abstract class BasePlayerView : MonoBehaviour, IBasePlayerView
     public abstract void UpdateChip(long _gold);
     /// <summary>
     /// The static coroutine waits for the WWW download to finish, then turns the whole texture into
-    /// a sprite with a centered pivot and puts it on the given image. Callers run it with
-    /// StartCoroutine.
+    /// a sprite with a centered pivot and puts it on the given image; a failed download leaves the
+    /// image as it was. Callers run it with StartCoroutine.
     /// </summary>
     public static IEnumerator UpdateAvatarThread(string _url, Image avatar)
     {
-        WWW www = new WWW(_url);
-        yield return www;
-        Texture2D mainImage = www.texture;
-        avatar.sprite = Sprite.Create(mainImage, new Rect(0, 0, mainImage.width, mainImage.height), new Vector2(0.5f, 0.5f));
+        using (WWW www = new WWW(_url))
+        {
+            yield return www;
+            if (!string.IsNullOrEmpty(www.error)) yield break;
+            Texture2D mainImage = www.texture;
+            avatar.sprite = Sprite.Create(mainImage, new Rect(0, 0, mainImage.width, mainImage.height), new Vector2(0.5f, 0.5f));
+        }
     }
 
 }

@@ -82,10 +82,12 @@ public static class GameHelper
 
     public static IEnumerator Thread(string url, BaseCallBack.onCallBackSprite callBack)
     {
-        WWW www = new WWW(url);
-        yield return www;
-        Texture2D texture = www.texture;
-        callBack(Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f)));
+        using (WWW www = new WWW(url))
+        {
+            yield return www;
+            Texture2D texture = www.texture;
+            callBack(Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f)));
+        }
     }
 
     /// <summary>Grows a popup into view, then calls back.</summary>

@@ -199,12 +199,14 @@ public class HomeViewV2 : MonoBehaviour {
 	}
 	public static IEnumerator UpdateAvatarThread(string _url, Image avatar)
 	{
-		WWW www = new WWW(_url);
-		yield return www;
-		Texture2D mainImage = www.texture;
-		Sprite temp = Sprite.Create(mainImage, new Rect(0, 0, mainImage.width, mainImage.height), new Vector2(0.5f, 0.5f));
-        avatar.sprite = temp;
-        MyInfo.sprAvatar = temp;
+		using (WWW www = new WWW(_url))
+		{
+			yield return www;
+			Texture2D mainImage = www.texture;
+			Sprite temp = Sprite.Create(mainImage, new Rect(0, 0, mainImage.width, mainImage.height), new Vector2(0.5f, 0.5f));
+			avatar.sprite = temp;
+			MyInfo.sprAvatar = temp;
+		}
     }
 
 

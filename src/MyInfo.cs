@@ -119,10 +119,12 @@ public class MyInfo
 
 	public IEnumerator UpdateAvatarThread(string _url)
 	{
-		WWW www = new WWW(_url);
-		yield return www;
-		Texture2D mainImage = www.texture;
-		_sprAvatar = Sprite.Create(mainImage, new Rect(0, 0, mainImage.width, mainImage.height), new Vector2(0.5f, 0.5f));
+		using (WWW www = new WWW(_url))
+		{
+			yield return www;
+			Texture2D mainImage = www.texture;
+			_sprAvatar = Sprite.Create(mainImage, new Rect(0, 0, mainImage.width, mainImage.height), new Vector2(0.5f, 0.5f));
+		}
 	}
 
 	public static Sprite sprAvatar

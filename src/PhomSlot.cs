@@ -145,11 +145,14 @@ public abstract class PhomSlot : MonoBehaviour {
 
     public static IEnumerator UpdateAvatarThread(string _url, Image avatar)
     {
-        WWW www = new WWW(_url);
-        yield return www;
-        Texture2D mainImage = www.texture;
+        using (WWW www = new WWW(_url))
+        {
+            yield return www;
+            if (!string.IsNullOrEmpty(www.error)) yield break;
+            Texture2D mainImage = www.texture;
        
-        avatar.sprite = Sprite.Create(mainImage, new Rect(0, 0, mainImage.width, mainImage.height), new Vector2(0.5f, 0.5f));
+            avatar.sprite = Sprite.Create(mainImage, new Rect(0, 0, mainImage.width, mainImage.height), new Vector2(0.5f, 0.5f));
+        }
     }
 
     public void AnimateDrawCard()

@@ -235,13 +235,15 @@ public class PopupEventManager : MonoBehaviour
     /// </summary>
     public IEnumerator Thread( string _url1,BaseCallBack.onCallBackSprite _spr1)
     {
-        WWW www1 = new WWW(_url1);
-        yield return www1;
+        using (WWW www1 = new WWW(_url1))
+        {
+            yield return www1;
 
-        Texture2D mainImage1 = www1.texture;
+            Texture2D mainImage1 = www1.texture;
 
-        Sprite spr = Sprite.Create(mainImage1, new Rect(0, 0, mainImage1.width, mainImage1.height), new Vector2(0.5f, 0.5f));
-        _spr1(spr);
+            Sprite spr = Sprite.Create(mainImage1, new Rect(0, 0, mainImage1.width, mainImage1.height), new Vector2(0.5f, 0.5f));
+            _spr1(spr);
+        }
 
     }
 

@@ -132,7 +132,7 @@ namespace UnityEngine
     }
 
     /// <summary>Real HTTP, done when it is made (the engine's clock does not move while it runs).</summary>
-    public sealed class WWW : YieldInstruction
+    public sealed class WWW : YieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -161,5 +161,8 @@ namespace UnityEngine
                 error = e.Message;
             }
         }
+
+        /// <summary>Lets go of the downloaded data.</summary>
+        public void Dispose() { bytes = new byte[0]; text = ""; }
     }
 }
