@@ -91,7 +91,7 @@ namespace Player
             ["PopupJoinGameManager.panel"] = new Rule { Inactive = true, Layout = Nest("panel", "txtRoomId txtBet txtHost inputPassword txtError btnOk btnCancel") },
             // The shop's alerts are its own, not the scene's.
             ["PopupShopManager.Alert"] = new Rule { Own = true },
-            // Shop, exchange, hammer shop and cumulative top-up (issue 4): each popup's widgets sit in its panel,
+            // Shop, exchange, hammer shop and cumulative top-up: each popup's widgets sit in its panel,
             // which starts hidden; the rows are prefabs; the dropdowns hold the designer's options.
             ["PopupShopManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "",
                 new Node("toggleIAP"), new Node("toggleCard"), new Node("toggleSMS"), new Node("btnBack"),
@@ -194,7 +194,7 @@ namespace Player
                 new[] { new Node("NoticeMark", "Image") { Inactive = true, Sprite = "NoticeMark" } }
                 .Concat(Enumerable.Range(1, 6).Select(i => new Node("Face" + i))).Append(new Node("Mask", "Image")).ToArray()) { Sprite = "card" } },
             // The room's chat: a bubble a seat, 0 the player's.
-            // ---- Popups (issue 5): event, profile, chat, inbox and leaderboard popups ----
+            // ---- Popups: event, profile, chat, inbox and leaderboard popups ----
             // Each popup's widgets sit in its panel, hidden until Show; its sub-panels start hidden where Show or a click opens them.
             ["PopupEventManager.panel"] = new Rule { Inactive = true, Layout = new Node("panel", "",
                 new Node("trsfItemParent"), new Node("imgMain"), new Node("btnAction", "", new Node("imgAction")),
