@@ -187,7 +187,7 @@ public class PopupEventManager : MonoBehaviour
         lstItemMain = new ItemEventMainView[EventCount];
         for (int i = 0; i < EventCount; i++)
         {
-            GameObject go = Instantiate(objEventThumb) as GameObject;
+            GameObject go = Instantiate(objEventThumb);
             go.transform.SetParent(trsfItemParent);
             go.transform.localScale = Vector3.one;
             lstItemThumb[i] = go.GetComponent<ItemEventThumbView>();
