@@ -123,9 +123,9 @@ public class PopupEventManager : MonoBehaviour
             Wheel.Show();
         else
             Wheel.Hide();
-        bool b = lstItemMain[_index].IsAction;
+        bool isAction = lstItemMain[_index].IsAction;
 
-        if (b)
+        if (isAction)
         {
             if (lstItemMain[_index].SprAction == null)
                 StartCoroutine(GameHelper.Thread(lstItemMain[_index].UrlSprAction, _spr => OnShowSprAction(_index, _spr)));
@@ -133,7 +133,7 @@ public class PopupEventManager : MonoBehaviour
                 OnShowSprAction();
         }
 
-        btnAction.gameObject.SetActive(b);
+        btnAction.gameObject.SetActive(isAction);
     }
 
     private void OnShowSprMain()
