@@ -233,16 +233,16 @@ public class PopupEventManager : MonoBehaviour
     /// Waits for the download, wraps the whole texture in a sprite with a centred pivot, and passes
     /// the sprite to the callback.
     /// </summary>
-    public IEnumerator Thread( string _url1,BaseCallBack.onCallBackSprite _spr1)
+    public IEnumerator Thread( string _url,BaseCallBack.onCallBackSprite _callBack)
     {
-        using (WWW www1 = new WWW(_url1))
+        using (WWW www = new WWW(_url))
         {
-            yield return www1;
+            yield return www;
 
-            Texture2D mainImage1 = www1.texture;
+            Texture2D mainImage = www.texture;
 
-            Sprite spr = Sprite.Create(mainImage1, new Rect(0, 0, mainImage1.width, mainImage1.height), new Vector2(0.5f, 0.5f));
-            _spr1(spr);
+            Sprite spr = Sprite.Create(mainImage, new Rect(0, 0, mainImage.width, mainImage.height), new Vector2(0.5f, 0.5f));
+            _callBack(spr);
         }
 
     }
