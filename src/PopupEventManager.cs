@@ -273,7 +273,7 @@ public class PopupEventManager : MonoBehaviour
         string silver = "0";
         string gold = "0";
         Dictionary<int, ItemShopDapHeo> dicShopGold = new Dictionary<int, ItemShopDapHeo>();
-        Dictionary<int, ItemShopDapHeo> dicShopSmS = new Dictionary<int, ItemShopDapHeo>();
+        Dictionary<int, ItemShopDapHeo> dicShopSilver = new Dictionary<int, ItemShopDapHeo>();
         JSONNode obj = JSONNode.Parse(_json);
         JSONNode gifts = obj["data"];
         iron = obj["iron_hammer"].Value;
@@ -316,35 +316,35 @@ public class PopupEventManager : MonoBehaviour
             }
         }
         // The shop array is read by position: entry 0 fills the gold shop and entry 1 fills the
-        // SMS shop.
-        JSONNode gS = list_shop[0]["item"];
-        JSONNode sMS = list_shop[1]["item"];
-        for (int i = 0; i < gS.Count; i++)
+        // silver shop.
+        JSONNode itemsGold = list_shop[0]["item"];
+        JSONNode itemsSilver = list_shop[1]["item"];
+        for (int i = 0; i < itemsGold.Count; i++)
         {
             ItemShopDapHeo _item = new ItemShopDapHeo();
-            _item.id = gS[i]["id"].Value;
-            _item.price_vnd = gS[i]["price_vnd"].Value;
-            _item.price_usd = gS[i]["price_usd"].Value;
-            _item.turn = gS[i]["turn"].Value;
-            _item.StoreId = gS[i]["store_id"].Value;
+            _item.id = itemsGold[i]["id"].Value;
+            _item.price_vnd = itemsGold[i]["price_vnd"].Value;
+            _item.price_usd = itemsGold[i]["price_usd"].Value;
+            _item.turn = itemsGold[i]["turn"].Value;
+            _item.StoreId = itemsGold[i]["store_id"].Value;
             // Keys are the item's position in the server list, which keeps the display order.
             dicShopGold.Add(i, _item);
         }
-        for (int i = 0; i < sMS.Count; i++)
+        for (int i = 0; i < itemsSilver.Count; i++)
         {
             ItemShopDapHeo _item = new ItemShopDapHeo();
-            _item.id = sMS[i]["id"].Value;
-            _item.price_vnd = sMS[i]["price_vnd"].Value;
-            _item.price_usd = sMS[i]["price_usd"].Value;
-            _item.turn = sMS[i]["turn"].Value;
-            _item.StoreId = sMS[i]["store_id"].Value;
-            dicShopSmS.Add(i, _item);
+            _item.id = itemsSilver[i]["id"].Value;
+            _item.price_vnd = itemsSilver[i]["price_vnd"].Value;
+            _item.price_usd = itemsSilver[i]["price_usd"].Value;
+            _item.turn = itemsSilver[i]["turn"].Value;
+            _item.StoreId = itemsSilver[i]["store_id"].Value;
+            dicShopSilver.Add(i, _item);
         }
         // Hammer counts and shops are set before Init and CheckButton, which run last on the
         // filled-in component.
         EvenDapHeo dapHeo = objEvenDapHeo.GetComponent<EvenDapHeo>();
         dapHeo.CountHammer(iron, silver, gold);
-        dapHeo.InitShop(dicShopGold, dicShopSmS);
+        dapHeo.InitShop(dicShopGold, dicShopSilver);
         dapHeo.Init(chip_max, chip_medium, chip_min, wheel_medium, card_medium, wheel_min, card_min);
         dapHeo.CheckButton();
     }
