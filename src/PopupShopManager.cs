@@ -608,9 +608,9 @@ public class PopupShopManager : MonoBehaviour
         var contentSms = GetValue("sms", dictChild);
         contentSms = contentSms.Replace(" ", "%20");
         Debug.Log(contentSms + " TO " + HeadLine);
-        var cost = contentSms;
-        cost = cost.Replace("%20", " ") + "\ngửi " + HeadLine.ToString();
-        Full.Show(cost, Full.Hide, delegate
+        var content = contentSms;
+        content = content.Replace("%20", " ") + "\ngửi " + HeadLine.ToString();
+        Full.Show(content, Full.Hide, delegate
         {
             isClickedItemSms = true;
             Application.OpenURL("sms:" + HeadLine + "?&body=" + contentSms);
