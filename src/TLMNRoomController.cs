@@ -73,7 +73,7 @@ public class TLMNRoomController : MonoBehaviour
         SoundManager.PlaySound("Sounds/Common/VaoPhong");
 
         var _gameName = "TIẾN LÊN MIỀN NAM";
-        if (GameHelper.currentGid == 6) _gameName = "TIẾN LÊN ĐẾM LÁ";
+        if (GameHelper.currentGid == (int)GameID.TLDL) _gameName = "TIẾN LÊN ĐẾM LÁ";
         txtGameName.text = _gameName;
     }
 
@@ -1449,7 +1449,7 @@ public class TLMNRoomController : MonoBehaviour
     {
         int idGame = param.GetInt("gid");
         GameHelper.currentGid = idGame;
-        if (idGame == 3)
+        if (idGame == (int)GameID.TaiXiu)
         {
             GameHelper.ChangeScene(GameScene.TaiXiuScene);
         }
