@@ -1024,8 +1024,8 @@ public class TLMNRoomController : MonoBehaviour
             int userId = int.Parse(info[0]);
             int userRank = int.Parse(info[1]);
             long moneyExchange = long.Parse(info[2]);
-            string[] enemyCards = info[3].Split(',');
-            string[] specialCards = info[4].Split('_');
+            string[] specialCards = info[3].Split(',');
+            string[] cardList = info[4].Split('_');
 
             TLMNBasePlayer p = GetPlayerBySFSId(userId);
             if (p == null)
@@ -1047,7 +1047,7 @@ public class TLMNRoomController : MonoBehaviour
             {
                 if (moneyExchange > 0 && p is TLMNEnemyPlayer)
                 {
-                    ShowEnemyCards(p as TLMNEnemyPlayer, specialCards, enemyCards);
+                    ShowEnemyCards(p as TLMNEnemyPlayer, cardList, specialCards);
                 }
             }
             else
@@ -1056,14 +1056,14 @@ public class TLMNRoomController : MonoBehaviour
                 {
                     if (p is TLMNEnemyPlayer)
                     {
-                        ShowEnemyCards(p as TLMNEnemyPlayer, specialCards, enemyCards);
+                        ShowEnemyCards(p as TLMNEnemyPlayer, cardList, specialCards);
                     }
                     else
                     {
-                        HightLightPlayerSpecialCard(specialCards, enemyCards);
+                        HightLightPlayerSpecialCard(cardList, specialCards);
                     }
 
-                    if (specialCards.Length == 13 && userRank != 1)
+                    if (cardList.Length == 13 && userRank != 1)
                     {
                         p.immediateWinImage.sprite = cardTypeSprites[7];
                         p.immediateWinImage.SetNativeSize();
