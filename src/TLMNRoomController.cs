@@ -547,14 +547,14 @@ public class TLMNRoomController : MonoBehaviour
         Debug.LogError("chia bai ");
         isNewRound = true;
         isFirstGame = param.GetBool("ifg");
-        string cardTypes = param.GetString("cl");
+        string cardIds = param.GetString("cl");
         int userActive = param.GetInt("ua");
 
-        string[] myCardTypes = cardTypes.Split('_');
-        int[] myCards = new int[myCardTypes.Length];
-        for (int i = 0; i < myCardTypes.Length; i++)
+        string[] myCardIds = cardIds.Split('_');
+        int[] myCards = new int[myCardIds.Length];
+        for (int i = 0; i < myCardIds.Length; i++)
         {
-            myCards[i] = int.Parse(myCardTypes[i]);
+            myCards[i] = int.Parse(myCardIds[i]);
         }
 
         List<ITLMNPlayer> players = new List<ITLMNPlayer>();
