@@ -379,25 +379,25 @@ public static class TLMNUtilities
         {
             if (isFirstGame && typeAfter != TLMNCardType.NULL)
             {
-                int firstPlayerHasThreeClub = cardsAfter[0].Id;
+                int minCardId = cardsAfter[0].Id;
                 foreach (KeyValuePair<int, Card> element in playerCards)
                 {
-                    if (element.Value.Value == playerCards[firstPlayerHasThreeClub].Value)
+                    if (element.Value.Value == playerCards[minCardId].Value)
                     {
-                        if (element.Value.Type < playerCards[firstPlayerHasThreeClub].Type)
+                        if (element.Value.Type < playerCards[minCardId].Type)
                         {
-                            firstPlayerHasThreeClub = element.Key;
+                            minCardId = element.Key;
                         }
                     }
-                    else if (element.Value.Value < playerCards[firstPlayerHasThreeClub].Value)
+                    else if (element.Value.Value < playerCards[minCardId].Value)
                     {
-                        firstPlayerHasThreeClub = element.Key;
+                        minCardId = element.Key;
                     }
                 }
 
                 SortCardsList(cardsAfter);
 
-                if (typeAfter != TLMNCardType.NULL && playerCards[firstPlayerHasThreeClub] == cardsAfter[0])
+                if (typeAfter != TLMNCardType.NULL && playerCards[minCardId] == cardsAfter[0])
                 {
                     return true;
                 }
