@@ -408,12 +408,12 @@ public static class BaiCaoUtilities
             SortCardsList(cardsBefore);
             SortCardsList(cardsAfter);
 
-            Card curTopSendCount = cardsBefore[cardsBefore.Count - 1];
-            Card playedCardCount = cardsAfter[cardsAfter.Count - 1];
+            Card curTopSendCard = cardsBefore[cardsBefore.Count - 1];
+            Card playedCard = cardsAfter[cardsAfter.Count - 1];
 
-            if (curTopSendCount.Value < playedCardCount.Value)
+            if (curTopSendCard.Value < playedCard.Value)
                 return true;
-            else if (curTopSendCount.Value == playedCardCount.Value && curTopSendCount.Type < playedCardCount.Type)
+            else if (curTopSendCard.Value == playedCard.Value && curTopSendCard.Type < playedCard.Type)
                 return true;
         }
 
