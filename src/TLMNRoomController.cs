@@ -73,7 +73,7 @@ public class TLMNRoomController : MonoBehaviour
         SoundManager.PlaySound("Sounds/Common/VaoPhong");
 
         var _gameName = "TIẾN LÊN MIỀN NAM";
-        if (GameHelper.currentGid == 6) _gameName = "TIẾN LÊN ĐẾM LÁ";
+        if (GameHelper.currentGid == (int)GameID.TLDL) _gameName = "TIẾN LÊN ĐẾM LÁ";
         txtGameName.text = _gameName;
     }
 
@@ -547,14 +547,14 @@ public class TLMNRoomController : MonoBehaviour
         Debug.LogError("chia bai ");
         isNewRound = true;
         isFirstGame = param.GetBool("ifg");
-        string cardTypes = param.GetString("cl");
+        string cardIds = param.GetString("cl");
         int userActive = param.GetInt("ua");
 
-        string[] myCardTypes = cardTypes.Split('_');
-        int[] myCards = new int[myCardTypes.Length];
-        for (int i = 0; i < myCardTypes.Length; i++)
+        string[] myCardIds = cardIds.Split('_');
+        int[] myCards = new int[myCardIds.Length];
+        for (int i = 0; i < myCardIds.Length; i++)
         {
-            myCards[i] = int.Parse(myCardTypes[i]);
+            myCards[i] = int.Parse(myCardIds[i]);
         }
 
         List<ITLMNPlayer> players = new List<ITLMNPlayer>();
@@ -1024,8 +1024,8 @@ public class TLMNRoomController : MonoBehaviour
             int userId = int.Parse(info[0]);
             int userRank = int.Parse(info[1]);
             long moneyExchange = long.Parse(info[2]);
-            string[] enemyCards = info[3].Split(',');
-            string[] specialCards = info[4].Split('_');
+            string[] specialCards = info[3].Split(',');
+            string[] cardList = info[4].Split('_');
 
             TLMNBasePlayer p = GetPlayerBySFSId(userId);
             if (p == null)
@@ -1047,7 +1047,7 @@ public class TLMNRoomController : MonoBehaviour
             {
                 if (moneyExchange > 0 && p is TLMNEnemyPlayer)
                 {
-                    ShowEnemyCards(p as TLMNEnemyPlayer, specialCards, enemyCards);
+                    ShowEnemyCards(p as TLMNEnemyPlayer, cardList, specialCards);
                 }
             }
             else
@@ -1056,14 +1056,14 @@ public class TLMNRoomController : MonoBehaviour
                 {
                     if (p is TLMNEnemyPlayer)
                     {
-                        ShowEnemyCards(p as TLMNEnemyPlayer, specialCards, enemyCards);
+                        ShowEnemyCards(p as TLMNEnemyPlayer, cardList, specialCards);
                     }
                     else
                     {
-                        HightLightPlayerSpecialCard(specialCards, enemyCards);
+                        HightLightPlayerSpecialCard(cardList, specialCards);
                     }
 
-                    if (specialCards.Length == 13 && userRank != 1)
+                    if (cardList.Length == 13 && userRank != 1)
                     {
                         p.immediateWinImage.sprite = cardTypeSprites[7];
                         p.immediateWinImage.SetNativeSize();
@@ -1449,7 +1449,7 @@ public class TLMNRoomController : MonoBehaviour
     {
         int idGame = param.GetInt("gid");
         GameHelper.currentGid = idGame;
-        if (idGame == 3)
+        if (idGame == (int)GameID.TaiXiu)
         {
             GameHelper.ChangeScene(GameScene.TaiXiuScene);
         }
