@@ -345,7 +345,7 @@ public class ResultLotteryManager : MonoBehaviour
         DicTextResult.Add(Type, NumBer_1);
     }
 
-    private void ShowModuleNhi(int index, string type, string number, string numBer_2)
+    private void ShowModuleNhi(int index, string type, string number, string number_2)
     {
         KetQuaType KQ;
         GameObject GOD = Instantiate(GiaiNhiModule);
@@ -356,7 +356,7 @@ public class ResultLotteryManager : MonoBehaviour
         GOD.transform.position = Vector3.zero;
         KQ = GOD.GetComponent<KetQuaType>();
         KQ.Init(DataResult);
-        KQ.Show(type, number, numBer_2, string.Empty, string.Empty,
+        KQ.Show(type, number, number_2, string.Empty, string.Empty,
             string.Empty, string.Empty);
         //Find Text
         Text NumBer_1 = KQ.Number_1_Txt;
@@ -366,7 +366,7 @@ public class ResultLotteryManager : MonoBehaviour
         DicTextResult.Add("2_2", NumBer_2);
     }
 
-    private void ShowModuleBa(int index, string type, string number, string numBer_2, string number_3, string number_4, string number_5, string number_6, bool giaiBa = true)
+    private void ShowModuleBa(int index, string type, string number, string number_2, string number_3, string number_4, string number_5, string number_6, bool giaiBa = true)
     {
         KetQuaType KQ;
         GameObject GOD = Instantiate(GiaiBaModule);
@@ -377,7 +377,7 @@ public class ResultLotteryManager : MonoBehaviour
         GOD.transform.position = Vector3.zero;
         KQ = GOD.GetComponent<KetQuaType>();
         KQ.Init(DataResult);
-        KQ.Show(type, number, numBer_2, number_3, number_4, number_5, number_6);
+        KQ.Show(type, number, number_2, number_3, number_4, number_5, number_6);
         //Find Text
         Text NumBer_1 = KQ.Number_1_Txt;
         Text NumBer_2 = KQ.Number_2_Txt;
@@ -417,7 +417,7 @@ public class ResultLotteryManager : MonoBehaviour
         DicTextResult.Add(Type_6, NumBer_6);
     }
 
-    private void ShowModuleTu(int index, string type, string number, string numBer_2, string number_3, string number_4, bool giaiTu = true)
+    private void ShowModuleTu(int index, string type, string number, string number_2, string number_3, string number_4, bool giaiTu = true)
     {
         KetQuaType KQ;
         GameObject GOD = Instantiate(GiaiTuModule);
@@ -428,7 +428,7 @@ public class ResultLotteryManager : MonoBehaviour
         GOD.transform.position = Vector3.zero;
         KQ = GOD.GetComponent<KetQuaType>();
         KQ.Init(DataResult);
-        KQ.Show(type, number, numBer_2, number_3, number_4, string.Empty,
+        KQ.Show(type, number, number_2, number_3, number_4, string.Empty,
             string.Empty);
         //Find Text
         Text NumBer_1 = KQ.Number_1_Txt;
@@ -459,7 +459,7 @@ public class ResultLotteryManager : MonoBehaviour
         DicTextResult.Add(Type_4, NumBer_4);
     }
 
-    private void ShowModuleSau(int index, string type, string number, string numBer_2, string number_3)
+    private void ShowModuleSau(int index, string type, string number, string number_2, string number_3)
     {
         KetQuaType KQ;
         GameObject GOD = Instantiate(GiaiSauModule);
@@ -470,7 +470,7 @@ public class ResultLotteryManager : MonoBehaviour
         GOD.transform.position = Vector3.zero;
         KQ = GOD.GetComponent<KetQuaType>();
         KQ.Init(DataResult);
-        KQ.Show(type, number, numBer_2, number_3, string.Empty, string.Empty,
+        KQ.Show(type, number, number_2, number_3, string.Empty, string.Empty,
             string.Empty);
         //Find Text
         Text NumBer_1 = KQ.Number_1_Txt;
