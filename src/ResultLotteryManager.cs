@@ -311,11 +311,11 @@ public class ResultLotteryManager : MonoBehaviour
         ShowModuleTu(++Index, "Giải Bảy", num1_bay, num2_bay, num3_bay, num4_bay, false);
     }
 
-    private void ShowModuleDacBiet(int index, string type, string number, bool GiaiDacBiet = true)
+    private void ShowModuleDacBiet(int index, string type, string number, bool giaiDacBiet = true)
     {
         KetQuaType KQ;
         GameObject GOD;
-        if (GiaiDacBiet)
+        if (giaiDacBiet)
         {
             GOD = Instantiate(DacBietModule);
         }
@@ -334,7 +334,7 @@ public class ResultLotteryManager : MonoBehaviour
         //Find Text
         Text NumBer_1 = KQ.Number_1_Txt;
         string Type = string.Empty;
-        if (GiaiDacBiet)
+        if (giaiDacBiet)
         {
             Type = "db";
         }
