@@ -79,7 +79,7 @@ public class PopupAchivementManager : MonoBehaviour
 
     private void ShowItemTopWinEvent(int _index, string _name, int _win, int _lose)
     {
-        ItemTopWinEventView itemTopChipView;
+        ItemTopWinEventView itemTopWinEventView;
         if (_index >= trsfEventParent.childCount)
         {
             var _obj = Instantiate(objItemTopEvent);
@@ -87,14 +87,14 @@ public class PopupAchivementManager : MonoBehaviour
             _obj.transform.SetSiblingIndex(_index);
             _obj.transform.localScale = Vector3.one;
             _obj.transform.position = Vector3.zero;
-            itemTopChipView = _obj.GetComponent<ItemTopWinEventView>();
+            itemTopWinEventView = _obj.GetComponent<ItemTopWinEventView>();
         }
         else
         {
-            itemTopChipView = trsfEventParent.GetChild(_index).GetComponent<ItemTopWinEventView>();
+            itemTopWinEventView = trsfEventParent.GetChild(_index).GetComponent<ItemTopWinEventView>();
         }
-        itemTopChipView.Init();
-        itemTopChipView.Show(_index, _name, _win, _lose);
+        itemTopWinEventView.Init();
+        itemTopWinEventView.Show(_index, _name, _win, _lose);
     }
 
     private void ClearitemTopRich(int _indexFrom)
