@@ -14,7 +14,7 @@ public class PopupHomeManager : MonoBehaviour
 	public void ShowInvited()
 	{
 		if (Invited == null){
-			GameObject go = Instantiate (objInvited) as GameObject;
+			GameObject go = Instantiate (objInvited);
 			go.transform.SetParent (trsfParent);
 			go.transform.localScale = Vector3.one;
 			go.transform.position = Vector3.zero;
