@@ -136,7 +136,7 @@ public class PopupInboxManager : MonoBehaviour
 
     private void ShowItemInbox(int index, Inbox inbox)
     {
-        GameObject go = Instantiate(objItemInbox) as GameObject;
+        GameObject go = Instantiate(objItemInbox);
         go.transform.SetParent(trsfItemInboxParent);
         go.transform.SetSiblingIndex(index);
         go.transform.localScale = Vector3.one;
