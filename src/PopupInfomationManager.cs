@@ -202,7 +202,7 @@ public class PopupInfomationManager : MonoBehaviour
 
         foreach (string nameAvt in dicAvatars.Keys)
         {
-            GameObject go = Instantiate(objAvatar) as GameObject;
+            GameObject go = Instantiate(objAvatar);
             go.transform.SetParent(trsfAvatarParent);
             go.transform.localScale = Vector3.one;
             go.GetComponent<ItemAvatarInfoView>().Init(nameAvt, dicAvatars[nameAvt], ItemAvatarInfoOnClick);
