@@ -18,7 +18,7 @@ public class MBGameHelper {
 	/// </summary>
 	public static int GoodID(int _badID) {
 		int _typeRemainder = (_badID % 13) + 1;
-		int _valueQuotient = (int) (_badID / 13);
+		int _valueQuotient = _badID / 13;
 		return _typeRemainder * 10 + _valueQuotient;
 	}
 
@@ -26,7 +26,7 @@ public class MBGameHelper {
 	/// Chuyển từ GoodID sang BadID
 	/// </summary>
 	public static int BadID(int _goodID) {
-		int _valueQuotient = (int) (_goodID / 10);
+		int _valueQuotient = _goodID / 10;
 		int _typeRemainder = _goodID % 10;
 
 		int _badID = ((_typeRemainder * 13) + _valueQuotient % 14) - 1;
