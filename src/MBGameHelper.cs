@@ -17,9 +17,9 @@ public class MBGameHelper {
 	/// Chuyển từ BadID sang GoodID
 	/// </summary>
 	public static int GoodID(int _badID) {
-		int _typeRemainder = (_badID % 13) + 1;
-		int _valueQuotient = _badID / 13;
-		return _typeRemainder * 10 + _valueQuotient;
+		int _valueRemainder = (_badID % 13) + 1;
+		int _typeQuotient = _badID / 13;
+		return _valueRemainder * 10 + _typeQuotient;
 	}
 
 	/// <summary>
