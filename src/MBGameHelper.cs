@@ -17,16 +17,16 @@ public class MBGameHelper {
 	/// Chuyển từ BadID sang GoodID
 	/// </summary>
 	public static int GoodID(int _badID) {
-		int _typeRemainder = (_badID % 13) + 1;
-		int _valueQuotient = (int) (_badID / 13);
-		return _typeRemainder * 10 + _valueQuotient;
+		int _valueRemainder = (_badID % 13) + 1;
+		int _typeQuotient = _badID / 13;
+		return _valueRemainder * 10 + _typeQuotient;
 	}
 
 	/// <summary>
 	/// Chuyển từ GoodID sang BadID
 	/// </summary>
 	public static int BadID(int _goodID) {
-		int _valueQuotient = (int) (_goodID / 10);
+		int _valueQuotient = _goodID / 10;
 		int _typeRemainder = _goodID % 10;
 
 		int _badID = ((_typeRemainder * 13) + _valueQuotient % 14) - 1;
