@@ -59,7 +59,7 @@ public class PhomPlayerSlot : PhomSlot
     public void AnimateSortHandZone()
     {
         HideMeldBorders();
-        HideButton(5); // the selection goes with the sort
+        HideButton(PhomButton.CHANGE_COMBO); // the selection goes with the sort
 
         PhomUtil.ResetCardsState(Combination.GetSortedCards());
         
@@ -273,17 +273,17 @@ public class PhomPlayerSlot : PhomSlot
     {
         if (isStartGame) // must throw, dont eat at start game
         {
-            HideButton(0);
-            ShowButton(2);
+            HideButton(PhomButton.DRAW);
+            ShowButton(PhomButton.DISCARD);
         }
         else
         {
-            ShowButton(0);
-            HideButton(2);
+            ShowButton(PhomButton.DRAW);
+            HideButton(PhomButton.DISCARD);
         }
         if (recommendedEatenCards == null || recommendedEatenCards.Count < 2)
         {
-            HideButton(1);
+            HideButton(PhomButton.MELD);
         } else
         {
             PhomRoomController.Instance.IsAutoPickingCard = true;
@@ -292,7 +292,7 @@ public class PhomPlayerSlot : PhomSlot
                 PickCard(card);
             }
             PhomRoomController.Instance.IsAutoPickingCard = false;
-            ShowButton(1);
+            ShowButton(PhomButton.MELD);
         }
         ButtonsZone.SetActive(true);
         CountDownTime();
@@ -324,11 +324,11 @@ public class PhomPlayerSlot : PhomSlot
             }
             if (PhomUtil.IsMeld(CurrentSelectedCards) && !PhomUtil.IsMeldInCombination(CurrentSelectedCards, Combination))
             {
-                ShowButton(5);
+                ShowButton(PhomButton.CHANGE_COMBO);
             }
             else
             {
-                HideButton(5);
+                HideButton(PhomButton.CHANGE_COMBO);
             }
         }
     }
@@ -373,14 +373,14 @@ public class PhomPlayerSlot : PhomSlot
             if (Combination.ChosenMeld.Count > 0 || Combination.Runs.Count > 0 || Combination.Sets.Count > 0)
             {
                 PickRecommendedLaidDownCards();
-                ShowButton(3);
+                ShowButton(PhomButton.LAY_DOWN);
             } else
             {
-                ShowButton(2);
+                ShowButton(PhomButton.DISCARD);
             }
         } else
         {
-            ShowButton(2);
+            ShowButton(PhomButton.DISCARD);
         }
     }
 
@@ -394,13 +394,13 @@ public class PhomPlayerSlot : PhomSlot
                 PickCard(card);
             }
             PhomRoomController.Instance.IsAutoPickingCard = false;
-            ShowButton(4);
-            HideButton(2);
+            ShowButton(PhomButton.SEND_CARD);
+            HideButton(PhomButton.DISCARD);
         }
         else
         {
-            HideButton(4);
-            ShowButton(2);
+            HideButton(PhomButton.SEND_CARD);
+            ShowButton(PhomButton.DISCARD);
         }
     }
 
