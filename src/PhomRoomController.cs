@@ -1250,12 +1250,12 @@ public class PhomRoomController : MonoBehaviour {
             foreach (PhomSlot player in slots) {
                 numOfCardsLeft--;
                 NumOfCardsLeft.text = numOfCardsLeft + "";
-                GameObject temp = Instantiate(SingleCardBack);
-                temp.transform.SetParent(Deck.transform);
-                temp.transform.localPosition = Vector3.zero;
-                temp.transform.localScale = new Vector3(1f, 1f, 1f);
-                temp.transform.DOMove(player.Avatar.transform.position, 0.4f).SetEase(Ease.Linear);
-                Destroy(temp, 0.4f);
+                GameObject singleCard = Instantiate(SingleCardBack);
+                singleCard.transform.SetParent(Deck.transform);
+                singleCard.transform.localPosition = Vector3.zero;
+                singleCard.transform.localScale = new Vector3(1f, 1f, 1f);
+                singleCard.transform.DOMove(player.Avatar.transform.position, 0.4f).SetEase(Ease.Linear);
+                Destroy(singleCard, 0.4f);
                 yield return new WaitForSeconds(0.01f);
             }
         }
