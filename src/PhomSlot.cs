@@ -94,7 +94,7 @@ public abstract class PhomSlot : MonoBehaviour {
     public virtual void ProcessSetInfo(string slotInfo)
     {
         string[] slotInfoArray = slotInfo.Split('|');
-        SfsId = int.Parse(slotInfoArray[0].ToString());
+        SfsId = int.Parse(slotInfoArray[0]);
         UserId = slotInfoArray[1];
     }
 
@@ -105,7 +105,7 @@ public abstract class PhomSlot : MonoBehaviour {
         long gold = long.Parse(slotInfoArray[3]);
         string ava = slotInfoArray[4];
         Gold.text = Utilities.GetStringMoneyByLong(gold, false);
-        txtLevel.text = slotInfoArray[15].ToString();
+        txtLevel.text = slotInfoArray[15];
         Debug.LogError("slotInfo" + slotInfo);
         Debug.LogError("txtLevel.text======info[15]" + slotInfoArray[15]);
         UserName.gameObject.SetActive(true);
