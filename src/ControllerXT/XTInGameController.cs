@@ -671,7 +671,7 @@ namespace ControllerXT
             Debug.LogError("add user join game " + user.IdSFS);
             dictIdPos[user.IdSFS] = user.ClientPos;
             AddPlayer(user.ClientPos, user);
-            if (isHost && (int)State == (int)TableState.Waiting)
+            if (isHost && State == TableState.Waiting)
             {
                 View.SetEnableBtnStartGame(true);
             }
@@ -1164,7 +1164,7 @@ namespace ControllerXT
         {
             int idhost = _param.GetInt("h");
             isHost = idhost == MyInfo.SFS_ID;
-            if ((int)State == (int)TableState.Waiting)
+            if (State == TableState.Waiting)
             {
                 View.SetEnableBtnStartGame(isHost);
             }
