@@ -918,7 +918,7 @@ namespace ControllerXT
                 }
                 InfoAll[posClient].Chip -= BetCurrent;
 
-                if (typeRaise == 1)
+                if (typeRaise == (int)XTAction.Raise)
                 {
                     if (isRaised)
                     {
