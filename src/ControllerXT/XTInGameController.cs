@@ -671,7 +671,7 @@ namespace ControllerXT
             Debug.LogError("add user join game " + user.IdSFS);
             dictIdPos[user.IdSFS] = user.ClientPos;
             AddPlayer(user.ClientPos, user);
-            if (isHost && (int)State == (int)TableState.Waiting)
+            if (isHost && State == TableState.Waiting)
             {
                 View.SetEnableBtnStartGame(true);
             }
@@ -918,7 +918,7 @@ namespace ControllerXT
                 }
                 InfoAll[posClient].Chip -= BetCurrent;
 
-                if (typeRaise == 1)
+                if (typeRaise == (int)XTAction.Raise)
                 {
                     if (isRaised)
                     {
@@ -1164,7 +1164,7 @@ namespace ControllerXT
         {
             int idhost = _param.GetInt("h");
             isHost = idhost == MyInfo.SFS_ID;
-            if ((int)State == (int)TableState.Waiting)
+            if (State == TableState.Waiting)
             {
                 View.SetEnableBtnStartGame(isHost);
             }
