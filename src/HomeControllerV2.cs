@@ -297,7 +297,7 @@ public class HomeControllerV2 : MonoBehaviour
     public void RequestJoinTaiXiuRoom()
     {
         SoundManager.PlaySound("Sounds/Common/Click");
-        GameHelper.currentGid = 3;
+        GameHelper.currentGid = (int)GameID.TaiXiu;
         SFS.Instance.RequestJoinGameLobbyRoom(GameHelper.currentGid);
         LoadingManager.Instance.ENABLE = true;
     }
@@ -305,7 +305,7 @@ public class HomeControllerV2 : MonoBehaviour
     public void RequestJoinBauCuaRoom()
     {
         SoundManager.PlaySound("Sounds/Common/Click");
-        GameHelper.currentGid = 11;
+        GameHelper.currentGid = (int)GameID.BauCua;
         SFS.Instance.RequestJoinGameLobbyRoom(GameHelper.currentGid);
         LoadingManager.Instance.ENABLE = true;
     }
