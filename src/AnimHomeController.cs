@@ -58,7 +58,7 @@ public class AnimHomeController : MonoBehaviour
 		var firstTimeUpdateGold = isAnimatingGold ? curGold : MyInfo.CHIP;
 		curGold = firstTimeUpdateGold + addedGold;
 		var numOld = goldList.Count;
-		var valuePerGold = (int)(addedGold / numPrefab);
+		var valuePerGold = addedGold / numPrefab;
 		this.targetMove = targetMove;
 		isAnimatingGold = true;
 
