@@ -32,7 +32,6 @@ public class AnimHomeController : MonoBehaviour
 	//Init and animation showing Gold
 	private void iniGold ()
 	{
-		GameObject goldTemP = cointPrefab;
 		var layerContainerGold = new GameObject("Gold").AddComponent<RectTransform>();
 		layerContainerGold.SetParent(this.transform);
 		layerContainerGold.localPosition = Vector3.zero;
@@ -41,7 +40,7 @@ public class AnimHomeController : MonoBehaviour
 		layerContainerGold.anchorMax = Vector3.one;
 		layerContainerGold.offsetMin = Vector3.zero;
 		layerContainerGold.offsetMax = Vector3.zero;
-		goldPool = new ObjectPool (15, layerContainerGold, goldTemP);
+		goldPool = new ObjectPool (15, layerContainerGold, cointPrefab);
 		var gdTran = goldPool.GetPool().GetComponent<RectTransform>();
 		var allGoldCorner = new Vector3[4];
 		gdTran.GetWorldCorners (allGoldCorner);
