@@ -71,7 +71,6 @@ public class AnimHomeController : MonoBehaviour
 		var c =0;
 		for (var i = numOld; i<goldList.Count;i++) {
 			var tempC =c;
-			var tempI = i;
 			c++;
 			var goldTran = goldList[i];
 			var targetPos = originPos;
