@@ -310,8 +310,7 @@ public class LobbyController : MonoBehaviour
 
 	void OnValueBetChange(int _indexValue)
 	{
-		long d = ValueBet(4, _indexValue);
-		popupCreateRoom.ShowBetCurrent(Utilities.GetStringMoneyByLong(d, false));
+		popupCreateRoom.ShowBetCurrent(Utilities.GetStringMoneyByLong(ValueBet(4, _indexValue), false));
 	}
 
 	public void CreateRoomOnClick()
@@ -319,8 +318,7 @@ public class LobbyController : MonoBehaviour
 		PlaySound("Sounds/Common/Click");
 
 		popupCreateRoom.Show();
-		long d = ValueBet(4, 0);
-		popupCreateRoom.ShowBetCurrent(Utilities.GetStringMoneyByLong(d, false));
+		popupCreateRoom.ShowBetCurrent(Utilities.GetStringMoneyByLong(ValueBet(4, 0), false));
 	}
 
 	void CancelCreateRoom()
