@@ -14,9 +14,9 @@ public static class Ulti {
 	public static Vector2 ConvertScreenPositonToCanvas (Vector2 screenPos, CanvasScaler canvasScaler, float screenWid, float screenHei) {
 		Vector2 result = Vector2.zero;
         
-        RectTransform canvasScaler_rect = ((Component)canvasScaler).GetComponent<RectTransform>();
-        result.x = (float)(screenPos.x / screenWid * canvasScaler_rect.sizeDelta.x);
-        result.y = (float)(screenPos.y / screenHei * canvasScaler_rect.sizeDelta.y);
+        RectTransform canvasScaler_rect = canvasScaler.GetComponent<RectTransform>();
+        result.x = screenPos.x / screenWid * canvasScaler_rect.sizeDelta.x;
+        result.y = screenPos.y / screenHei * canvasScaler_rect.sizeDelta.y;
 		return result;
 	}
 
