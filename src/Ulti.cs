@@ -52,7 +52,6 @@ public static class Ulti {
 	/// <param name="contend">Contend.</param>
 	/// <param name="colorCode">Color code.</param>
 	public static string AddStringColor(System.Object contend, string colorCode) {
-		string colorResult = "<color=#" + colorCode + ">" + contend.ToString() + "</color>";
 		return "<color=#" + colorCode + ">" + contend.ToString () + "</color>";
 	}
 
